@@ -6,6 +6,9 @@ using UnityEngine;
 
 public class BoysManager
 {
+	// A mysterious boy's loving_type, after the LovingType values; event type 5 involves a girl.
+	public enum BoyLovingType { Mysterious = 9 }
+	public enum EventType { Girl = 5 }
 	static BoysManager instance = null;
 
 	const int MaxLoving = 100;
@@ -240,7 +243,7 @@ public class BoysManager
 	/// </summary>
 	public List<int> GetMaxLoving(int num)
 	{
-		if (BoysDictionary.Count <= num)
+		if (BoysDictionary.Count < num)
 			return null;
 		Dictionary<int,BoyRecord> tmp = new Dictionary<int, BoyRecord> ();
 		tmp = BoysDictionary.OrderByDescending (o => o.Value.loving).ToDictionary (p => p.Key, o => o.Value);
@@ -396,7 +399,7 @@ public class BoysManager
 		{
 			CloseFriendNoCompany++;
 			Debug.Log (CloseFriendNoCompany + "CloseFriendNoCompany");
-			if (player_data.Instance.round_current == 30 && CloseFriendNoCompany >= 6)
+			if (player_data.Instance.Round_current == 30 && CloseFriendNoCompany >= 6)
 				action_manager.Instance.add_button_comedy (DEF.CloseFriendEventId);
 		}
 		// CheckEvent sees the affection after this round's company gains. The second CheckUnlock

@@ -24,7 +24,7 @@ public class CurrentRound : MonoBehaviour
         int round;
         if (int.TryParse(inputField.text, out round))
         {
-            player_data.Instance.round_current = round;
+            player_data.Instance.Round_current = round;
         }
         inputField.text = string.Empty;
     }

@@ -1,6 +1,5 @@
 using DG.Tweening;
 using System.Collections.Generic;
-using UI;
 using UnityEngine;
 using UnityEngine.UI;
 /// <summary>
@@ -14,7 +13,7 @@ public class Item_RecordList:MonoBehaviour
     private GameObject newPanel;
     private void Awake()
     {
-        mTexts = UI.UI.GetText(transform);
+        mTexts = UI.GetText(transform);
         // The field names are crossed with the prefabs: continuePanel holds Panel_newgame and
         // newPanel holds Panel_restart, which is the one used for empty slots and unnamed saves.
         continuePanel = Resources.Load("UIpanel/Panel_newgame") as GameObject;

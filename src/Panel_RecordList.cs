@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using UI;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -15,8 +14,8 @@ public class Panel_RecordList : MonoBehaviour
 
     private void Awake()
     {
-        mTexts = UI.UI.GetText(transform);
-        mImages = UI.UI.GetImage(transform);
+        mTexts = UI.GetText(transform);
+        mImages = UI.GetImage(transform);
         list = mImages["Bg"].transform.Find("List");
         recordItem = Resources.Load("UI/Main_ui/Item_RecordList") as GameObject;
         EventTriggerListener.Get(mImages["Close"].gameObject).onClick = (go) =>

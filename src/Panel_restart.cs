@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using UI;
 
 /// <summary>
 /// Name-entry panel, used both to create a new save and to give a name to a save whose name is

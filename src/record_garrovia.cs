@@ -4,7 +4,7 @@ using System.Collections.Generic;
 /// <summary>
 /// Failed is the default for a new record.
 /// </summary>
-public enum LoverType { A, B, C, Failed }
+public enum LoverType { A, B, C, Failed, Classmate, BlindDate }
 /// <summary>
 /// Serializable save data for one game; one instance per save slot.
 /// </summary>

@@ -1,0 +1,7 @@
+/// <summary>
+/// Resources-relative folder of the XML data tables.
+/// </summary>
+public static class PathUtil
+{
+    public static string configPath = "Config";
+}

@@ -1,0 +1,4 @@
+/// <summary>
+/// Called when a talk or an animation is over.
+/// </summary>
+public delegate void begintalkoverAction();

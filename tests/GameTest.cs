@@ -1,0 +1,54 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test starts the program afresh as the README's start does, on an empty save folder, and
+/// reads what the game logs.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+    protected readonly List<string> Log = new List<string>();
+    protected readonly string SaveDir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+
+    protected GameTest()
+    {
+        Environment.SetEnvironmentVariable("GAME_DATA_DIR", SaveDir);
+        EngineLoop.Log = Log.Add;
+        Restart();
+    }
+
+    /// <summary>
+    /// Ends the program and starts it again on the same save folder.
+    /// </summary>
+    protected void Restart()
+    {
+        EngineLoop.Reset();
+        MessageCenter.ClearAllListener();
+        record_manager.Reload();
+        player_data.Instance = new player_data();
+        Program.Start();
+    }
+
+    protected string Run(string command)
+    {
+        return Program.Run(command);
+    }
+
+    protected GameObject Find(string path)
+    {
+        return EngineLoop.FindPath(path);
+    }
+
+    public void Dispose()
+    {
+        EngineLoop.Reset();
+        Environment.SetEnvironmentVariable("GAME_DATA_DIR", null);
+        if (Directory.Exists(SaveDir))
+            Directory.Delete(SaveDir, true);
+    }
+}
