@@ -10,7 +10,7 @@ public static class Scenes
     {
         EngineLoop.RegisterScene("main_menu", () => Build("main_menu", "audio_manager", "SteamManager", "main_controller", "Canvas"));
         EngineLoop.RegisterScene("loadingMain", () => Build("loadingMain", "Canvas"));
-        EngineLoop.RegisterScene("Main", () => Build("Main", "Canvas"));
+        EngineLoop.RegisterScene("Main", () => Build("Main", "audio_manager", "Canvas"));
     }
 
     static void Build(string scene, params string[] roots)

@@ -84,6 +84,7 @@ public class gatemenu : MonoBehaviour
     {
         // Clears every listener, including ones other objects registered before this Start.
         MessageCenter.ClearAllListener();
+        MessageCenter.AddMsgListener("CreatedBuildNumber", ShowBuildNumber);
         transform.Find("menu/setting").GetComponent<Button>().onClick.AddListener(() => 
         {
             Instantiate(setting, this.gameObject.transform.position, Quaternion.identity, this.gameObject.transform);
