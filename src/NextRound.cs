@@ -37,8 +37,14 @@ public class NextRound : MonoBehaviour
     {
 
         Instance = this;
+        InstanceNextRound = this;
+        MessageCenter.AddMsgListener("refresh_ui_data", refreshui);
+        refreshui(null);
+    }
 
-
+    void OnDestroy()
+    {
+        MessageCenter.RemoveMsgListener("refresh_ui_data", refreshui);
     }
 
     public void buttonclick()
@@ -117,7 +123,7 @@ public class NextRound : MonoBehaviour
     }
 
     /// <summary>
-    /// Never registered as a listener here, so it only runs if something else calls it.
+    /// The background follows the potential on every data refresh.
     /// </summary>
     void refreshui(keyValueUpdate kv)
     {

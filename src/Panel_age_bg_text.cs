@@ -8,15 +8,15 @@ public class Panel_age_bg_text : MonoBehaviour, IPointerEnterHandler, IPointerEx
     {
         string str = string.Empty;
 
-        // The month part is built only when the round is not a multiple of 4, e.g. round 5 gives
-        // (15) % 4 = 3, but the string is never used in the tip.
+        // The month part is added only when the round is not a multiple of 4, e.g. round 5 gives
+        // (15) % 4 = 3.
         if ((player_data.Instance.Round_current) % 4 != 0)
         {
             str = string.Format(ReadXml.GetString("MonthAge"), (3 * player_data.Instance.Round_current) % 4);
         }
 
         // Age is rounded up, so 3.2 shows as 4.
-        tips_property_manager.instance.panel_tips(string.Format(ReadXml.GetString("CurrentAge"), Mathf.CeilToInt(player_data.Instance.age), player_data.Instance.Round_current)
+        tips_property_manager.instance.panel_tips(string.Format(ReadXml.GetString("CurrentAge"), Mathf.CeilToInt(player_data.Instance.age), player_data.Instance.Round_current) + str
             , gameObject, 0, 0, 0, false);
     }
 

@@ -15,6 +15,11 @@ public class action_manager : MonoBehaviour
     public List<int> FacefightList = new List<int>();
     public List<int> ComedyList = new List<int>();
 
+    /// <summary>
+    /// The starshow row of the talent show queued this week.
+    /// </summary>
+    public int current_starshow_id;
+
     void Awake()
     {
         Instance = this;
@@ -54,6 +59,8 @@ public class action_manager : MonoBehaviour
         button.GetComponent<Button>().onClick.AddListener(() =>
         {
             ComedyList.Remove(comedyId);
+            // A comedy seen is kept in the record, so its conditions never queue it again.
+            record_manager.InstanceManagerRecord.CurrentRecord.RecordcomedyInts.Add(comedyId);
             done(button);
             chat_manager.InstanceChatManager.start_chat(ReadXml.GetData("comedy", comedyId).GetInt("chat_id"));
         });
@@ -71,5 +78,90 @@ public class action_manager : MonoBehaviour
             Instantiate(Resources.Load<GameObject>("UI/Boys/Panel_BoyEvent"), UIManager.instance.Canvas_transform)
                 .GetComponent<Panel_BoyEvent>().Init(boyId, eventId);
         });
+    }
+
+    /// <summary>
+    /// A face duel's marker, named after the duel.
+    /// </summary>
+    public void add_button_facefight(int facefightId)
+    {
+        add_button("facefight").name = facefightId.ToString();
+    }
+
+    /// <summary>
+    /// A message of the message table, shown in its popup when its button is clicked.
+    /// </summary>
+    public void add_button_message(int messageId)
+    {
+        action_message message = add_button("message").GetComponent<action_message>();
+        message.id = messageId;
+        message.GetComponent<Button>().onClick.AddListener(() => message.showtext(messageId));
+    }
+
+    /// <summary>
+    /// A button that opens its panel, "UIpanel/Panel_" + its kind, over the Canvas.
+    /// </summary>
+    void add_button_panel(string kind)
+    {
+        GameObject button = add_button(kind);
+        button.GetComponent<Button>().onClick.AddListener(() =>
+        {
+            done(button);
+            Instantiate(Resources.Load<GameObject>("UIpanel/Panel_" + kind), UIManager.instance.Canvas_transform);
+        });
+    }
+
+    public void add_button_name()
+    {
+        add_button_panel("name");
+    }
+
+    public void add_button_flower(int id)
+    {
+        add_button_panel("flower");
+    }
+
+    public void add_button_score(int id)
+    {
+        add_button_panel("score");
+    }
+
+    /// <summary>
+    /// The talent show of the starshow row id.
+    /// </summary>
+    public void add_button_starshow(int id)
+    {
+        current_starshow_id = id;
+        add_button_panel("starshow");
+    }
+
+    public void add_button_question(int id)
+    {
+        add_button_panel("question");
+    }
+
+    public void add_button_career()
+    {
+        add_button_panel("career");
+    }
+
+    public void add_button_fathertask()
+    {
+        add_button_panel("fathertask");
+    }
+
+    public void add_button_Composition(int id)
+    {
+        add_button_panel("composition");
+    }
+
+    public void add_button_candidate()
+    {
+        add_button_panel("candidate");
+    }
+
+    public void AddButttonRedPacket()
+    {
+        add_button_panel("redpacket");
     }
 }

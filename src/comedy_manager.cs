@@ -95,12 +95,9 @@ public class comedy_manager : MonoBehaviour
     {
         // Rules out duplicates: an id already in the record or already in the action list never
         // unlocks twice.
-        if (record_manager.InstanceManagerRecord.CurrentRecord.RecordcomedyInts.Count > 0)
-        {
-            if (record_manager.InstanceManagerRecord.CurrentRecord.RecordcomedyInts.Contains(myComedy.id) || action_manager
-            .Instance.ComedyList.Contains(myComedy.id)) { return false; }
-        }
-        
+        if (record_manager.InstanceManagerRecord.CurrentRecord.RecordcomedyInts.Contains(myComedy.id) || action_manager
+        .Instance.ComedyList.Contains(myComedy.id)) { return false; }
+
         // Both round bounds are inclusive: round_min 3 and round_max 5 match rounds 3, 4 and 5.
         if (player_data.Instance.Round_current >= myComedy.round_min)
         {

@@ -4,14 +4,15 @@ using Spine.Unity;
 using UnityEngine;
 
 /// <summary>
-/// Static helpers for switching Spine animations on UI SkeletonGraphic objects.
+/// Static helpers for switching Spine animations on UI SkeletonGraphic objects, also called as
+/// extensions of the SkeletonGraphic; without loop an animation plays once.
 /// </summary>
-public class lzhspine : MonoBehaviour
+public static class lzhspine
 {
 
 
     //ui界面的动画
-    public static TrackEntry change_anim_ui(SkeletonGraphic skeletonGraphic, SkeletonDataAsset asset, string anim, bool loop, begintalkoverAction action = null)
+    public static TrackEntry change_anim_ui(this SkeletonGraphic skeletonGraphic, SkeletonDataAsset asset, string anim, bool loop = false, begintalkoverAction action = null)
     {
         // The old skeleton is cleared before the data asset is swapped, so Initialize(true)
         // rebuilds everything from the new asset.
@@ -47,7 +48,7 @@ public class lzhspine : MonoBehaviour
 
     //ui界面的动画
 
-    public static void change_anim_ui2(SkeletonGraphic skeletonGraphic, SkeletonDataAsset asset, string anim, bool loop)
+    public static void change_anim_ui2(this SkeletonGraphic skeletonGraphic, SkeletonDataAsset asset, string anim, bool loop = false)
     {
         //设置动画
 

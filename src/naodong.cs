@@ -869,8 +869,12 @@ public class naodong : MonoBehaviour
     }
 
 
+    /// <summary>
+    /// wait: a fresh node, before its data is set.
+    /// </summary>
     public enum State
     {
+        wait,
         Locked,
         Unlock,
         Done

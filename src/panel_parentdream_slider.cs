@@ -41,11 +41,11 @@ public class panel_parentdream_slider : MonoBehaviour, IPointerEnterHandler, IPo
         // pressure animation.
         if (keyValue.Key == 1.ToString())
         {
-            lzhspine.change_anim_ui(gameObject.transform.Find("effect").gameObject.GetComponent<Spine.Unity.SkeletonGraphic>(), gameObject.transform.Find("effect").gameObject.GetComponent<Spine.Unity.SkeletonGraphic>().SkeletonDataAsset, "manyidu_c");
+            lzhspine.change_anim_ui(gameObject.transform.Find("effect").gameObject.GetComponent<Spine.Unity.SkeletonGraphic>(), gameObject.transform.Find("effect").gameObject.GetComponent<Spine.Unity.SkeletonGraphic>().SkeletonDataAsset, "manyidu_c", false, () => MessageCenter.sendMessage(Message_type.close_slider_effect));
         }
         else
         {
-            lzhspine.change_anim_ui(gameObject.transform.Find("effect").gameObject.GetComponent<Spine.Unity.SkeletonGraphic>(), gameObject.transform.Find("effect").gameObject.GetComponent<Spine.Unity.SkeletonGraphic>().SkeletonDataAsset, "yali_c");
+            lzhspine.change_anim_ui(gameObject.transform.Find("effect").gameObject.GetComponent<Spine.Unity.SkeletonGraphic>(), gameObject.transform.Find("effect").gameObject.GetComponent<Spine.Unity.SkeletonGraphic>().SkeletonDataAsset, "yali_c", false, () => MessageCenter.sendMessage(Message_type.close_slider_effect));
         }
     }
     /// <summary>

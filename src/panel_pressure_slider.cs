@@ -65,11 +65,11 @@ public class panel_pressure_slider : MonoBehaviour, IPointerEnterHandler, IPoint
         // Key "1" selects the "manyidu_c" animation; any other key plays "yali_c".
         if(keyValue.Key == "1")
         {
-            lzhspine.change_anim_ui(effect, effect.SkeletonDataAsset, "manyidu_c");
+            lzhspine.change_anim_ui(effect, effect.SkeletonDataAsset, "manyidu_c", false, () => MessageCenter.sendMessage("close_slider_effect"));
         }
         else
         {
-            lzhspine.change_anim_ui(effect, effect.SkeletonDataAsset, "yali_c");
+            lzhspine.change_anim_ui(effect, effect.SkeletonDataAsset, "yali_c", false, () => MessageCenter.sendMessage("close_slider_effect"));
         }
     }
 

@@ -108,4 +108,55 @@ public class player_data
     public int lotteryRewardCount { get { return R.lotteryRewardCount; } set { R.lotteryRewardCount = value; } }
     public int[] lotteryNum { get { return R.lotteryNum; } set { R.lotteryNum = value; } }
     public int[] lotteryRewardNum { get { return R.lotteryRewardNum; } set { R.lotteryRewardNum = value; } }
+
+    /// <summary>
+    /// The gains of a new week: each stat by its per-round gain, potential up to its maximum, the
+    /// pocket money, and from the round favours open one more favour request.
+    /// </summary>
+    public void week_data_add()
+    {
+        Iq += R.IQ_round;
+        Eq += R.EQ_round;
+        Imagination += R.ImaginationRound;
+        Memory += R.MemoryRound;
+        Stamination += R.StaminationRound;
+        if (Potentiality < Potential_max)
+            Potentiality = Mathf.Min(Potential_max, Potentiality + potentiality_round);
+        Money += Round_money;
+        if (Round_current >= facereward_open_round)
+            facereward_manager.InstanceFacerewardManager.RewardTimes += 1;
+    }
+
+    /// <summary>
+    /// The school of the week's row of week_data; a child admitted to the key school
+    /// (importSchool) goes to the row's import_school.
+    /// </summary>
+    public void change_school()
+    {
+        XmlData week = ReadXml.GetData("week_data", Round_current);
+        school = week.GetString(importSchool ? "import_school" : "school");
+    }
+
+    /// <summary>
+    /// What a dug brain node grants: wisdom as it is, a stat times the naodong bonus, or a
+    /// per-round gain.
+    /// </summary>
+    public void add_player_value(naodong node)
+    {
+        float bonus = node.value * naodong_add_value;
+        switch (node.valueType)
+        {
+            case NaodongValueType.Wisdom: Wisdom += node.value; break;
+            case NaodongValueType.IQ: Iq += bonus; break;
+            case NaodongValueType.EQ: Eq += bonus; break;
+            case NaodongValueType.Imagination: Imagination += bonus; break;
+            case NaodongValueType.Memory: Memory += bonus; break;
+            case NaodongValueType.Stamination: Stamination += bonus; break;
+            case NaodongValueType.RoundIQ: R.IQ_round += node.value; break;
+            case NaodongValueType.RoundEQ: R.EQ_round += node.value; break;
+            case NaodongValueType.RoundImagination: R.ImaginationRound += node.value; break;
+            case NaodongValueType.RoundMemory: R.MemoryRound += node.value; break;
+            case NaodongValueType.RoundStamination: R.StaminationRound += node.value; break;
+        }
+    }
 }
