@@ -74,7 +74,7 @@ public class Item_BoysTarget : MonoBehaviour
 
     void OnClick(GameObject go)
     {
-        MessageCenter.sendMessage("SelectCompany", new keyValueUpdate(type.ToString()));
+        MessageCenter.sendMessage("SelectCompany", new keyValueUpdate(type.ToString(), null));
     }
 
     public void CheckTarget(int id)
