@@ -78,12 +78,22 @@ public class NextRound : MonoBehaviour
             }
 
 
+            // The boys' round ends before the round turns.
+            if (!record_manager.InstanceManagerRecord.IsBoy())
+            {
+                BoysManager.Instance.OnEndRound();
+            }
+
             nextRound(null);
 
             // Age is read from week_data after the increment, so it belongs to the new round.
             player_data.Instance.age = ReadXml.GetData("week_data", player_data.Instance.Round_current).GetInt("age");
 
             week_player.instance.week_start(player_data.Instance.Round_current);
+            if (!record_manager.InstanceManagerRecord.IsBoy())
+            {
+                BoysManager.Instance.CreateEvent();
+            }
             if (player_data.Instance.Round_current >= 1)
             {
                 StartCoroutine(processEnumerator());

@@ -95,8 +95,7 @@ public class Panel_BoyEvent : MonoBehaviour
     {
         player_data.Instance.Iq += data.GetInt("IQ");
         player_data.Instance.Eq += data.GetInt("EQ");
-        // The "memory" value is added to Money, not to a memory stat.
-        player_data.Instance.Money += data.GetInt("memory");
+        player_data.Instance.Memory += data.GetInt("memory");
         player_data.Instance.Stamination += data.GetInt("stamination");
         player_data.Instance.Charm += data.GetInt("charm");
         player_data.Instance.Imagination += data.GetInt("imagination");

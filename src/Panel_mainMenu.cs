@@ -61,6 +61,11 @@ public class Panel_mainMenu : BasePanel
         {
             Instantiate(SettingGameObject, new Vector3(0, 0, -2), Quaternion.identity, gameObject.transform);
         });
+        // A son courts the girls, a daughter meets the boys.
+        gameObject.transform.Find("button_girl").gameObject.GetComponent<Button>().onClick.AddListener(() =>
+        {
+            Instantiate(record_manager.InstanceManagerRecord.IsBoy() ? girlmanager.InstanceGirlmanager.PanelGameObject : Resources.Load<GameObject>("UI/Boys/Panel_Boys"), gameObject.transform);
+        });
         anpai();
     }
     /// <summary>

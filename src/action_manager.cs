@@ -62,6 +62,9 @@ public class action_manager : MonoBehaviour
             // A comedy seen is kept in the record, so its conditions never queue it again.
             record_manager.InstanceManagerRecord.CurrentRecord.RecordcomedyInts.Add(comedyId);
             done(button);
+            // The close friend's event opens her besties' invitations.
+            if (comedyId == DEF.CloseFriendEventId)
+                BoysManager.Instance.CloseFriendEvent();
             chat_manager.InstanceChatManager.start_chat(ReadXml.GetData("comedy", comedyId).GetInt("chat_id"));
         });
     }

@@ -106,6 +106,13 @@ public class lifeprocess_manager : MonoBehaviour
         rec.AlreadyIds = new List<int>(facereward_manager.InstanceFacerewardManager.AlreadyIds);
         rec.StoryeventList = storyevent_manager.InstanceManager.MainDictionary.Keys.ToList();
         rec.GirlsDictionary = new Dictionary<int, int>(girlmanager.InstanceGirlmanager.GirlsDictionary);
+        if (!record_manager.InstanceManagerRecord.IsBoy())
+        {
+            rec.BoysDictionary = new Dictionary<int, BoyRecord>(BoysManager.Instance.BoysDictionary);
+            rec.BoysEvents = new Dictionary<int, int>(BoysManager.Instance.BoysEvents);
+            rec.CloseFriendNoCampany = BoysManager.Instance.CloseFriendNoCompany;
+            rec.CloseFriendSpecialEvent = BoysManager.Instance.CloseFriendSpecialEvent;
+        }
         record_manager.InstanceManagerRecord.save_data();
     }
 }
