@@ -44,14 +44,25 @@ public class CourtingTests : GameTest
     /// </summary>
     void PlayWeek()
     {
-        while (action_manager.Instance.ActionGameObjectsliList.Count > 0)
-            action_manager.Instance.ActionGameObjectsliList.RemoveAt(0);
+        ClearActions();
         Run("click " + Main + "/plan_button");
         Run("wait 0.3");
         for (int i = 0; i < 6; i++)
             Run("click " + Main + "/Panel_plan(Clone)/info/Button_Arrange");
         Run("call " + Main + "/Panel_plan(Clone)/Panel/Button_start NextRound.buttonclick");
         Run("wait 0.2");
+    }
+
+    /// <summary>
+    /// Drops the week's queued actions unread.
+    /// </summary>
+    void ClearActions()
+    {
+        foreach (GameObject action in action_manager.Instance.ActionGameObjectsliList)
+            Object.Destroy(action);
+        action_manager.Instance.ActionGameObjectsliList.Clear();
+        action_manager.Instance.ComedyList.Clear();
+        Run("wait 0.1");
     }
 
     /// <summary>
@@ -166,7 +177,6 @@ public class CourtingTests : GameTest
         var girls = girlmanager.InstanceGirlmanager.GirlsDictionary;
         foreach (int id in girls.Keys.ToList())
             girls[id] = 60;
-        girls[1001] = 60;
         girls[1002] = 59;
         GiveTickets(1);
         Assert.Equal(75, girls[1001]);
@@ -180,5 +190,146 @@ public class CourtingTests : GameTest
         girls[1002] = 70;
         GiveTickets(2);
         Assert.True(Logged("Achievement: Sister master"));
+    }
+
+    /// <summary>
+    /// Opens the boys panel, reading the new boys' meeting chats first.
+    /// </summary>
+    void OpenBoys()
+    {
+        Run("click " + Main + "/button_girl");
+        ReadChats();
+    }
+
+    BoyRecord Boy(int id)
+    {
+        return BoysManager.Instance.BoysDictionary[id];
+    }
+
+    [Fact]
+    public void A_daughters_boys_unlock_by_their_conditions_and_show_in_her_panel()
+    {
+        NewGame(2);
+        Assert.Equal(new[] { 1 }, BoysManager.Instance.BoysDictionary.Keys);
+        player_data.Instance.Iq = 10;
+        PlayWeek();
+        Assert.Equal(new[] { 1, 2 }, BoysManager.Instance.BoysDictionary.Keys);
+        Assert.True(Find(Main + "/button_girl/GirlRedPoint").activeSelf);
+        OpenBoys();
+        Assert.False(Find(Main + "/button_girl/GirlRedPoint").activeSelf);
+        Transform leo = Find(Boys + "/RightBg/BoysList/Item_Boy(Clone)/Head2").transform.parent;
+        Assert.Equal("Leo", leo.Find("Name").GetComponent<Text>().text);
+        Assert.Equal("Stranger", leo.Find("Tag").GetComponent<Text>().text);
+        Assert.Equal("Study buddy", Text(Boys + "/LeftBg/Type1/TypeBg/Type"));
+        Assert.True(Find(Boys + "/LeftBg/Type2/Lock").activeSelf);
+        Run("click " + Boys + "/Close");
+        player_data.Instance.Stamination = 10;
+        PlayWeek();
+        Assert.True(Boy(3).isNew);
+    }
+
+    [Fact]
+    public void An_invitation_costs_potential_and_raises_alertness()
+    {
+        NewGame(2);
+        player_data.Instance.Iq = 0;
+        PlayWeek();
+        Assert.Equal(1, Boy(1).inviteId);
+        OpenBoys();
+        Assert.Equal("1", Text(Boys + "/Invite/InviteNumberBg/InviteNumber"));
+        Run("click " + Boys + "/Invite");
+        string invite = Boys + "/Panel_BoyInvite/InviteBg/Scroll View/Viewport/List/Item_BoyInvite(Clone)";
+        Assert.Equal("A film on Saturday?", Text(invite + "/Desc"));
+        player_data.Instance.Potentiality = 10;
+        Run("click " + invite + "/Accept");
+        Assert.True(Logged("Tip: " + ReadXml.GetString("PotentialityNotEnough")));
+        Assert.Equal(10, Boy(1).loving);
+        player_data.Instance.Potentiality = 50;
+        Run("click " + invite + "/Accept");
+        Assert.Equal(30, player_data.Instance.Potentiality);
+        Assert.Equal(15, Boy(1).loving);
+        Assert.Equal(0, Boy(1).inviteId);
+        Assert.Contains(1, Boy(1).HadInvites);
+        Run("wait 3");
+        Assert.Equal("Sam", Text(Chat + "/name/Text"));
+        ReadChats();
+        Assert.InRange(BoysManager.Instance.alertness, 20, 44);
+        Assert.Equal(BoysManager.Instance.alertness / 100f, Find(Main + "/Alert").GetComponent<Slider>().value);
+        Assert.Null(Find(invite));
+    }
+
+    [Fact]
+    public void A_boy_in_a_company_slot_gives_his_bonus_each_week()
+    {
+        NewGame(2);
+        player_data.Instance.Iq = 10;
+        PlayWeek();
+        OpenBoys();
+        Run("click " + Boys + "/LeftBg/Type1/Image1");
+        Assert.True(Find(Boys + "/RightBg/BoysList/SelectMask").activeSelf);
+        Run("click " + Boys + "/RightBg/BoysList/Item_Boy(Clone)/Head2");
+        Assert.Equal(new[] { true, false, false }, Boy(2).companyTypes);
+        Assert.Equal("boy_leo", Find(Boys + "/LeftBg/Type1/Image1").GetComponent<Image>().sprite.name);
+        float iq = player_data.Instance.Iq;
+        PlayWeek();
+        float withLeo = player_data.Instance.Iq - iq;
+        Assert.Equal(12, Boy(2).loving);
+        Run("click " + Boys + "/LeftBg/Type1/Image1");
+        Run("click " + Boys + "/RightBg/BoysList/Item_Boy(Clone)/Head2");
+        Assert.False(Boy(2).companyTypes[0]);
+        iq = player_data.Instance.Iq;
+        PlayWeek();
+        Assert.Equal(2, withLeo - (player_data.Instance.Iq - iq));
+        Assert.Equal(12, Boy(2).loving);
+    }
+
+    [Fact]
+    public void A_boys_event_offers_three_paid_options_that_change_stats_and_affection()
+    {
+        NewGame(2);
+        player_data.Instance.Iq = 10;
+        for (int i = 0; i < 5 && Find("Canvas/actions/list/boy_event(Clone)") == null; i++)
+            PlayWeek();
+        Run("click Canvas/actions/list/boy_event(Clone)");
+        string panel = "Canvas/Panel_BoyEvent(Clone)";
+        Run("wait 4");
+        Assert.Equal("Leo asks for help with a puzzle.", Text(panel + "/Panel_chat(Clone)/Text"));
+        Assert.Equal("Treat him to snacks", Text(panel + "/Option2/Option2"));
+        player_data.Instance.Money = 10;
+        Run("click " + panel + "/Option2");
+        Assert.True(Logged("Tip: " + ReadXml.GetString("MoneyNotEnough")));
+        player_data.Instance.Money = 30;
+        float memory = player_data.Instance.Memory;
+        Run("click " + panel + "/Option2");
+        Assert.Equal(10, player_data.Instance.Money);
+        Assert.Equal(memory + 1, player_data.Instance.Memory);
+        Assert.Equal(20, Boy(2).loving);
+        Assert.Contains(1, Boy(2).HadEvents);
+        Run("wait 2");
+        Assert.Null(Find(panel));
+        Assert.Contains(Find("Canvas/emailbox").transform.Cast<Transform>(), t => t.GetComponent<Text>().text.StartsWith("Memory+1"));
+    }
+
+    [Fact]
+    public void The_close_friends_event_comes_at_round_30_after_six_weeks_without_her()
+    {
+        NewGame(2);
+        for (int i = 0; i < 6; i++)
+            PlayWeek();
+        Assert.Equal(6, BoysManager.Instance.CloseFriendNoCompany);
+        ClearActions();
+        SetRound(29);
+        BoysManager.Instance.OnEndRound();
+        Assert.Empty(action_manager.Instance.ComedyList);
+        SetRound(30);
+        BoysManager.Instance.OnEndRound();
+        Assert.Equal(new[] { DEF.CloseFriendEventId }, action_manager.Instance.ComedyList);
+        Run("click Canvas/actions/list/comedy(Clone)");
+        Run("wait 4");
+        Assert.Equal("Let's never drift apart again.", Text(Chat + "/Text"));
+        Assert.True(BoysManager.Instance.CloseFriendSpecialEvent);
+        Assert.Equal(0, Boy(1).inviteId);
+        BoysManager.Instance.OnEndRound();
+        Assert.Equal(2, Boy(1).inviteId);
     }
 }
