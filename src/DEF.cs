@@ -74,7 +74,7 @@ public class DEF  {
         "lifeprocess","mail","message","naodong","naodong_type","player_effect","question","RedPacket_monster",
         "RedPacket_talk","review_point","review_question","shop","skill","skill_type","starshow","status","story_event",
         "task","trick","university","week_data","work","annoucement","change_player","boy","boy_status","boy_invite",
-        "boy_event","boy_company","boy_effect"};
+        "boy_event","boy_company","boy_effect","activity"};
 
     /// <summary>
     /// Keys of Resolutions; index order runs from the smallest screen to the largest, e.g.

@@ -227,6 +227,27 @@ public class effect_data : MonoBehaviour {
         }
         #endregion
 
+        #region  活动 邮件 心情
+        // Activities open and close by id, a mail goes on the mail stack, and a mood value sets the
+        // mood of that number; 0 means none, since mood 0 is normal.
+        if (effect_data_this.unlock_activity != 0)
+        {
+            activity_manager_daily.instance.add_activity(effect_data_this.unlock_activity);
+        }
+        if (effect_data_this.close_activity != 0)
+        {
+            activity_manager_daily.instance.remove_activity(effect_data_this.close_activity);
+        }
+        if (effect_data_this.mail_id != 0)
+        {
+            mail_manager.InstanceManager.add_mail(effect_data_this.mail_id);
+        }
+        if (effect_data_this.cur_mood != 0)
+        {
+            player_data.Instance.CurrentMood = (player_data.mood)effect_data_this.cur_mood;
+        }
+        #endregion
+
         #region  金钱
         if(effect_data_this.money!=0)
         {

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 /// <summary>
-/// A mail read from the "mail.xml" table. create_data also fills this object's title, text and, for
+/// A mail read from the "mail" table. create_data also fills this object's title, text and, for
 /// type 1, reward labels.
 /// </summary>
 public class mail : MonoBehaviour
@@ -15,7 +15,7 @@ public class mail : MonoBehaviour
     public string reward;
     public mail(int id)
     {
-        XmlData mydata = ReadXml.GetData("mail.xml", id);
+        XmlData mydata = ReadXml.GetData("mail", id);
         this.id = id;
         this.name = mydata.GetString("name");
         this.type = mydata.GetInt("type");
@@ -26,7 +26,7 @@ public class mail : MonoBehaviour
     // 1-属性值 2-技能 3-纯文本
     public void create_data(int id)
     {
-        XmlData mydata = ReadXml.GetData("mail.xml", id);
+        XmlData mydata = ReadXml.GetData("mail", id);
         this.id = id;
         this.name = mydata.GetString("name");
         this.type = mydata.GetInt("type");

@@ -151,8 +151,6 @@ public class task_manager : MonoBehaviour
 
                 item_manager_task.InstancManager.remove_item(id);
             }
-
-            return;
         }
         else
         {
@@ -174,7 +172,8 @@ public class task_manager : MonoBehaviour
 
 
     /// <summary>
-    /// true forces the cue on. false hides it only when no task reports isComplete.
+    /// true forces the cue on. false hides it only when no shown row of a task still held reports
+    /// isComplete.
     /// </summary>
     public void ShowCue(bool isTrue = false)
     {
@@ -186,9 +185,10 @@ public class task_manager : MonoBehaviour
         }
         else
         {
-            foreach (var item in TaskDictionary)
+            foreach (GameObject item in TaskGameObject)
             {
-                if (item.Value.isComplete)
+                task shown = item.GetComponent<task>();
+                if (TaskDictionary.ContainsKey(shown.id) && shown.isComplete)
                     return;
 
 
@@ -218,9 +218,10 @@ public class task_manager : MonoBehaviour
     /// </summary>
     public void isclose()
     {
-        foreach (var itemdick in TaskDictionary)
+        // Walks a copy, since an expired task removes itself from the dictionary.
+        foreach (var itemdick in new List<task>(TaskDictionary.Values))
         {
-            itemdick.Value.islose();
+            itemdick.islose();
         }
     }
 

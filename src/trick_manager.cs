@@ -93,8 +93,7 @@ public class trick_manager : MonoBehaviour
     //显示技能详细面板
     public void showcue()
     {
-
-
+        itemobj.SetActive(true);
     }
     //关闭技能详细面板
     public void offcue()

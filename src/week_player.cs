@@ -83,6 +83,9 @@ public class week_player : MonoBehaviour {
                 
             }
         }
+        // Tasks past their deadline fail and tricks past their last round are dropped.
+        task_manager.InstancManager.isclose();
+        trick_manager.InstanceManager.trick_delete();
         if (event_groupid != 0)
         {
             task_manager.InstancManager.add_random_task(event_groupid);

@@ -105,7 +105,7 @@ namespace UnityEngine
             foreach (Component c in src.components)
             {
                 if (c.destroyed) continue;
-                Component d = c is Transform ? dst.transform : (Component)Activator.CreateInstance(c.GetType(), true);
+                Component d = c is Transform ? dst.transform : (Component)NewInstance(c.GetType());
                 if (!(c is Transform)) { d.go = dst; dst.components.Add(d); }
                 map[c] = d;
                 pairs.Add((c, d));
@@ -156,7 +156,8 @@ namespace UnityEngine
             return null;
         }
 
-        static object NewInstance(Type t)
+        /// <summary>As Unity makes a script: its parameterless constructor when it has one, else the bare object.</summary>
+        internal static object NewInstance(Type t)
         {
             try { return Activator.CreateInstance(t, true); }
             catch (MissingMethodException) { return System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t); }

@@ -159,7 +159,7 @@ namespace UnityEngine
             if (typeof(Transform).IsAssignableFrom(type)) return transform;
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
                 if (rc.m_Type0 != null && FindComponent(rc.m_Type0) == null && CanAdd(rc.m_Type0)) AddComponent(rc.m_Type0, fill);
-            var c = (Component)Activator.CreateInstance(type, true);
+            var c = (Component)Cloner.NewInstance(type);
             c.go = this;
             components.Add(c);
             if (fill) Cloner.FillSerializedFields(c);
