@@ -82,8 +82,10 @@ public class SidePanelTests : SidePanelTest
         Run("call " + Tasks + " Panel_task.OnclosePanel");
         Assert.False(Active("Canvas/Panel_mainplay/Toggle_task/count"));
 
-        foreach (int id in new[] { 1001, 6301, 6302 })
-            Run("call Canvas/Panel_mainplay task_manager.add_task " + id);
+        Run("call Canvas/Panel_mainplay task_manager.add_task 1001");
+        Run("call Canvas/Panel_mainplay task_manager.add_task 6302");
+        Run("call Canvas/Panel_mainplay task_manager.add_random_task 2");
+        Assert.Equal(new[] { 1001, 6302, 6301 }, task_manager.InstancManager.TaskDictionary.Keys);
         Assert.True(Active("Canvas/Panel_mainplay/Toggle_task/count"));
         Assert.True(Active("Canvas/Panel_mainplay/Toggle_task/cue"));
 

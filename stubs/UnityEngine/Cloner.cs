@@ -156,11 +156,23 @@ namespace UnityEngine
             return null;
         }
 
-        /// <summary>As Unity makes a script: its parameterless constructor when it has one, else the bare object.</summary>
+        /// <summary>
+        /// As Unity makes a script: its parameterless constructor when it has one, else the bare
+        /// object with the engine's part (the nearest base with one) constructed.
+        /// </summary>
         internal static object NewInstance(Type t)
         {
             try { return Activator.CreateInstance(t, true); }
-            catch (MissingMethodException) { return System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t); }
+            catch (MissingMethodException)
+            {
+                object o = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
+                for (Type b = t.BaseType; b != null; b = b.BaseType)
+                {
+                    ConstructorInfo ctor = b.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+                    if (ctor != null) { ctor.Invoke(o, null); break; }
+                }
+                return o;
+            }
         }
 
         // ---------------- Filling ----------------
