@@ -348,6 +348,8 @@ public class map_init : MonoBehaviour
         instantce = this;
         GetMap();
         curDateListNum = 1;
+        // The ids of the current level, which otherwise are only picked when a round passes.
+        idelist_change();
 
         if (ListType.ContainsKey(curDateListNum))
         {
