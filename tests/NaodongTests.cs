@@ -199,6 +199,20 @@ public class NaodongTests : GameTest
     }
 
     [Fact]
+    public void A_fearful_child_wins_two_potential_back_on_an_iq_idea_only()
+    {
+        NewGame();
+        OpenMap();
+        player_data.Instance.CurrentMood = player_data.mood.fear;
+        SetNode(0, 1);
+        SetNode(3, 3);
+        Dig(0);
+        Assert.Equal(10, player_data.Instance.Potentiality);
+        Dig(3);
+        Assert.Equal(8, player_data.Instance.Potentiality);
+    }
+
+    [Fact]
     public void The_door_of_a_map_raises_the_level_and_the_maps_are_saved_by_save_name()
     {
         NewGame();

@@ -373,6 +373,7 @@ namespace UnityEngine
                     case Toggle tg: sb.Append("Toggle ").Append(tg.isOn ? "on" : "off"); break;
                     case InputField f: sb.Append("InputField \"").Append(f.text).Append('"'); break;
                     case Button b: sb.Append("Button"); if (!b.interactable) sb.Append(" interactable=false"); break;
+                    case Spine.Unity.SkeletonGraphic sg: sb.Append("SkeletonGraphic ").Append(sg.skeletonDataAsset == null ? "-" : sg.skeletonDataAsset.name); break;
                     default: sb.Append(c.GetType().Name); break;
                 }
                 if (c is Behaviour be && !be.enabled) sb.Append(" disabled");
