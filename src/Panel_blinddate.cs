@@ -214,9 +214,9 @@ public class Panel_blinddate : MonoBehaviour
         int result = UnityEngine.Random.Range(0, 100);
 
         print(result);
-        // Range(0, 100) gives 0 to 99 and the comparison is inclusive, so a winrate of 30 succeeds
-        // on 31 of 100 values and a winrate of 0 still wins on a roll of 0.
-        if (result <= winrate)
+        // Range(0, 100) gives 0 to 99, so a winrate of 30 succeeds on 30 of 100 values and a
+        // winrate of 0 never wins.
+        if (result < winrate)
         {
             return true;
         }
@@ -260,14 +260,13 @@ public class Panel_blinddate : MonoBehaviour
         List<int> idlist = ReadXml.GetIDList("blinddate", "type", blindDate_type);
         print(idlist.Count);
 
-        // Range(int,int) excludes the upper bound, so with Count - 1 as the maximum the last id in
-        // the list is never drawn; idlist needs at least two entries or Range returns 0 and the
-        // index fails on an empty list.
-        int result = UnityEngine.Random.Range(0, idlist.Count - 1);
+        // Range(int,int) excludes the upper bound, so every id in the list can be drawn; idlist
+        // needs at least three entries for the draws below.
+        int result = UnityEngine.Random.Range(0, idlist.Count);
         Blinddates.Add(blinddate.create(idlist[result]));
         idlist.RemoveAt(result);
 
-        int result2 = UnityEngine.Random.Range(0, idlist.Count - 1);
+        int result2 = UnityEngine.Random.Range(0, idlist.Count);
         Blinddates.Add(blinddate.create(idlist[result2]));
         idlist.RemoveAt(result2);
 
@@ -275,7 +274,7 @@ public class Panel_blinddate : MonoBehaviour
         // whenever Blinddates started empty; create_panel reads indices 0 to 2.
         if (Blinddates.Count <= 2)
         {
-            int result3 = UnityEngine.Random.Range(0, idlist.Count - 1);
+            int result3 = UnityEngine.Random.Range(0, idlist.Count);
             Blinddates.Add(blinddate.create(idlist[result3]));
         }
         print(Blinddates.Count);

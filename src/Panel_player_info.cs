@@ -43,12 +43,13 @@ public class Panel_player_info : MonoBehaviour
     {
         //生成面板
 
-        PanelGameObject = Instantiate(PrefabGameObject, new Vector3(0, 0.0f, -2), Quaternion.identity, gameObject.transform);//新生成面板
-        // The listener captures the PanelGameObject field, not a local copy, so if a second panel
-        // is opened first, close destroys the newer one.
+        GameObject panel = Instantiate(PrefabGameObject, new Vector3(0, 0.0f, -2), Quaternion.identity, gameObject.transform);//新生成面板
+        PanelGameObject = panel;
+        // The listener captures its own panel, so with a second panel open, close still destroys
+        // the panel it belongs to.
         PanelGameObject.transform.Find("close").GetComponent<Button>().onClick.AddListener(() =>
         {
-            GameObject.Destroy(PanelGameObject);
+            GameObject.Destroy(panel);
         });
         // Images are keyed by child name; showvalue later reads mImages["Sex"], so the prefab must
         // contain an Image with that key.

@@ -98,7 +98,10 @@ public class record_manager
         rec.CloseFriendNoCampany = 0;
         rec.CloseFriendSpecialEvent = false;
         rec.status = new List<int>();
+        // A new child's friends: every friend of the table, at a random closeness.
         rec.FriendlistDictionary = new Dictionary<int, int>();
+        foreach (int id in ReadXml.GetIDList("friend"))
+            rec.FriendlistDictionary.Add(id, Random.Range(0, 100));
         if (rec.father_status == null)
             rec.father_status = new List<int>();
         rec.GirlsDictionary = new Dictionary<int, int>();

@@ -212,6 +212,8 @@ public class ending_manager : MonoBehaviour
         }
         PlayerPrefs.SetInt("result_ending", resultfinal.id);
         PlayerPrefs.SetString("job", resultfinal.job);
+        // The job reached is marked on the career map.
+        JobManager.Instance.AddJob(resultfinal);
         GameAnalyticsSDK.GameAnalytics.NewDesignEvent(begin_analytic.AchievementJob + resultfinal.id);
         GameAnalyticsSDK.GameAnalytics.NewDesignEvent(begin_analytic.AchievementNaodongLevel + player_data.Instance.naodong_level);
         // The event id is prefix, generation, ":" and value, e.g. prefix + "2:135" for generation
