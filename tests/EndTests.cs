@@ -106,4 +106,90 @@ public class EndTests : GameTest
         Assert.NotNull(Find("Canvas/gatemenu"));
         NoErrors();
     }
+
+    /// <summary>
+    /// Taps the blind date panel on to its next text.
+    /// </summary>
+    void Tap(int times = 1)
+    {
+        for (int i = 0; i < times; i++)
+        {
+            Run("wait 1.1");
+            Run("click " + Date);
+        }
+    }
+
+    /// <summary>
+    /// From the exam's ending panel to the three partners of the blind date.
+    /// </summary>
+    Panel_blinddate OpenBlindDate()
+    {
+        TakeExam();
+        Run("click " + End + "/Button");
+        Run("wait 0.1");
+        Tap(2);
+        return Find(Date).GetComponent<Panel_blinddate>();
+    }
+
+    [Fact]
+    public void The_blind_date_offers_three_partners_and_a_won_date_starts_the_next_generation()
+    {
+        NewGame();
+        Panel_blinddate panel = OpenBlindDate();
+        Transform choose = Find(Date + "/Panel_choose").transform;
+        Assert.Equal(3, choose.childCount);
+        Assert.Equal("1001", choose.GetChild(0).name);
+        Assert.Equal("Success rate: 0%", Text(Date + "/Panel_choose/1001/winrate"));
+        blinddate partner = panel.Blinddates[1];
+        partner.base_winrate = 100;
+        Run("click " + Date + "/Panel_choose/" + partner.id + "/Button");
+        Run("wait 10.1");
+        Assert.True(Find(Date + "/win").activeSelf);
+        Tap(5);
+        Run("click " + Date + "/Button");
+        Run("click Canvas/Panel_Check(Clone)/Button1");
+        Run("wait 0.5");
+        record rec = record_manager.InstanceManagerRecord.CurrentRecord;
+        Assert.Single(record_manager.InstanceManagerRecord.RecordsList);
+        Assert.Equal(2, rec.Generations);
+        Assert.Equal(LoverType.BlindDate, rec.FamilyRecord[1].loverType);
+        Assert.Equal("Office clerk", rec.FamilyRecord[1].job);
+        // The clerk's ending gives EQ +1 a round, the partner her own.
+        Assert.Equal(1 + partner.EQ_round, rec.family_EQ_round);
+        Assert.Equal(rec.family_EQ_round, rec.EQ_round);
+        Assert.Equal(1, player_data.Instance.Round_current);
+        Assert.NotNull(Find(Main));
+        NoErrors();
+    }
+
+    [Fact]
+    public void A_partner_at_0_percent_never_wins_and_the_family_goes_back_to_the_title()
+    {
+        NewGame();
+        OpenBlindDate();
+        Run("click " + Date + "/Panel_choose/1001/Button");
+        Run("wait 10.1");
+        Assert.True(Find(Date + "/lose").activeSelf);
+        Assert.Equal(LoverType.Failed, record_manager.InstanceManagerRecord.CurrentRecord.FamilyRecord[1].loverType);
+        Tap(5);
+        Run("click " + Date + "/Button");
+        Run("click Canvas/Panel_Check(Clone)/Button2");
+        Run("wait 0.1");
+        Assert.True(Find("Canvas/gatemenu/menu/startgame/RedPoint").activeSelf);
+    }
+
+    [Fact]
+    public void Every_stranger_of_the_table_can_be_offered()
+    {
+        NewGame();
+        Panel_blinddate panel = OpenBlindDate();
+        var offered = new System.Collections.Generic.HashSet<int>();
+        for (int i = 0; i < 40; i++)
+        {
+            panel.Blinddates = null;
+            panel.create_blinddates();
+            offered.UnionWith(panel.Blinddates.Skip(1).Select(b => b.id));
+        }
+        Assert.Equal(new[] { 2001, 2002, 2003, 2004 }, offered.OrderBy(id => id));
+    }
 }
