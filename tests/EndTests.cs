@@ -192,4 +192,112 @@ public class EndTests : GameTest
         }
         Assert.Equal(new[] { 2001, 2002, 2003, 2004 }, offered.OrderBy(id => id));
     }
+
+    const string Sheet = Main + "/panel_age/Panel_player_info(Clone)";
+
+    void OpenSheet()
+    {
+        Run("click " + Main + "/panel_age/personal_info_button");
+        Run("wait 0.5");
+    }
+
+    [Fact]
+    public void The_family_record_lists_each_generation_newest_first_and_rows_expand()
+    {
+        NewGame();
+        Run("call Canvas/ending_manager ending_manager.make_badend");
+        Run("call Canvas/ending_manager ending_manager.make_badend");
+        Run("wait 0.1");
+        Assert.Equal(3, player_data.Instance.Generations);
+        OpenSheet();
+        Run("click " + Sheet + "/Button_FamilyRecord");
+        Transform rows = Find("Canvas/Panel_FamilyRecord(Clone)/Image_Bg/Scroll View/Viewport/Content").transform;
+        Assert.Equal(new[] { "Generation 2", "Generation 1" },
+            rows.Cast<Transform>().Select(r => r.Find("ItemBg1/Generation").GetComponent<Text>().text));
+        Transform row = rows.GetChild(0);
+        Assert.Equal(ReadXml.GetString("FamilyRecord_LeaveHome"), row.Find("ItemBg2/Lists/1/Item_FamilyRecordTip(Clone)/Text").GetComponent<Text>().text);
+        float height = row.GetComponent<RectTransform>().sizeDelta.y;
+        EngineLoop.Click(row.gameObject);
+        Run("wait 0.6");
+        Assert.True(row.Find("ItemBg2").gameObject.activeSelf);
+        Assert.Equal(height + row.Find("ItemBg2").GetComponent<RectTransform>().sizeDelta.y + 12, row.GetComponent<RectTransform>().sizeDelta.y);
+        NoErrors();
+    }
+
+    [Fact]
+    public void The_career_map_shows_jobs_reached_open_and_locked()
+    {
+        NewGame(2);
+        player_data.Instance.math = player_data.Instance.english = player_data.Instance.chinese = 150;
+        player_data.Instance.science = player_data.Instance.Liberalarts = 300;
+        player_data.Instance.Iq = 50;
+        player_data.Instance.ideal = 1;
+        TakeExam();
+        Assert.Equal("Doctor", Text(End + "/job"));
+        Restart();
+        Run("click Canvas/gatemenu/menu/JobMap");
+        Transform lists = Find("Canvas/Panel_JobMap(Clone)/Bg/Scroll View/Viewport/Content").transform;
+        Assert.Equal(new[] { "Any work", "Medicine", "Art", "Sport" }, lists.Cast<Transform>().Select(l => l.Find("JobName").GetComponent<Text>().text));
+        Transform medicine = lists.GetChild(1).Find("Grid");
+        Assert.Equal(new[] { "Nurse", "Doctor" }, medicine.Cast<Transform>().Select(j => j.Find("Name").GetComponent<Text>().text));
+        Assert.False(medicine.GetChild(0).Find("LightBg").gameObject.activeSelf);
+        Assert.True(medicine.GetChild(1).Find("LightBg").gameObject.activeSelf);
+        Assert.Equal("? ? ?", lists.GetChild(3).Find("Grid").GetChild(0).Find("Name").GetComponent<Text>().text);
+    }
+
+    [Fact]
+    public void The_career_goal_picker_offers_the_end_types_of_the_learned_skills_and_sets_the_ideal()
+    {
+        NewGame();
+        action_manager.Instance.add_button_career();
+        Run("click Canvas/actions/list/career(Clone)");
+        Assert.Equal("Champion", Text("Canvas/Panel_career(Clone)/mask/rect/list/3/Text"));
+        Run("click Canvas/Panel_career(Clone)/mask/rect/list/3");
+        Assert.Equal(3, player_data.Instance.ideal);
+        Assert.Contains(Find("Canvas/emailbox").transform.Cast<Transform>(), t => t.GetComponent<Text>().text == "Dream job: Champion");
+    }
+
+    [Fact]
+    public void The_player_sheet_shows_child_parents_friends_and_pages_the_suggestions()
+    {
+        NewGame();
+        player_data.Instance.status.Add(2);
+        Run("call Canvas/ending_manager ending_manager.make_badend");
+        Run("wait 0.1");
+        player_data.Instance.math = 90;
+        player_data.Instance.english = 30;
+        player_data.Instance.chinese = 60;
+        skill_manager.InstanceManager.LearnedDictionary.Add(8030001, null);
+        OpenSheet();
+        Assert.Equal("Smith family, generation 2", Text(Sheet + "/family_name"));
+        Assert.Equal("Dad：Smith", Text(Sheet + "/parent/name"));
+        Assert.Equal("Job: Office clerk   Pocket money: 10", Text(Sheet + "/parent/job"));
+        Assert.Equal("Traits: Cheerful ", Text(Sheet + "/parent/status"));
+        int best = player_data.Instance.FriendlistDictionary.OrderByDescending(f => f.Value).First().Key;
+        Assert.Equal(ReadXml.GetData("friend", best).GetString("name"), Text(Sheet + "/friend/1"));
+        Assert.Equal("1/2", Text(Sheet + "/develop/Text"));
+        Assert.StartsWith("Math", Text(Sheet + "/develop/desc"));
+        Run("click " + Sheet + "/develop/next");
+        Assert.StartsWith("English", Text(Sheet + "/develop/desc"));
+        Run("click " + Sheet + "/develop/next");
+        Assert.Equal("1/2", Text(Sheet + "/develop/Text"));
+        Run("click " + Sheet + "/develop/back");
+        Assert.Equal("2/2", Text(Sheet + "/develop/Text"));
+        Run("click " + Sheet + "/Button_FamilyRecord");
+        Assert.NotNull(Find("Canvas/Panel_FamilyRecord(Clone)"));
+        NoErrors();
+    }
+
+    [Fact]
+    public void Closing_the_first_of_two_sheets_closes_that_one()
+    {
+        NewGame();
+        OpenSheet();
+        GameObject first = Find(Sheet);
+        OpenSheet();
+        Run("click " + Sheet + "/close");
+        Run("wait 0.1");
+        Assert.True(first == null);
+        Assert.NotNull(Find(Sheet));
+    }
 }
