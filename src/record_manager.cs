@@ -64,8 +64,8 @@ public class record_manager
 
     /// <summary>
     /// Sets a record at the start of a child's life: a new child of a random sex, first round,
-    /// starting stats and empty histories. The family line (name, generation, family bonuses,
-    /// family record, parents) stays.
+    /// starting stats, new friends and empty histories. The family line (name, generation, family
+    /// bonuses, family record, parents) stays.
     /// </summary>
     public static void start_generation(record rec)
     {
