@@ -261,7 +261,7 @@ public class Panel_blinddate : MonoBehaviour
         print(idlist.Count);
 
         // Range(int,int) excludes the upper bound, so every id in the list can be drawn; idlist
-        // needs at least three entries for the draws below.
+        // needs an entry for each draw below.
         int result = UnityEngine.Random.Range(0, idlist.Count);
         Blinddates.Add(blinddate.create(idlist[result]));
         idlist.RemoveAt(result);
