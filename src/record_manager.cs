@@ -64,8 +64,8 @@ public class record_manager
 
     /// <summary>
     /// Sets a record at the start of a child's life: a new child of a random sex, first round,
-    /// starting stats and empty histories. The family line (name, generation, family bonuses,
-    /// family record, parents) stays.
+    /// starting stats, new friends and empty histories. The family line (name, generation, family
+    /// bonuses, family record, parents) stays.
     /// </summary>
     public static void start_generation(record rec)
     {
@@ -98,7 +98,10 @@ public class record_manager
         rec.CloseFriendNoCampany = 0;
         rec.CloseFriendSpecialEvent = false;
         rec.status = new List<int>();
+        // A new child's friends: every friend of the table, at a random closeness.
         rec.FriendlistDictionary = new Dictionary<int, int>();
+        foreach (int id in ReadXml.GetIDList("friend"))
+            rec.FriendlistDictionary.Add(id, Random.Range(0, 100));
         if (rec.father_status == null)
             rec.father_status = new List<int>();
         rec.GirlsDictionary = new Dictionary<int, int>();
