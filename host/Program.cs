@@ -123,7 +123,11 @@ public static class Program
             ? (p.ParameterType.IsEnum ? Enum.Parse(p.ParameterType, args[i]) : Convert.ChangeType(args[i], p.ParameterType, System.Globalization.CultureInfo.InvariantCulture))
             : p.DefaultValue).ToArray();
         object result = null;
-        EngineLoop.Frame(() => result = method.Invoke(component, values));
+        EngineLoop.Frame(() =>
+        {
+            try { result = method.Invoke(component, values); }
+            catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
+        });
         return "called " + words[1] + (result != null ? " -> " + result : "");
     }
 

@@ -113,6 +113,7 @@ public class NextRound : MonoBehaviour
     public void nextRound(keyValueUpdate kv)
     {
         player_data.Instance.Round_current++;
+        myplayer.instanceMyplayer.change(true, true);
 
         // The FirstClass achievement is given when the first generation passes the round value
         // stored with it.

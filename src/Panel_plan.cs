@@ -447,6 +447,7 @@ public class Panel_plan : MonoBehaviour
             guide_manager.InstanceGuideManager.start_normal_panel(guide_manager.InstanceGuideManager.guide_anpai);
             guide_manager.InstanceGuideManager.is_guide_anpai = true;
         }
+        guide_manager.InstanceGuideManager.guide_process();
         foreach (Item_LifeProcess item in items)
         {
             item.SetCircleShow(false);

@@ -25,18 +25,19 @@ public class player_data
     public static int girl_open_round = 14;
 
     /// <summary>
-    /// Growth stages by age; GrowRounds gives the first round of each, the last one lies past the
-    /// end of a generation.
+    /// Growth stages by age (before the first one the child is a baby); GrowRounds gives the
+    /// first round of each, the last one lies past the end of a generation. The other arrays
+    /// hold one entry a stage.
     /// </summary>
-    public static int[] GrowSort = { 1, 3, 7, 10, 13, 16, 18 };
+    public static int[] GrowSort = { 3, 7, 10, 13, 16, 18 };
     public static Dictionary<int, int> GrowRounds = new Dictionary<int, int>
     {
-        { 1, 1 }, { 3, 3 }, { 7, 6 }, { 10, 10 }, { 13, 14 }, { 16, 19 }, { 18, 25 }
+        { 3, 3 }, { 7, 6 }, { 10, 10 }, { 13, 14 }, { 16, 19 }, { 18, 25 }
     };
-    public static string[] GrowAnim = { "idle1", "idle3", "idle7", "idle10", "idle13", "idle16" };
-    public static string[] GrowText = { "Grow_1", "Grow_3", "Grow_7", "Grow_10", "Grow_13", "Grow_16" };
-    public static string[] GrowEndPic = { "", "grow_3", "grow_7", "grow_10", "grow_13", "" };
-    public static int[] GrowChat = { 40001, 40003, 40007, 40010, 40013, 40016 };
+    public static string[] GrowAnim = { "idle3", "idle7", "idle10", "idle13", "idle16" };
+    public static string[] GrowText = { "Grow_3", "Grow_7", "Grow_10", "Grow_13", "Grow_16" };
+    public static string[] GrowEndPic = { "grow_3", "grow_7", "grow_10", "grow_13", "" };
+    public static int[] GrowChat = { 40003, 40007, 40010, 40013, 40016 };
 
     public string[] moodStr = { "Mood_normal", "Mood_Joy", "Mood_Sad", "Mood_ill", "Mood_excited", "Mood_angry", "Mood_disappoint", "Mood_care", "Mood_loving", "Mood_fear", "Mood_yearn", "Mood_passion", "Mood_calm" };
     public string[] moodDetailStr = { "MoodDetail_normal", "MoodDetail_Joy", "MoodDetail_Sad", "MoodDetail_ill", "MoodDetail_excited", "MoodDetail_angry", "MoodDetail_disappoint", "MoodDetail_care", "MoodDetail_loving", "MoodDetail_fear", "MoodDetail_yearn", "MoodDetail_passion", "MoodDetail_calm" };
