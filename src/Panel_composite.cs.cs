@@ -82,9 +82,7 @@ public class Panel_composite : MonoBehaviour {
 
     public void init()
     {
-        // Assigning the field rather than the property skips the floating label and leaves
-        // LogicText showing its old number until the next Logic set.
-        logic = 0;
+        Logic = 0;
         Imagination = 0;
         Conception = 0;
         Skill = 0;
@@ -370,7 +368,7 @@ public class Panel_composite : MonoBehaviour {
             // list.
             for (int i = 0; i < transform.Find("list").childCount; i++)
             {
-                if(transform.Find("list").GetChild(i).gameObject.name == button.name)
+                if(transform.Find("list").GetChild(i).gameObject == button)
                 {
                     continue;
                 }

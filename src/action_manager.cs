@@ -16,9 +16,12 @@ public class action_manager : MonoBehaviour
     public List<int> ComedyList = new List<int>();
 
     /// <summary>
-    /// The starshow row of the talent show queued this week.
+    /// The starshow row of the talent show queued this week, its kind (0 learning, 1 charm,
+    /// 2 weirdness, 3 shock) and the award won in it (0 none, 1 the award, 2 the big award).
     /// </summary>
     public int current_starshow_id;
+    public int starshow_type;
+    public int Current_reward;
 
     void Awake()
     {
@@ -81,11 +84,15 @@ public class action_manager : MonoBehaviour
     }
 
     /// <summary>
-    /// A face duel's marker, named after the duel.
+    /// A face duel's marker, named after the duel; clicking it opens the choice of tricks.
     /// </summary>
     public void add_button_facefight(int facefightId)
     {
-        add_button("facefight").name = facefightId.ToString();
+        GameObject button = add_button("facefight");
+        button.name = facefightId.ToString();
+        facefight marker = button.GetComponent<facefight>();
+        marker.facefight_id = facefightId;
+        button.GetComponent<Button>().onClick.AddListener(() => marker.create_choose_panel(facefightId));
     }
 
     /// <summary>
@@ -127,12 +134,23 @@ public class action_manager : MonoBehaviour
     }
 
     /// <summary>
-    /// The talent show of the starshow row id.
+    /// The talent show of the starshow row id, of a kind drawn at random.
     /// </summary>
     public void add_button_starshow(int id)
     {
         current_starshow_id = id;
+        starshow_type = Random.Range(0, 4);
         add_button_panel("starshow");
+    }
+
+    /// <summary>
+    /// Ends a talent show: mails the award won and redraws the stats it raised.
+    /// </summary>
+    public void reward()
+    {
+        if (Current_reward > 0)
+            emailbox.InstanceEmailbox.Addemail(ReadXml.GetString("StartTrick_Reward" + Current_reward));
+        MessageCenter.sendMessage("refresh_ui_data");
     }
 
     public void add_button_question(int id)
@@ -150,9 +168,19 @@ public class action_manager : MonoBehaviour
         add_button_panel("fathertask");
     }
 
+    /// <summary>
+    /// An essay on the composition_title row id.
+    /// </summary>
     public void add_button_Composition(int id)
     {
-        add_button_panel("composition");
+        GameObject button = add_button("composition");
+        button.GetComponent<Button>().onClick.AddListener(() =>
+        {
+            done(button);
+            Panel_composite panel = Instantiate(Resources.Load<GameObject>("UIpanel/Panel_composition"), UIManager.instance.Canvas_transform).GetComponent<Panel_composite>();
+            panel.id = id;
+            panel.init();
+        });
     }
 
     public void add_button_candidate()

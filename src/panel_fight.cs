@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Spine.Unity;
 using DG.Tweening;
-using Xml_Table;
 using Spine;
 
 /// <summary>
@@ -198,7 +197,7 @@ public class panel_fight : MonoBehaviour
 
             });
         };
-        mSkeletonGraphic.AnimationState.SetAnimation(0, scene, false).OnEnd();
+        mSkeletonGraphic.AnimationState.SetAnimation(0, scene, false);
 
        
         // A second Complete handler, added after the first, that only reveals the round counter.
@@ -387,7 +386,7 @@ public class panel_fight : MonoBehaviour
 
    
     /// <summary>
-    /// After a loss or a win, roundover still runs.
+    /// A knockout pays and closes the panel; otherwise roundover tallies after round five.
     /// </summary>
     public  void is_finish()
     {
@@ -407,7 +406,10 @@ public class panel_fight : MonoBehaviour
             player_data.Instance.Face += Hp_self - Hp_monster;
             DestroyPanel();
         }
-        roundover();
+        else
+        {
+            roundover();
+        }
     }
 
     public void roundover()

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Xml_Table;
 using UnityEngine.UI;
 using DG.Tweening;
 

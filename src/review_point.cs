@@ -23,8 +23,8 @@ public class review_point : MonoBehaviour
         GetComponent<SkeletonGraphic>().skeletonDataAsset = Resources.Load("spine/naodong/" + spine, typeof(SkeletonDataAsset)) as SkeletonDataAsset;
         lzhspine.change_anim_ui2(GetComponent<SkeletonGraphic>(), GetComponent<SkeletonGraphic>().skeletonDataAsset, "idle", true);
         transform.Find("Text").gameObject.GetComponent<Text>().text = level.ToString();
-        // Each call to init adds another listener, so calling it twice on one object spends
-        // potential twice per click.
+        // A merge calls init again on the surviving tile, so its old listener is dropped first.
+        GetComponent<Button>().onClick.RemoveAllListeners();
         GetComponent<Button>().onClick.AddListener(() =>
         {
             // Clicks are ignored while the panel is combining points.

@@ -1,0 +1,14 @@
+/// <summary>
+/// A pair of values.
+/// </summary>
+public class ew<T1, T2>
+{
+    public T1 x;
+    public T2 y;
+
+    public ew(T1 x, T2 y)
+    {
+        this.x = x;
+        this.y = y;
+    }
+}
