@@ -1,0 +1,151 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// The week's contests: the face duel, the class election, the essay, the revision and the
+/// talent show.
+/// </summary>
+public class ContestTests : GameTest
+{
+    const string Main = "Canvas/Panel_mainMenu(Clone)";
+    const string Plan = Main + "/Panel_plan(Clone)";
+    const string Choose = "Canvas/actions/1";
+    const string Fight = "Canvas/actions/Panel_fight(Clone)";
+    const string Chat = "Canvas/chat/PanelGameObject(Clone)";
+
+    void NewGame()
+    {
+        Run("call Canvas/gatemenu gatemenu.open_restart");
+        Run("type Canvas/gatemenu/Panel_restart(Clone)/Panel/InputField/Text Smith");
+        Run("call Canvas/gatemenu/Panel_restart(Clone) Panel_restart.restart");
+        record_manager.InstanceManagerRecord.CurrentRecord.playerSex = 1;
+        Run("call Canvas/Panel_newgame(Clone) panel_startgames.begin");
+        Run("wait 0.3");
+        player_data.Instance.Potentiality = 0;
+        MessageCenter.sendMessage("refresh_ui_data");
+        Run("wait 0.1");
+    }
+
+    /// <summary>
+    /// Plays the week after the given round, which queues that week's actions.
+    /// </summary>
+    void PlayWeekAfter(int round)
+    {
+        Run("type " + Main + "/CurrentRound/InputField " + round);
+        Run("click " + Main + "/CurrentRound");
+        Run("click " + Main + "/plan_button");
+        Run("wait 0.3");
+        for (int i = 0; i < 6; i++)
+            Run("click " + Plan + "/info/Button_Arrange");
+        Run("call " + Plan + "/Panel/Button_start NextRound.buttonclick");
+        Run("wait 0.2");
+    }
+
+    /// <summary>
+    /// Reads every chat line to its end and clicks on until no chat is left.
+    /// </summary>
+    void Chats()
+    {
+        for (int i = 0; i < 400 && Find(Chat) != null; i++)
+        {
+            if (Find(Chat + "/next").activeSelf)
+                Run("click " + Chat);
+            Run("wait 0.2");
+        }
+    }
+
+    void WaitFor(string path)
+    {
+        for (int i = 0; i < 200 && Find(path) == null; i++)
+            Run("wait 0.2");
+    }
+
+    void Learn(params int[] tricks)
+    {
+        foreach (int id in tricks)
+            trick_manager.InstanceManager.LearnedTricks.Add(id, trick.create(id));
+    }
+
+    /// <summary>
+    /// Opens the duel of the last round with the tricks learned, and waits for the first choice.
+    /// </summary>
+    void StartDuel()
+    {
+        PlayWeekAfter(23);
+        Run("click Canvas/actions/list/1");
+        Run("click " + Choose + "/confirm");
+        WaitFor(Fight + "/list/" + trick_manager.InstanceManager.LearnedTricks.Keys.First());
+    }
+
+    /// <summary>
+    /// Picks the first trick offered (or the helpless option) in each round left.
+    /// </summary>
+    void DuelRounds()
+    {
+        for (int i = 0; i < 200 && Find(Fight) != null; i++)
+        {
+            Transform list = Find(Fight + "/list").transform;
+            if (list.childCount > 0)
+                Run("click " + Fight + "/list/" + list.GetChild(0).name);
+            Run("wait 0.5");
+        }
+    }
+
+    [Fact]
+    public void Duel_choice_shows_at_most_nine_tricks_and_allows_one_reshuffle()
+    {
+        NewGame();
+        Learn(8010002, 8010003, 8010004, 8010005, 8010006, 8010007, 8010008, 8010009, 8010010);
+        PlayWeekAfter(23);
+        Run("click Canvas/actions/list/1");
+        Assert.Empty(action_manager.Instance.FacefightList);
+        Assert.Equal(9, Find(Choose + "/list").transform.childCount);
+        Run("click " + Choose + "/change");
+        Run("click " + Choose + "/change");
+        Assert.Single(Log, l => l.Contains(ReadXml.GetString("Fight_NoEnoughTime")));
+        Run("click " + Choose + "/confirm");
+        Run("wait 0.1");
+        Assert.Null(Find(Choose));
+        Assert.Equal(9, Find(Fight).GetComponent<panel_fight>().finalList.Count);
+    }
+
+    [Fact]
+    public void Duel_knockout_in_round_five_pays_face_once()
+    {
+        NewGame();
+        Learn(8010002, 8010003, 8010004, 8010005);
+        float face = player_data.Instance.Face;
+        StartDuel();
+        DuelRounds();
+        Assert.Null(Find(Fight));
+        Assert.Equal(face + 30, player_data.Instance.Face);
+        Assert.Contains(Log, l => l.Contains(ReadXml.GetString("Fight_Win")));
+    }
+
+    [Fact]
+    public void Duel_without_knockout_pays_the_difference_after_round_five()
+    {
+        NewGame();
+        float face = player_data.Instance.Face;
+        StartDuel();
+        DuelRounds();
+        Assert.Null(Find(Fight));
+        Assert.Equal(face + 30 - 80, player_data.Instance.Face);
+        Assert.Contains(Log, l => l.Contains(ReadXml.GetString("Fight_LittleFail")));
+    }
+
+    [Fact]
+    public void Running_from_the_duel_starts_its_chat_and_closes_the_duel_after_it()
+    {
+        NewGame();
+        float face = player_data.Instance.Face;
+        StartDuel();
+        Run("click " + Fight + "/runaway");
+        Assert.NotNull(Find(Fight));
+        Chats();
+        Assert.Null(Find(Fight));
+        Assert.Equal(face, player_data.Instance.Face);
+    }
+}
