@@ -148,4 +148,38 @@ public class ContestTests : GameTest
         Assert.Null(Find(Fight));
         Assert.Equal(face, player_data.Instance.Face);
     }
+
+    [Fact]
+    public void Election_runs_three_candidates_turns_and_a_win_pays_wisdom_and_the_achievement()
+    {
+        const string Election = "Canvas/Panel_candidate(Clone)";
+        NewGame();
+        player_data.Instance.Charm = 100000;
+        PlayWeekAfter(14);
+        float wisdom = player_data.Instance.Wisdom;
+        Run("click Canvas/actions/list/candidate(Clone)");
+        Run("wait 2.5");
+        int moves = 0;
+        for (int i = 0; i < 100 && Find(Election) != null; i++)
+        {
+            Chats();
+            if (Find(Election) == null)
+                break;
+            if (Find(Election + "/Panel/player3/trigger_list").activeSelf)
+            {
+                candidate[] all = Enumerable.Range(1, 3).Select(n => Find(Election + "/Panel/player" + n).GetComponent<candidate>()).ToArray();
+                Assert.Equal(all[2].masses / (float)all.Sum(c => c.masses), Find(Election + "/Panel/player3/masses").GetComponent<Slider>().value, 3);
+                Run("click " + Election + "/Panel/player3/trigger_list/Item_method(Clone)/Text");
+                moves++;
+            }
+            else
+                Run("click " + Election + "/Mask");
+            Run("wait 5");
+        }
+        Assert.Null(Find(Election));
+        Assert.Equal(5, moves);
+        Assert.Equal(wisdom + 20 * 15, player_data.Instance.Wisdom);
+        Assert.Equal(1, player_data.Instance.candidateCount);
+        Assert.Contains("Achievement: Class cadre", Log);
+    }
 }
