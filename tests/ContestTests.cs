@@ -182,4 +182,55 @@ public class ContestTests : GameTest
         Assert.Equal(1, player_data.Instance.candidateCount);
         Assert.Contains("Achievement: Class cadre", Log);
     }
+
+    [Fact]
+    public void Essay_picks_element_and_style_writes_forty_seconds_and_its_rank_pays_wisdom()
+    {
+        const string Essay = "Canvas/Panel_composition(Clone)";
+        NewGame();
+        player_data.Instance.Iq = player_data.Instance.Eq = player_data.Instance.Imagination = player_data.Instance.Memory = 100000;
+        PlayWeekAfter(15);
+        float wisdom = player_data.Instance.Wisdom;
+        Run("click Canvas/actions/list/composition(Clone)");
+        Chats();
+        Run("wait 0.3");
+        Assert.Equal(3, Find(Essay + "/buttons").transform.childCount);
+        Run("click " + Essay + "/buttons/" + Find(Essay + "/buttons").transform.GetChild(0).name);
+        Run("wait 0.3");
+        Chats();
+        Run("wait 0.3");
+        Run("click " + Essay + "/buttons/" + Find(Essay + "/buttons").transform.GetChild(0).name);
+        Run("wait 0.3");
+        Chats();
+        Run("wait 39");
+        Assert.Null(Find(Chat));
+        Run("wait 1.2");
+        Panel_composite essay = Find(Essay).GetComponent<Panel_composite>();
+        int score = essay.Logic + essay.Imagination + essay.Conception + essay.Skill;
+        int rank = new[] { 500, 1000, 1800, 2800 }.Count(min => score > min);
+        Assert.Equal(4, rank);
+        Chats();
+        Assert.Null(Find(Essay));
+        Assert.Equal(wisdom + 1000, player_data.Instance.Wisdom);
+        Assert.Equal(1, player_data.Instance.compositionCount);
+        Assert.Contains("Achievement: No first", Log);
+    }
+
+    [Fact]
+    public void Essay_starts_every_value_at_zero_and_a_caught_inspiration_removes_every_other()
+    {
+        NewGame();
+        Panel_composite essay = Object.Instantiate(Resources.Load<GameObject>("UIpanel/Panel_composition"), Find("Canvas").transform).GetComponent<Panel_composite>();
+        essay.id = 1;
+        essay.Logic = 7;
+        essay.init();
+        Assert.Equal("0", essay.LogicText.text);
+        essay.create_inspiration();
+        essay.create_inspiration();
+        Transform list = essay.ListGameObject.transform;
+        list.GetChild(1).name = list.GetChild(0).name;
+        Run("click Canvas/Panel_composition(Clone)/list/" + list.GetChild(0).name);
+        Run("wait 0.1");
+        Assert.Equal(1, list.childCount);
+    }
 }
