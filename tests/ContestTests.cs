@@ -233,4 +233,42 @@ public class ContestTests : GameTest
         Run("wait 0.1");
         Assert.Equal(1, list.childCount);
     }
+
+    /// <summary>
+    /// Gives the revision's tiles these ids, in order, and waits for the panel to take them in.
+    /// </summary>
+    void SetTiles(panel_review review, params int[] ids)
+    {
+        for (int i = 0; i < 40 && review.is_doing_conbine; i++)
+            Run("wait 0.2");
+        for (int i = 0; i < ids.Length; i++)
+            review.ListGameObject.transform.GetChild(i).GetComponent<review_point>().init(ids[i]);
+        Run("wait 1");
+    }
+
+    [Fact]
+    public void Revision_merges_three_tiles_each_click_costs_two_and_a_question_pays_its_wisdom()
+    {
+        const string Review = "Canvas/lifeprocess_manager/Panel_review(Clone)";
+        NewGame();
+        PlayWeekAfter(12);
+        player_data.Instance.Potentiality = 50;
+        Run("click " + Main + "/bg/stage/player");
+        Run("wait 2");
+        panel_review review = Find(Review).GetComponent<panel_review>();
+        Transform list = review.ListGameObject.transform;
+        SetTiles(review, 1001, 1001, 1001, 2001, 1001, 2001, 1001, 2001, 1001);
+        Assert.Equal(1002, list.GetChild(0).GetComponent<review_point>().id);
+        float potential = player_data.Instance.Potentiality;
+        Run("click " + Review + "/Panel/list/review_point(Clone)");
+        Assert.Equal(potential - 2, player_data.Instance.Potentiality);
+
+        int[] needs = review.transform.Find("need1").GetComponentsInChildren<review_point>().Select(p => p.id).ToArray();
+        SetTiles(review, needs.Concat(Enumerable.Range(needs.Length, 9 - needs.Length).Select(k => k % 2 == 0 ? 1001 : 2001)).ToArray());
+        GameObject answer = ((GameObject[])typeof(panel_review).GetField("answers", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(review))[0];
+        int reward = int.Parse(ReadXml.GetData("review_question", int.Parse(answer.name)).GetString("reward"));
+        float wisdom = player_data.Instance.Wisdom;
+        EngineLoop.Click(answer);
+        Assert.Equal(wisdom + reward, player_data.Instance.Wisdom);
+    }
 }
