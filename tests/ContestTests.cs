@@ -271,4 +271,53 @@ public class ContestTests : GameTest
         EngineLoop.Click(answer);
         Assert.Equal(wisdom + reward, player_data.Instance.Wisdom);
     }
+
+    const string Show = "Canvas/Panel_starshow(Clone)";
+
+    [Fact]
+    public void Talent_show_scores_the_picked_trick_and_pays_the_award_of_its_threshold()
+    {
+        NewGame();
+        Learn(8010004);
+        player_data.Instance.Iq = player_data.Instance.Charm = player_data.Instance.Imagination = player_data.Instance.Memory = 4000;
+        PlayWeekAfter(11);
+        float wisdom = player_data.Instance.Wisdom, face = player_data.Instance.Face;
+        Run("click Canvas/actions/list/starshow(Clone)");
+        Run("wait 0.1");
+        Transform list = Find(Show + "/Panel/list").transform;
+        Assert.Equal(2, list.childCount);
+        EngineLoop.Click(list.Cast<Transform>().First(t => t.GetComponent<trick>().id == 8010004).gameObject);
+        Run("click " + Show + "/Panel_confirm(Clone)/Button");
+        int score = list.GetComponent<starshow_trick>().myscore;
+        Assert.True(score > 90);
+        for (int i = 0; i < 40 && Find(Show) != null; i++)
+        {
+            Chats();
+            Run("wait 0.5");
+        }
+        Assert.Null(Find(Show));
+        Assert.Equal(wisdom + 500, player_data.Instance.Wisdom);
+        Assert.Equal(face + 200, player_data.Instance.Face);
+        Assert.Equal(1, player_data.Instance.starBigAwardCount);
+        Assert.Contains("Achievement: Who are you?", Log);
+        Assert.Contains(Find("Canvas/emailbox").transform.Cast<Transform>(), t => t.GetComponent<Text>().text == ReadXml.GetString("StartTrick_Reward2"));
+    }
+
+    [Fact]
+    public void Giving_up_the_talent_show_asks_first()
+    {
+        NewGame();
+        PlayWeekAfter(11);
+        Run("click Canvas/actions/list/starshow(Clone)");
+        Run("wait 0.1");
+        Run("click " + Show + "/Button");
+        Assert.Equal(ReadXml.GetString("StartTrick_GiveUp"), Find(Show + "/Panel_confirm(Clone)/Text").GetComponent<Text>().text);
+        Run("click " + Show + "/Panel_confirm(Clone)/close");
+        Run("wait 0.1");
+        Assert.NotNull(Find(Show + "/Panel/list"));
+        Run("click " + Show + "/Button");
+        Run("click " + Show + "/Panel_confirm(Clone)/Button");
+        Run("wait 0.1");
+        Assert.Null(Find(Show));
+    }
 }
