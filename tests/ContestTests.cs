@@ -124,16 +124,22 @@ public class ContestTests : GameTest
         Assert.Contains(Log, l => l.Contains(ReadXml.GetString("Fight_Win")));
     }
 
-    [Fact]
-    public void Duel_without_knockout_pays_the_difference_after_round_five()
+    [Theory]
+    [InlineData(0, -50)]
+    [InlineData(3, 10)]
+    public void Duel_without_knockout_pays_the_difference_after_round_five(int learned, int paid)
     {
         NewGame();
+        Learn(new[] { 8010002, 8010003, 8010004 }.Take(learned).ToArray());
         float face = player_data.Instance.Face;
         StartDuel();
         DuelRounds();
         Assert.Null(Find(Fight));
-        Assert.Equal(face + 30 - 80, player_data.Instance.Face);
-        Assert.Contains(Log, l => l.Contains(ReadXml.GetString("Fight_LittleFail")));
+        Assert.Equal(face + paid, player_data.Instance.Face);
+        if (paid < 0)
+            Assert.Contains(Log, l => l.Contains(ReadXml.GetString("Fight_LittleFail")));
+        else
+            Assert.Equal("+" + paid, Find("Canvas/Panel_reward(Clone)/Amount").GetComponent<Text>().text);
     }
 
     [Fact]
