@@ -13,7 +13,6 @@ public class ContestTests : GameTest
     const string Plan = Main + "/Panel_plan(Clone)";
     const string Choose = "Canvas/actions/1";
     const string Fight = "Canvas/actions/Panel_fight(Clone)";
-    const string Chat = "Canvas/chat/PanelGameObject(Clone)";
 
     void NewGame()
     {
@@ -43,15 +42,20 @@ public class ContestTests : GameTest
         Run("wait 0.2");
     }
 
+    GameObject ChatBox()
+    {
+        return Find("Canvas/chat").transform.Cast<Transform>().Select(t => t.gameObject).LastOrDefault(g => g.name.EndsWith("(Clone)"));
+    }
+
     /// <summary>
     /// Reads every chat line to its end and clicks on until no chat is left.
     /// </summary>
     void Chats()
     {
-        for (int i = 0; i < 400 && Find(Chat) != null; i++)
+        for (int i = 0; i < 400 && ChatBox() != null; i++)
         {
-            if (Find(Chat + "/next").activeSelf)
-                Run("click " + Chat);
+            if (ChatBox().transform.Find("next").gameObject.activeSelf)
+                EngineLoop.Click(ChatBox());
             Run("wait 0.2");
         }
     }
@@ -209,7 +213,7 @@ public class ContestTests : GameTest
         Run("wait 0.3");
         Chats();
         Run("wait 39");
-        Assert.Null(Find(Chat));
+        Assert.Null(ChatBox());
         Run("wait 1.2");
         Panel_composite essay = Find(Essay).GetComponent<Panel_composite>();
         int score = essay.Logic + essay.Imagination + essay.Conception + essay.Skill;
