@@ -119,23 +119,24 @@ public class SidePanelTests : SidePanelTest
         Run("click " + Skills + "/mask/Button_skilltree/Button_trick");
         string book = "Canvas/chat/Panel_trick(Clone)";
         string list = book + "/mask/scroll/list";
-        Assert.Equal(new[] { "Cartwheel", "Abacus flash", "Loud cry" }, Find(list).transform.Cast<Transform>().Select(t => t.Find("Text").GetComponent<UnityEngine.UI.Text>().text));
+        int all = ReadXml.GetIDList("trick").Count;
+        Assert.Equal(new[] { "Cartwheel", "Abacus flash", ReadXml.GetData("trick", DEF.BoyStartSkill).GetString("name") }, Find(list).transform.Cast<Transform>().Select(t => t.Find("Text").GetComponent<UnityEngine.UI.Text>().text));
         Assert.Equal("9" + ReadXml.GetString("Round"), Text(list + "/Item_trick(Clone)/lefttime"));
 
         Run("click " + book + "/Button");
         string map = book + "/Panel_trickmap(Clone)";
         Assert.Equal(12, Find(map + "/list").transform.childCount);
         Assert.Equal("1/2", Text(map + "/Text"));
-        Assert.Equal(string.Format(ReadXml.GetString("Trick_MapComplete"), 6.67, 1, 15), Text(map + "/percent"));
+        Assert.Equal(string.Format(ReadXml.GetString("Trick_MapComplete"), System.Math.Round(100.0f / all, 2), 1, all), Text(map + "/percent"));
         Run("click " + map + "/next");
         Run("click " + map + "/next");
         Assert.Equal("2/2", Text(map + "/Text"));
-        Assert.Equal(3, Find(map + "/list").transform.childCount);
+        Assert.Equal(all - 12, Find(map + "/list").transform.childCount);
 
-        Rec.round_current = 6;
+        Rec.round_current = 12;
         Run("call Canvas/trick trick_manager.trick_delete");
         Run("wait 0.1");
-        Assert.Equal(new[] { 6202, 6201 }, trick_manager.InstanceManager.TricksrankInts);
+        Assert.Equal(new[] { 6201, DEF.BoyStartSkill }, trick_manager.InstanceManager.TricksrankInts);
         Assert.Equal(2, Find(list).transform.childCount);
         Assert.True(Fed("Trick_CantWinFace"));
         NoErrors();
