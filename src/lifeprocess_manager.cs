@@ -106,6 +106,10 @@ public class lifeprocess_manager : MonoBehaviour
         rec.AlreadyIds = new List<int>(facereward_manager.InstanceFacerewardManager.AlreadyIds);
         rec.StoryeventList = storyevent_manager.InstanceManager.MainDictionary.Keys.ToList();
         rec.GirlsDictionary = new Dictionary<int, int>(girlmanager.InstanceGirlmanager.GirlsDictionary);
+        rec.LearnedskillList = skill_manager.InstanceManager.LearnedDictionary.Keys.ToList();
+        rec.UnlockskillList = skill_manager.InstanceManager.UnlockDictionary.Keys.ToList();
+        rec.TaskList = task_manager.InstancManager.TaskDictionary.Keys.ToList();
+        rec.LearnedTrickList = trick_manager.InstanceManager.LearnedTricks.Keys.ToList();
         if (!record_manager.InstanceManagerRecord.IsBoy())
         {
             rec.BoysDictionary = new Dictionary<int, BoyRecord>(BoysManager.Instance.BoysDictionary);

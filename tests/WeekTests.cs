@@ -214,6 +214,8 @@ public class WeekTests : GameTest
     public void The_week_is_saved_and_the_game_continues_after_a_restart()
     {
         NewGame();
+        Run("wait 0.6");
+        Run("click " + Main + "/guide_player(Clone)/0");
         Dig();
         PlayWeek();
         Restart();
@@ -224,6 +226,7 @@ public class WeekTests : GameTest
         Assert.Equal(2, player_data.Instance.Round_current);
         Assert.Equal(12, player_data.Instance.Iq);
         Assert.True(Find(Main + "/plan_button").activeSelf);
+        Assert.True(task_manager.InstancManager.TaskDictionary.ContainsKey(1001));
     }
 
     [Fact]
