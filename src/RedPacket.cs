@@ -280,12 +280,12 @@ public class RedPacket : MonoBehaviour
 
     private void decline()
     {
-        // Cuts tap strength back down to the 0.05 base after a burst of taps. The Min keeps it
-        // from dropping below 0.05.
+        // Cuts tap strength back down to the 0.05 base after a burst of taps, 0.018 a frame. The
+        // Max keeps it from dropping below 0.05.
         if (Slider_add_base > 0.05f)
         {
             Slider_add_base -= 0.018f;
-            Slider_add_base = Mathf.Min(0.05f, Slider_add_base);
+            Slider_add_base = Mathf.Max(0.05f, Slider_add_base);
         }
         if (mySlider.value > 0)
         {

@@ -106,6 +106,7 @@ public class lifeprocess_manager : MonoBehaviour
         rec.AlreadyIds = new List<int>(facereward_manager.InstanceFacerewardManager.AlreadyIds);
         rec.StoryeventList = storyevent_manager.InstanceManager.MainDictionary.Keys.ToList();
         rec.GirlsDictionary = new Dictionary<int, int>(girlmanager.InstanceGirlmanager.GirlsDictionary);
+        rec.BoughtList = new List<int>(shop.InstanceShop.BoughtList);
         record_manager.InstanceManagerRecord.save_data();
     }
 }

@@ -105,6 +105,7 @@ public class record
     public List<int> NatureList;
     public List<int> WorksList;//记录作品
     public List<int> BoughtList;
+    public List<int> MyworkInts;
     public List<int> RecordcomedyInts;
     private List<int> specialComedyInts;
     /// <summary>

@@ -115,6 +115,7 @@ public class record_manager
         rec.NatureList = new List<int>();
         rec.WorksList = new List<int>();
         rec.BoughtList = new List<int>();
+        rec.MyworkInts = new List<int>();
         rec.RecordcomedyInts = new List<int>();
         rec.SpecialComedyInts = new List<int>();
         if (rec.RecordTrickDictionary == null)

@@ -12,8 +12,7 @@ public class shop : MonoBehaviour
     private List<int> boughtList;
     public List<int> BoughtList
     {
-        // Copied once from the save record on first access; later changes to this list do not
-        // touch the record.
+        // Copied once from the save record on first access; the week's save copies it back.
         get
         {
             if (boughtList == null)

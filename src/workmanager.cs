@@ -1,7 +1,8 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// The jobs the player can take, opened by effects.
+/// The jobs the player can take, opened by effects; they belong to the current record, so they
+/// are saved with it and a new child starts with none.
 /// </summary>
 public class workmanager
 {
@@ -17,5 +18,5 @@ public class workmanager
         }
     }
 
-    public List<int> MyworkInts = new List<int>();
+    public List<int> MyworkInts { get { return record_manager.InstanceManagerRecord.CurrentRecord.MyworkInts; } }
 }

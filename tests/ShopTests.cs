@@ -1,0 +1,88 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// Spending and earning: the shop, the lottery, the jobs, the red packet tug and the music player.
+/// </summary>
+public class ShopTests : GameTest
+{
+    const string Main = "Canvas/Panel_mainMenu(Clone)";
+    const string Shop = Main + "/panel_shop(Clone)";
+    const string Slots = Shop + "/mask/Rect/list";
+    const string Lottery = Main + "/Panel_Lottery(Clone)";
+    const string Plan = Main + "/Panel_plan(Clone)";
+    const string Chat = "Canvas/chat/Panel_chat(Clone)";
+
+    /// <summary>
+    /// A new son's save on the main screen in the given round, with the week's potential spent.
+    /// </summary>
+    void NewGame(int round)
+    {
+        Run("call Canvas/gatemenu gatemenu.open_restart");
+        Run("type Canvas/gatemenu/Panel_restart(Clone)/Panel/InputField/Text Smith");
+        Run("call Canvas/gatemenu/Panel_restart(Clone) Panel_restart.restart");
+        record_manager.InstanceManagerRecord.CurrentRecord.playerSex = 1;
+        Run("call Canvas/Panel_newgame(Clone) panel_startgames.begin");
+        Run("wait 0.3");
+        player_data.Instance.Potentiality = 0;
+        MessageCenter.sendMessage("refresh_ui_data");
+        Run("wait 0.1");
+        Run("type " + Main + "/CurrentRound/InputField " + round);
+        Run("click " + Main + "/CurrentRound");
+    }
+
+    void PlayWeek()
+    {
+        Run("click " + Main + "/plan_button");
+        Run("wait 0.3");
+        for (int i = 0; i < 6; i++)
+            Run("click " + Plan + "/info/Button_Arrange");
+        Run("call " + Plan + "/Panel/Button_start NextRound.buttonclick");
+        Run("wait 0.2");
+    }
+
+    string[] Offered()
+    {
+        return Find(Slots).transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.name).ToArray();
+    }
+
+    bool Tipped(string key)
+    {
+        return Log.Any(l => l.Contains(ReadXml.GetString(key)));
+    }
+
+    [Fact]
+    public void Shop_offers_by_round_sex_and_purchases_and_buying_spends_and_applies_the_item()
+    {
+        NewGame(8);
+        PlayWeek();
+        Assert.True(Find(Main + "/button_shop").activeSelf);
+        player_data.Instance.Money = 60;
+        Run("click " + Main + "/button_shop");
+        Run("wait 0.1");
+        Assert.Equal(new[] { "701001", "701006", "701002", "701003", "701010", "701004" }, Offered());
+        Run("click " + Slots + "/701002");
+        Assert.Equal(40, player_data.Instance.Money);
+        Assert.Contains(lifeprocess_manager.InstanceLifeprocessManager.CurrentLifeprocesseslList, p => p.Name == "Kite flying");
+        Assert.NotNull(Find(Slots + "/701002/soldout(Clone)"));
+        Run("click " + Slots + "/701002");
+        Assert.True(Tipped("Shop_BuyOnce"));
+        Assert.Equal(40, player_data.Instance.Money);
+        Run("click " + Slots + "/701003");
+        Assert.True(skill_manager.InstanceManager.UnlockDictionary.ContainsKey(8020001));
+        Assert.Equal("Chess set", Find(Shop + "/info/name").GetComponent<Text>().text);
+        Run("click " + Slots + "/701001");
+        Assert.Equal(1, player_data.Instance.Charm);
+        Run("click " + Slots + "/701004");
+        Assert.True(Tipped("Shop_MoneyNotEnough"));
+        Assert.Equal(5, player_data.Instance.Money);
+        Run("click " + Shop + "/Button");
+        PlayWeek();
+        Assert.Equal(new[] { 701002, 701003 }, record_manager.InstanceManagerRecord.CurrentRecord.BoughtList);
+        Run("click " + Main + "/button_shop");
+        Run("wait 0.1");
+        Assert.Equal(new[] { "701001", "701006", "701004" }, Offered());
+    }
+}
