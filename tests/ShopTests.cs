@@ -85,4 +85,42 @@ public class ShopTests : GameTest
         Run("wait 0.1");
         Assert.Equal(new[] { "701001", "701006", "701004" }, Offered());
     }
+
+    [Fact]
+    public void Lottery_ticket_costs_its_price_and_the_draw_pays_from_the_pot_when_claimed()
+    {
+        NewGame(9);
+        PlayWeek();
+        player_data.Instance.Money = 30;
+        Run("click " + Main + "/button_shop");
+        Assert.Equal("lottery", Find(Shop + "/Image_Lottery").GetComponent<Image>().sprite.name);
+        Run("click " + Shop + "/Image_Lottery");
+        Run("click " + Lottery + "/UpBg/Buy");
+        Assert.Contains(Log, l => l.Contains(string.Format(ReadXml.GetString("Lottery_MoneyNotEnough"), 40)));
+        Assert.Null(player_data.Instance.lotteryNum);
+        player_data.Instance.Money = 100;
+        Random.InitState(2);
+        Run("click " + Lottery + "/UpBg/Buy");
+        Assert.Equal(60, player_data.Instance.Money);
+        int[] mine = player_data.Instance.lotteryNum;
+        int matches = mine.Count(n => player_data.Instance.lotteryRewardNum.Contains(n));
+        Run("wait 2.1");
+        Assert.True(Find(Lottery + "/UpBg/Brought").activeSelf);
+        Run("click " + Lottery + "/Close");
+        Run("click " + Shop + "/Button");
+        PlayWeek();
+        Assert.Equal(mine, player_data.Instance.lotteryNum);
+        int money = player_data.Instance.Money;
+        Run("click " + Main + "/button_shop");
+        Assert.Equal("lottery_open", Find(Shop + "/Image_Lottery").GetComponent<Image>().sprite.name);
+        Run("click " + Shop + "/Image_Lottery");
+        Assert.Null(player_data.Instance.lotteryNum);
+        Assert.Equal(money + Mathf.CeilToInt(400 * new[] { 0, 0.1f, 0.25f, 0.5f, 1 }[matches]), player_data.Instance.Money);
+        Run("wait 4");
+        Assert.Equal(ReadXml.GetData("chat", 80004 - matches).GetString("text"), Find(Chat + "/Text").GetComponent<Text>().text);
+        Run("click " + Chat);
+        Assert.Equal("+100", Find("Canvas/Panel_reward(Clone)/Amount").GetComponent<Text>().text);
+        Assert.Equal(0, player_data.Instance.lotteryCount);
+        Assert.False(Find(Shop + "/Image_Lottery").activeSelf);
+    }
 }
