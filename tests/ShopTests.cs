@@ -123,4 +123,36 @@ public class ShopTests : GameTest
         Assert.Equal(0, player_data.Instance.lotteryCount);
         Assert.False(Find(Shop + "/Image_Lottery").activeSelf);
     }
+
+    [Fact]
+    public void Work_lists_the_jobs_spends_potential_to_start_and_pays_by_the_multiplier()
+    {
+        NewGame(11);
+        PlayWeek();
+        effect_data.Instance.Effect(503);
+        effect_data.Instance.Effect(504);
+        Run("call " + Main + "/facereward facereward_manager.open_panel");
+        Run("click " + Main + "/facereward/Panel_facereward(Clone)/Button_work");
+        string board = Main + "/facereward/panel_work(Clone)";
+        Assert.Equal(new[] { "1", "2" }, Find(board + "/mask/Rect/list").transform.Cast<Transform>().Select(t => t.name));
+        Assert.Equal("Lemonade stand", Find(board + "/info/name").GetComponent<Text>().text);
+        player_data.Instance.Potentiality = 4;
+        Run("click " + board + "/info/Button");
+        Assert.True(Tipped("Work_PotentialityNotEnough"));
+        Assert.Null(Find(board + "/panel_working(Clone)"));
+        player_data.Instance.Potentiality = 20;
+        Run("click " + board + "/info/Button");
+        Assert.Equal(15, player_data.Instance.Potentiality);
+        panel_working working = Find(board + "/panel_working(Clone)").GetComponent<panel_working>();
+        int money = player_data.Instance.Money;
+        Run("wait 9.5");
+        Assert.Equal(money, player_data.Instance.Money);
+        Run("wait 1");
+        Assert.True(working.Para > 1);
+        Assert.Equal(money + Mathf.CeilToInt(20 * working.Para), player_data.Instance.Money);
+        Run("wait 1.1");
+        Run("click " + board + "/panel_working(Clone)");
+        Assert.Null(Find(board + "/panel_working(Clone)"));
+        Assert.False(panel_work.InstancePanelWork.isWorking);
+    }
 }
