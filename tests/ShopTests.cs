@@ -155,4 +155,55 @@ public class ShopTests : GameTest
         Assert.Null(Find(board + "/panel_working(Clone)"));
         Assert.False(panel_work.InstancePanelWork.isWorking);
     }
+
+    [Fact]
+    public void Red_packet_is_two_rounds_of_taps_a_loss_chats_and_a_win_pays_with_its_achievement()
+    {
+        NewGame(15);
+        PlayWeek();
+        Run("click Canvas/actions/list/redpacket(Clone)");
+        const string Packet = "Canvas/Panel_redpacket(Clone)";
+        RedPacket packet = Find(Packet).GetComponent<RedPacket>();
+        Slider bar = Find(Packet + "/Image_Bg/Slider").GetComponent<Slider>();
+        System.Reflection.FieldInfo strength = typeof(RedPacket).GetField("Slider_add_base", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+        int money = player_data.Instance.Money;
+        Run("wait 5");
+        Run("click " + Chat);
+        Run("wait 5.5");
+        Assert.Equal("Luck comes in", Find(Packet + "/Couplet/Text_Left").GetComponent<Text>().text);
+        Run("click " + Chat);
+        Run("wait 1.1");
+        // Left alone, the bar slides to the bottom: mom keeps the packet.
+        Run("wait 10");
+        Assert.Equal(ReadXml.GetData("chat", 73001).GetString("text"), Find(Chat + "/Text").GetComponent<Text>().text);
+        Assert.Equal(money, player_data.Instance.Money);
+        Run("click " + Chat);
+        Run("wait 4");
+        Run("click " + Chat);
+        Run("wait 1.1");
+        Run("click " + Packet + "/Image_Bg");
+        float tapped = (float)strength.GetValue(packet);
+        Assert.True(tapped > 0.05f);
+        Run("wait 0.03");
+        Assert.Equal(tapped - 0.018f, (float)strength.GetValue(packet), 4);
+        Run("wait 0.3");
+        Assert.Equal(0.05f, (float)strength.GetValue(packet));
+        for (int frame = 0, last = 0; frame < 16 * 30 && Find(Packet + "/Image_Bg").activeSelf; frame++)
+        {
+            if (bar.value < 0.45f && frame - last >= 10)
+            {
+                Run("click " + Packet + "/Image_Bg");
+                last = frame;
+            }
+            else
+                Run("wait 0.03");
+        }
+        Run("wait 5");
+        Assert.Equal("+80", Find(Packet + "/Panel_reward(Clone)/Amount").GetComponent<Text>().text);
+        Assert.Equal(money + 80, player_data.Instance.Money);
+        Assert.Contains("Achievement: Red envelope", Log);
+        Run("click " + Packet + "/Panel_reward(Clone)/Close");
+        Run("wait 0.1");
+        Assert.Null(Find(Packet));
+    }
 }
