@@ -206,4 +206,45 @@ public class ShopTests : GameTest
         Run("wait 0.1");
         Assert.Null(Find(Packet));
     }
+
+    [Fact]
+    public void Music_player_pauses_the_background_music_resumes_it_and_changes_track()
+    {
+        Run("call Canvas/gatemenu gatemenu.open_restart");
+        Run("type Canvas/gatemenu/Panel_restart(Clone)/Panel/InputField/Text Smith");
+        Run("call Canvas/gatemenu/Panel_restart(Clone) Panel_restart.restart");
+        record_manager.InstanceManagerRecord.CurrentRecord.round_current = 14;
+        record_manager.InstanceManagerRecord.CurrentRecord.backgroundIndex = 2;
+        Run("call Canvas/Panel_newgame(Clone) panel_startgames.begin");
+        Run("wait 0.3");
+        const string Kuwo = Main + "/bg/stage/Kuwo(Clone)";
+        AudioSource bgm = audio_manager.InstanceAudioManager.bgmSource;
+        AudioSource player = Find(Kuwo + "/Audio Source").GetComponent<AudioSource>();
+        Assert.True(bgm.isPlaying);
+        // Pointing at the player shows its buttons; a pressed button that hides itself lets the
+        // pointer leave the player, which hides them again.
+        void Press(string button)
+        {
+            Run("click " + Kuwo + "/Spine");
+            Run("click " + Kuwo + "/Buttons/" + button);
+        }
+        Press("Play");
+        Assert.False(bgm.isPlaying);
+        Assert.True(player.isPlaying);
+        string track = player.clip.name;
+        Assert.StartsWith("Kuwo_", track);
+        Press("Pause");
+        Assert.True(bgm.isPlaying);
+        Assert.False(player.isPlaying);
+        Press("Play");
+        Assert.False(bgm.isPlaying);
+        Assert.Equal(track, player.clip.name);
+        Press("Next");
+        Assert.NotEqual(track, player.clip.name);
+        Assert.True(player.isPlaying);
+        Run("wait 1.1");
+        Assert.False(player.isPlaying);
+        Assert.True(bgm.isPlaying);
+        Assert.True(Find(Kuwo + "/Buttons/Play").activeSelf);
+    }
 }
