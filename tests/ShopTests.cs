@@ -16,14 +16,14 @@ public class ShopTests : GameTest
     const string Chat = "Canvas/chat/Panel_chat(Clone)";
 
     /// <summary>
-    /// A new son's save on the main screen in the given round, with the week's potential spent.
+    /// A new save of a son (sex 1) or daughter (2) on the main screen in the given round, with the week's potential spent.
     /// </summary>
-    void NewGame(int round)
+    void NewGame(int round, int sex = 1)
     {
         Run("call Canvas/gatemenu gatemenu.open_restart");
         Run("type Canvas/gatemenu/Panel_restart(Clone)/Panel/InputField/Text Smith");
         Run("call Canvas/gatemenu/Panel_restart(Clone) Panel_restart.restart");
-        record_manager.InstanceManagerRecord.CurrentRecord.playerSex = 1;
+        record_manager.InstanceManagerRecord.CurrentRecord.playerSex = sex;
         Run("call Canvas/Panel_newgame(Clone) panel_startgames.begin");
         Run("wait 0.3");
         player_data.Instance.Potentiality = 0;
@@ -78,12 +78,27 @@ public class ShopTests : GameTest
         Run("click " + Slots + "/701004");
         Assert.True(Tipped("Shop_MoneyNotEnough"));
         Assert.Equal(5, player_data.Instance.Money);
+        player_data.Instance.Money = 20;
+        Run("click " + Slots + "/701001");
+        Run("click " + Slots + "/701001");
+        Assert.True(Tipped("Shop_CantBuy"));
+        Assert.Equal(15, player_data.Instance.Money);
         Run("click " + Shop + "/Button");
         PlayWeek();
         Assert.Equal(new[] { 701002, 701003 }, record_manager.InstanceManagerRecord.CurrentRecord.BoughtList);
         Run("click " + Main + "/button_shop");
         Run("wait 0.1");
         Assert.Equal(new[] { "701001", "701006", "701004" }, Offered());
+    }
+
+    [Fact]
+    public void A_daughter_is_offered_the_doll_house_instead_of_the_robot()
+    {
+        NewGame(8, 2);
+        PlayWeek();
+        Run("click " + Main + "/button_shop");
+        Assert.Contains("701005", Offered());
+        Assert.DoesNotContain("701004", Offered());
     }
 
     [Fact]
