@@ -16,7 +16,8 @@ public class ShopTests : GameTest
     const string Chat = "Canvas/chat/Panel_chat(Clone)";
 
     /// <summary>
-    /// A new save of a son (sex 1) or daughter (2) on the main screen in the given round, with the week's potential spent.
+    /// A new save of a son (sex 1) or daughter (2) on the main screen in the given round, with the
+    /// week's potential spent.
     /// </summary>
     void NewGame(int round, int sex = 1)
     {
