@@ -110,6 +110,7 @@ public class lifeprocess_manager : MonoBehaviour
         rec.UnlockskillList = skill_manager.InstanceManager.UnlockDictionary.Keys.ToList();
         rec.TaskList = task_manager.InstancManager.TaskDictionary.Keys.ToList();
         rec.LearnedTrickList = trick_manager.InstanceManager.LearnedTricks.Keys.ToList();
+        rec.BoughtList = new List<int>(shop.InstanceShop.BoughtList);
         if (!record_manager.InstanceManagerRecord.IsBoy())
         {
             rec.BoysDictionary = new Dictionary<int, BoyRecord>(BoysManager.Instance.BoysDictionary);
