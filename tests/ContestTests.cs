@@ -16,12 +16,7 @@ public class ContestTests : GameTest
 
     void NewGame()
     {
-        Run("call Canvas/gatemenu gatemenu.open_restart");
-        Run("type Canvas/gatemenu/Panel_restart(Clone)/Panel/InputField/Text Smith");
-        Run("call Canvas/gatemenu/Panel_restart(Clone) Panel_restart.restart");
-        record_manager.InstanceManagerRecord.CurrentRecord.playerSex = 1;
-        Run("call Canvas/Panel_newgame(Clone) panel_startgames.begin");
-        Run("wait 0.3");
+        StartSave();
         player_data.Instance.Potentiality = 0;
         MessageCenter.sendMessage("refresh_ui_data");
         Run("wait 0.1");

@@ -21,12 +21,7 @@ public class CourtingTests : GameTest
     /// </summary>
     void NewGame(int sex)
     {
-        Run("call Canvas/gatemenu gatemenu.open_restart");
-        Run("type Canvas/gatemenu/Panel_restart(Clone)/Panel/InputField/Text Smith");
-        Run("call Canvas/gatemenu/Panel_restart(Clone) Panel_restart.restart");
-        record_manager.InstanceManagerRecord.CurrentRecord.playerSex = sex;
-        Run("call Canvas/Panel_newgame(Clone) panel_startgames.begin");
-        Run("wait 0.3");
+        StartSave(sex);
         player_data.Instance.Potentiality = 0;
         MessageCenter.sendMessage("refresh_ui_data");
         SetRound(13);
@@ -78,10 +73,6 @@ public class CourtingTests : GameTest
         Run("wait 0.1");
     }
 
-    string Text(string path)
-    {
-        return Find(path).GetComponent<Text>().text;
-    }
 
     bool Logged(string text)
     {

@@ -15,21 +15,12 @@ public class EndTests : GameTest
 
     void NewGame(int sex = 1)
     {
-        Run("call Canvas/gatemenu gatemenu.open_restart");
-        Run("type Canvas/gatemenu/Panel_restart(Clone)/Panel/InputField/Text Smith");
-        Run("call Canvas/gatemenu/Panel_restart(Clone) Panel_restart.restart");
-        record_manager.InstanceManagerRecord.CurrentRecord.playerSex = sex;
-        Run("call Canvas/Panel_newgame(Clone) panel_startgames.begin");
-        Run("wait 0.3");
+        StartSave(sex);
         player_data.Instance.Potentiality = 0;
         MessageCenter.sendMessage("refresh_ui_data");
         Run("wait 0.1");
     }
 
-    string Text(string path)
-    {
-        return Find(path).GetComponent<Text>().text;
-    }
 
     /// <summary>
     /// The last round's plan button, which has become the exam.

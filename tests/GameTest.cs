@@ -34,6 +34,26 @@ public abstract class GameTest : IDisposable
         Program.Start();
     }
 
+    /// <summary>
+    /// Names a new save from the title screen, sets the child's sex (1 a son, 2 a daughter) and
+    /// starts it: the loading scene, then the main screen.
+    /// </summary>
+    protected void StartSave(int sex = 1)
+    {
+        Run("call Canvas/gatemenu gatemenu.open_restart");
+        Run("type Canvas/gatemenu/Panel_restart(Clone)/Panel/InputField/Text Smith");
+        Run("call Canvas/gatemenu/Panel_restart(Clone) Panel_restart.restart");
+        record_manager.InstanceManagerRecord.CurrentRecord.playerSex = sex;
+        Run("call Canvas/Panel_newgame(Clone) panel_startgames.begin");
+        Assert.NotNull(Find("Canvas/Slider_loading"));
+        Run("wait 0.3");
+    }
+
+    protected string Text(string path)
+    {
+        return Find(path).GetComponent<UnityEngine.UI.Text>().text;
+    }
+
     protected string Run(string command)
     {
         return Program.Run(command);

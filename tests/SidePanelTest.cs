@@ -58,10 +58,6 @@ public abstract class SidePanelTest : GameTest
         return go != null && go.activeSelf;
     }
 
-    protected string Text(string path)
-    {
-        return Find(path).GetComponent<Text>().text;
-    }
 
     protected string[] Children(string path)
     {

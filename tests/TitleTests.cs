@@ -12,10 +12,6 @@ public class TitleTests : GameTest
     const string Menu = "Canvas/gatemenu";
     const string Naming = Menu + "/Panel_restart(Clone)";
 
-    string Text(string path)
-    {
-        return Find(path).GetComponent<Text>().text;
-    }
 
     /// <summary>
     /// Opens the naming panel from the title screen: at once without saves, else from an empty

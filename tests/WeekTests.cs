@@ -19,13 +19,7 @@ public class WeekTests : GameTest
     /// </summary>
     void NewGame(int sex = 1)
     {
-        Run("call Canvas/gatemenu gatemenu.open_restart");
-        Run("type Canvas/gatemenu/Panel_restart(Clone)/Panel/InputField/Text Smith");
-        Run("call Canvas/gatemenu/Panel_restart(Clone) Panel_restart.restart");
-        record_manager.InstanceManagerRecord.CurrentRecord.playerSex = sex;
-        Run("call Canvas/Panel_newgame(Clone) panel_startgames.begin");
-        Assert.NotNull(Find("Canvas/Slider_loading"));
-        Run("wait 0.3");
+        StartSave(sex);
     }
 
     /// <summary>
@@ -48,10 +42,6 @@ public class WeekTests : GameTest
         Run("click " + Main + "/CurrentRound");
     }
 
-    string Text(string path)
-    {
-        return Find(path).GetComponent<Text>().text;
-    }
 
     void OpenPlanner()
     {
