@@ -10,7 +10,6 @@ public class lifeprocess
     public string Image;
     public int Type;
     public int sort;
-    public int effect;
     public int IQ;
     public int Eq;
     public int Stamination;
@@ -27,8 +26,7 @@ public class lifeprocess
         item.Image = data.GetString("Image");
         item.Type = data.GetInt("Type");
         item.sort = data.GetInt("sort");
-        item.effect = data.GetInt("effect");
-        XmlData effectData = ReadXml.GetData("player_effect", item.effect);
+        XmlData effectData = ReadXml.GetData("player_effect", data.GetInt("effect"));
         item.IQ = effectData.GetInt("IQ");
         item.Eq = effectData.GetInt("EQ");
         item.Stamination = effectData.GetInt("stamination");

@@ -36,14 +36,6 @@ public class record_manager
             CurrentRecord = recent;
     }
 
-    /// <summary>
-    /// Forgets the loaded records, so the next use reads them from disk again.
-    /// </summary>
-    public static void Reload()
-    {
-        instance = null;
-    }
-
     public void save_data()
     {
         IOHelper.SetData(SavePath, RecordsList);
@@ -91,7 +83,6 @@ public class record_manager
         rec.school = string.Empty;
         rec.self_name = rec.Name;
         rec.importSchool = false;
-        rec.is_restart = false;
         rec.loverType = LoverType.Failed;
         rec.backgroundIndex = 0;
         rec.RewardTimes = 0;
@@ -115,12 +106,9 @@ public class record_manager
         rec.AlreadyIds = new List<int>();
         rec.LifeprocessList = new List<int>();
         rec.FacefightList = new List<int>();
-        rec.NatureList = new List<int>();
-        rec.WorksList = new List<int>();
         rec.BoughtList = new List<int>();
         rec.MyworkInts = new List<int>();
         rec.RecordcomedyInts = new List<int>();
-        rec.SpecialComedyInts = new List<int>();
         if (rec.RecordTrickDictionary == null)
             rec.RecordTrickDictionary = new Dictionary<int, bool>();
     }

@@ -29,7 +29,8 @@ public abstract class GameTest : IDisposable
     {
         EngineLoop.Reset();
         MessageCenter.ClearAllListener();
-        record_manager.Reload();
+        // A new program reads the saves from disk again.
+        typeof(record_manager).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         player_data.Instance = new player_data();
         Program.Start();
     }
@@ -47,6 +48,25 @@ public abstract class GameTest : IDisposable
         Run("call Canvas/Panel_newgame(Clone) panel_startgames.begin");
         Assert.NotNull(Find("Canvas/Slider_loading"));
         Run("wait 0.3");
+    }
+
+    protected const string Main = "Canvas/Panel_mainMenu(Clone)";
+
+    /// <summary>
+    /// Sets the round with the main screen's round tool.
+    /// </summary>
+    protected void SetRound(int round)
+    {
+        Run("type " + Main + "/CurrentRound/InputField " + round);
+        Run("click " + Main + "/CurrentRound");
+    }
+
+    /// <summary>
+    /// Nothing went wrong but Steam, which does not run here.
+    /// </summary>
+    protected void NoErrors()
+    {
+        Assert.DoesNotContain(Log, l => l.StartsWith("[Error] ") && !l.Contains("SteamAPI_Init"));
     }
 
     protected string Text(string path)

@@ -108,7 +108,7 @@ namespace UnityEngine
         public static void SetFloat(string key, float value) => Set(key, value);
         public static void SetString(string key, string value) => Set(key, value ?? "");
 
-        public static void Save()
+        static void Save()
         {
             var sb = new StringBuilder();
             foreach (var kv in Values)

@@ -175,11 +175,10 @@ namespace UnityEngine.UI
 
         public Color effectColor { get => m_EffectColor; set { m_EffectColor = value; graphic?.SetVerticesDirty(); } }
         public Vector2 effectDistance { get => m_EffectDistance; set { m_EffectDistance = value; graphic?.SetVerticesDirty(); } }
-        public bool useGraphicAlpha { get => m_UseGraphicAlpha; set { m_UseGraphicAlpha = value; graphic?.SetVerticesDirty(); } }
 
         /// <summary>
         /// As Unity does it: each vertex in [start, end) becomes its shadow (moved by x, y and given
-        /// the color; its alpha scaled by the vertex's own when useGraphicAlpha), and the original
+        /// the color; its alpha scaled by the vertex's own, as Unity's default useGraphicAlpha does), and the original
         /// vertex is appended at the end — so the originals end up drawn last, over the shadows.
         /// </summary>
         protected void ApplyShadow(List<UIVertex> verts, Color32 color, int start, int end, float x, float y)
