@@ -9,7 +9,6 @@ using Xunit;
 /// </summary>
 public class ContestTests : GameTest
 {
-    const string Main = "Canvas/Panel_mainMenu(Clone)";
     const string Plan = Main + "/Panel_plan(Clone)";
     const string Choose = "Canvas/actions/1";
     const string Fight = "Canvas/actions/Panel_fight(Clone)";
@@ -27,8 +26,7 @@ public class ContestTests : GameTest
     /// </summary>
     void PlayWeekAfter(int round)
     {
-        Run("type " + Main + "/CurrentRound/InputField " + round);
-        Run("click " + Main + "/CurrentRound");
+        SetRound(round);
         Run("click " + Main + "/plan_button");
         Run("wait 0.3");
         for (int i = 0; i < 6; i++)

@@ -9,7 +9,6 @@ using Xunit;
 /// </summary>
 public class CourtingTests : GameTest
 {
-    const string Main = "Canvas/Panel_mainMenu(Clone)";
     const string Girls = Main + "/Panel_girls(Clone)";
     const string Gifts = Main + "/girl_chat(Clone)/Panel/";
     const string Boys = Main + "/Panel_Boys(Clone)";
@@ -26,12 +25,6 @@ public class CourtingTests : GameTest
         MessageCenter.sendMessage("refresh_ui_data");
         SetRound(13);
         PlayWeek();
-    }
-
-    void SetRound(int round)
-    {
-        Run("type " + Main + "/CurrentRound/InputField " + round);
-        Run("click " + Main + "/CurrentRound");
     }
 
     /// <summary>
@@ -72,7 +65,6 @@ public class CourtingTests : GameTest
         }
         Run("wait 0.1");
     }
-
 
     bool Logged(string text)
     {

@@ -9,7 +9,6 @@ using Xunit;
 /// </summary>
 public class EndTests : GameTest
 {
-    const string Main = "Canvas/Panel_mainMenu(Clone)";
     const string End = Main + "/Panel_end_info(Clone)";
     const string Date = "Canvas/Panel_blinddate(Clone)";
 
@@ -21,22 +20,15 @@ public class EndTests : GameTest
         Run("wait 0.1");
     }
 
-
     /// <summary>
     /// The last round's plan button, which has become the exam.
     /// </summary>
     void TakeExam()
     {
-        Run("type " + Main + "/CurrentRound/InputField 24");
-        Run("click " + Main + "/CurrentRound");
+        SetRound(24);
         MessageCenter.sendMessage("refresh_ui_data");
         Run("click " + Main + "/plan_button");
         Run("wait 0.1");
-    }
-
-    void NoErrors()
-    {
-        Assert.DoesNotContain(Log, l => l.StartsWith("[Error] ") && !l.Contains("Steam"));
     }
 
     [Fact]

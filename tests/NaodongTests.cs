@@ -11,7 +11,6 @@ using Xunit;
 /// </summary>
 public class NaodongTests : GameTest
 {
-    const string Main = "Canvas/Panel_mainMenu(Clone)";
     const string Map = "Canvas/map/naodong_list(Clone)";
 
     void NewGame()
@@ -216,8 +215,7 @@ public class NaodongTests : GameTest
     public void The_door_of_a_map_raises_the_level_and_the_maps_are_saved_by_save_name()
     {
         NewGame();
-        Run("type " + Main + "/CurrentRound/InputField 2");
-        Run("click " + Main + "/CurrentRound");
+        SetRound(2);
         OpenMap();
         naodong gate = Nodes().Single(n => n.is_gate_naodong);
         Run("call " + Map + "/" + gate.name + " naodong.state_change Unlock");

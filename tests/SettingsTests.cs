@@ -10,7 +10,6 @@ public class SettingsTests : GameTest
 {
     const string Panel = "Canvas/gatemenu/Panel_setting(Clone)";
 
-
     [Fact]
     public void Title_settings_apply_and_save_screen_frame_rate_and_volumes()
     {

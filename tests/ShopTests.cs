@@ -8,7 +8,6 @@ using Xunit;
 /// </summary>
 public class ShopTests : GameTest
 {
-    const string Main = "Canvas/Panel_mainMenu(Clone)";
     const string Shop = Main + "/panel_shop(Clone)";
     const string Slots = Shop + "/mask/Rect/list";
     const string Lottery = Main + "/Panel_Lottery(Clone)";
@@ -25,8 +24,7 @@ public class ShopTests : GameTest
         player_data.Instance.Potentiality = 0;
         MessageCenter.sendMessage("refresh_ui_data");
         Run("wait 0.1");
-        Run("type " + Main + "/CurrentRound/InputField " + round);
-        Run("click " + Main + "/CurrentRound");
+        SetRound(round);
     }
 
     void PlayWeek()

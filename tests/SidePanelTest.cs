@@ -58,7 +58,6 @@ public abstract class SidePanelTest : GameTest
         return go != null && go.activeSelf;
     }
 
-
     protected string[] Children(string path)
     {
         return Find(path).transform.Cast<Transform>().Select(t => t.name).ToArray();

@@ -11,11 +11,6 @@ public class SidePanelTests : SidePanelTest
     const string Skills = "Canvas/Panel_skill(Clone)";
     const string Tasks = "Canvas/Panel_task(Clone)";
 
-    void NoErrors()
-    {
-        Assert.DoesNotContain(Log, l => l.StartsWith("[Error] ") && !l.Contains("SteamAPI_Init"));
-    }
-
     [Fact]
     public void Skill_is_learned_for_wisdom_and_pays_reward_trick_mail_and_the_next_skill()
     {

@@ -12,7 +12,6 @@ public class TitleTests : GameTest
     const string Menu = "Canvas/gatemenu";
     const string Naming = Menu + "/Panel_restart(Clone)";
 
-
     /// <summary>
     /// Opens the naming panel from the title screen: at once without saves, else from an empty
     /// slot of the save list. Returns its path.

@@ -9,7 +9,6 @@ using Xunit;
 /// </summary>
 public class WeekTests : GameTest
 {
-    const string Main = "Canvas/Panel_mainMenu(Clone)";
     const string Plan = Main + "/Panel_plan(Clone)";
     const string Favours = Main + "/facereward/Panel_facereward(Clone)";
 
@@ -32,16 +31,6 @@ public class WeekTests : GameTest
         MessageCenter.sendMessage("refresh_ui_data");
         Run("wait 0.1");
     }
-
-    /// <summary>
-    /// Sets the round with the main screen's round tool.
-    /// </summary>
-    void SetRound(int round)
-    {
-        Run("type " + Main + "/CurrentRound/InputField " + round);
-        Run("click " + Main + "/CurrentRound");
-    }
-
 
     void OpenPlanner()
     {
