@@ -27,12 +27,7 @@ public class ContestTests : GameTest
     void PlayWeekAfter(int round)
     {
         SetRound(round);
-        Run("click " + Main + "/plan_button");
-        Run("wait 0.3");
-        for (int i = 0; i < 6; i++)
-            Run("click " + Plan + "/info/Button_Arrange");
-        Run("call " + Plan + "/Panel/Button_start NextRound.buttonclick");
-        Run("wait 0.2");
+        PlayWeek();
     }
 
     GameObject ChatBox()

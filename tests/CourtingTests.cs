@@ -24,21 +24,16 @@ public class CourtingTests : GameTest
         player_data.Instance.Potentiality = 0;
         MessageCenter.sendMessage("refresh_ui_data");
         SetRound(13);
-        PlayWeek();
+        ClearAndPlayWeek();
     }
 
     /// <summary>
     /// Clears the week's actions, plans six processes and turns the week.
     /// </summary>
-    void PlayWeek()
+    void ClearAndPlayWeek()
     {
         ClearActions();
-        Run("click " + Main + "/plan_button");
-        Run("wait 0.3");
-        for (int i = 0; i < 6; i++)
-            Run("click " + Main + "/Panel_plan(Clone)/info/Button_Arrange");
-        Run("call " + Main + "/Panel_plan(Clone)/Panel/Button_start NextRound.buttonclick");
-        Run("wait 0.2");
+        PlayWeek();
     }
 
     /// <summary>
@@ -195,7 +190,7 @@ public class CourtingTests : GameTest
         NewGame(2);
         Assert.Equal(new[] { 1 }, BoysManager.Instance.BoysDictionary.Keys);
         player_data.Instance.Iq = 10;
-        PlayWeek();
+        ClearAndPlayWeek();
         Assert.Equal(new[] { 1, 2 }, BoysManager.Instance.BoysDictionary.Keys);
         Assert.True(Find(Main + "/button_girl/GirlRedPoint").activeSelf);
         OpenBoys();
@@ -207,7 +202,7 @@ public class CourtingTests : GameTest
         Assert.True(Find(Boys + "/LeftBg/Type2/Lock").activeSelf);
         Run("click " + Boys + "/Close");
         player_data.Instance.Stamination = 10;
-        PlayWeek();
+        ClearAndPlayWeek();
         Assert.True(Boy(3).isNew);
     }
 
@@ -216,7 +211,7 @@ public class CourtingTests : GameTest
     {
         NewGame(2);
         player_data.Instance.Iq = 0;
-        PlayWeek();
+        ClearAndPlayWeek();
         Assert.Equal(1, Boy(1).inviteId);
         OpenBoys();
         Assert.Equal("1", Text(Boys + "/Invite/InviteNumberBg/InviteNumber"));
@@ -246,7 +241,7 @@ public class CourtingTests : GameTest
     {
         NewGame(2);
         player_data.Instance.Iq = 10;
-        PlayWeek();
+        ClearAndPlayWeek();
         OpenBoys();
         Run("click " + Boys + "/LeftBg/Type1/Image1");
         Assert.True(Find(Boys + "/RightBg/BoysList/SelectMask").activeSelf);
@@ -254,14 +249,14 @@ public class CourtingTests : GameTest
         Assert.Equal(new[] { true, false, false }, Boy(2).companyTypes);
         Assert.Equal("boy_leo", Find(Boys + "/LeftBg/Type1/Image1").GetComponent<Image>().sprite.name);
         float iq = player_data.Instance.Iq;
-        PlayWeek();
+        ClearAndPlayWeek();
         float withLeo = player_data.Instance.Iq - iq;
         Assert.Equal(12, Boy(2).loving);
         Run("click " + Boys + "/LeftBg/Type1/Image1");
         Run("click " + Boys + "/RightBg/BoysList/Item_Boy(Clone)/Head2");
         Assert.False(Boy(2).companyTypes[0]);
         iq = player_data.Instance.Iq;
-        PlayWeek();
+        ClearAndPlayWeek();
         Assert.Equal(2, withLeo - (player_data.Instance.Iq - iq));
         Assert.Equal(12, Boy(2).loving);
     }
@@ -272,7 +267,7 @@ public class CourtingTests : GameTest
         NewGame(2);
         player_data.Instance.Iq = 10;
         for (int i = 0; i < 5 && Find("Canvas/actions/list/boy_event(Clone)") == null; i++)
-            PlayWeek();
+            ClearAndPlayWeek();
         Run("click Canvas/actions/list/boy_event(Clone)");
         string panel = "Canvas/Panel_BoyEvent(Clone)";
         Run("wait 4");
@@ -298,7 +293,7 @@ public class CourtingTests : GameTest
     {
         NewGame(2);
         for (int i = 0; i < 6; i++)
-            PlayWeek();
+            ClearAndPlayWeek();
         Assert.Equal(6, BoysManager.Instance.CloseFriendNoCompany);
         ClearActions();
         SetRound(29);

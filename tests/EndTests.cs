@@ -72,11 +72,7 @@ public class EndTests : GameTest
     {
         NewGame();
         player_data.Instance.Shadow = 100;
-        Run("click " + Main + "/plan_button");
-        Run("wait 0.3");
-        for (int i = 0; i < 6; i++)
-            Run("click " + Main + "/Panel_plan(Clone)/info/Button_Arrange");
-        Run("call " + Main + "/Panel_plan(Clone)/Panel/Button_start NextRound.buttonclick");
+        PlayWeek();
         record rec = record_manager.InstanceManagerRecord.CurrentRecord;
         Assert.Equal(2, rec.Generations);
         Assert.Equal(-1, rec.FamilyRecord[1].gaokaoScore);

@@ -62,6 +62,19 @@ public abstract class GameTest : IDisposable
     }
 
     /// <summary>
+    /// Opens the planner, plans the shown process into all six slots and turns the week.
+    /// </summary>
+    protected void PlayWeek()
+    {
+        Run("click " + Main + "/plan_button");
+        Run("wait 0.3");
+        for (int i = 0; i < 6; i++)
+            Run("click " + Main + "/Panel_plan(Clone)/info/Button_Arrange");
+        Run("call " + Main + "/Panel_plan(Clone)/Panel/Button_start NextRound.buttonclick");
+        Run("wait 0.2");
+    }
+
+    /// <summary>
     /// Nothing went wrong but Steam, which does not run here.
     /// </summary>
     protected void NoErrors()

@@ -27,16 +27,6 @@ public class ShopTests : GameTest
         SetRound(round);
     }
 
-    void PlayWeek()
-    {
-        Run("click " + Main + "/plan_button");
-        Run("wait 0.3");
-        for (int i = 0; i < 6; i++)
-            Run("click " + Plan + "/info/Button_Arrange");
-        Run("call " + Plan + "/Panel/Button_start NextRound.buttonclick");
-        Run("wait 0.2");
-    }
-
     string[] Offered()
     {
         return Find(Slots).transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.name).ToArray();

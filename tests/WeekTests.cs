@@ -53,12 +53,6 @@ public class WeekTests : GameTest
         Run("wait 0.2");
     }
 
-    void PlayWeek()
-    {
-        OpenPlanner();
-        Arrange(6);
-        NextWeek();
-    }
 
     int Actions(string kind)
     {
