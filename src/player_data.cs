@@ -14,7 +14,7 @@ public class player_data
     /// <summary>
     /// The last round of a generation and the rounds in which the systems open.
     /// </summary>
-    public static int end_round = 24;
+    public static int end_round = 48;
     public static int skill_open_round = 2;
     public static int facefight_open_round = 4;
     public static int facereward_open_round = 7;
@@ -26,13 +26,13 @@ public class player_data
 
     /// <summary>
     /// Growth stages by age (before the first one the child is a baby); GrowRounds gives the
-    /// first round of each, the last one lies past the end of a generation. The other arrays
-    /// hold one entry a stage.
+    /// first round of each, as the ages of week_data run, the last one the exam's round at 18.
+    /// The other arrays hold one entry a stage.
     /// </summary>
     public static int[] GrowSort = { 3, 7, 10, 13, 16, 18 };
     public static Dictionary<int, int> GrowRounds = new Dictionary<int, int>
     {
-        { 3, 3 }, { 7, 6 }, { 10, 10 }, { 13, 14 }, { 16, 19 }, { 18, 25 }
+        { 3, 4 }, { 7, 12 }, { 10, 21 }, { 13, 30 }, { 16, 39 }, { 18, 48 }
     };
     public static string[] GrowAnim = { "idle3", "idle7", "idle10", "idle13", "idle16" };
     public static string[] GrowText = { "Grow_3", "Grow_7", "Grow_10", "Grow_13", "Grow_16" };

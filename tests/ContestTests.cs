@@ -61,11 +61,11 @@ public class ContestTests : GameTest
     }
 
     /// <summary>
-    /// Opens the duel of the last round with the tricks learned, and waits for the first choice.
+    /// Opens the first duel, in round four, with the tricks learned, and waits for the first choice.
     /// </summary>
     void StartDuel()
     {
-        PlayWeekAfter(23);
+        PlayWeekAfter(3);
         Run("click Canvas/actions/list/1");
         Run("click " + Choose + "/confirm");
         WaitFor(Fight + "/list/" + trick_manager.InstanceManager.LearnedTricks.Keys.First());
@@ -90,7 +90,7 @@ public class ContestTests : GameTest
     {
         NewGame();
         Learn(8010002, 8010003, 8010004, 8010005, 8010006, 8010007, 8010008, 8010009, 8010010);
-        PlayWeekAfter(23);
+        PlayWeekAfter(3);
         Run("click Canvas/actions/list/1");
         Assert.Empty(action_manager.Instance.FacefightList);
         Assert.Equal(9, Find(Choose + "/list").transform.childCount);
@@ -103,22 +103,26 @@ public class ContestTests : GameTest
         Assert.Equal(9, Find(Fight).GetComponent<panel_fight>().finalList.Count);
     }
 
-    [Fact]
-    public void Duel_knockout_in_round_five_pays_face_once()
+    [Theory]
+    [InlineData(new[] { 8010002, 8010003, 8010004, 8010005 }, 30)]
+    [InlineData(new[] { 8010007, 8010009 }, 55)]
+    public void Duel_knockout_pays_face_once_in_round_five_or_before(int[] learned, int paid)
     {
         NewGame();
-        Learn(8010002, 8010003, 8010004, 8010005);
+        Learn(learned);
         float face = player_data.Instance.Face;
         StartDuel();
         DuelRounds();
+        Run("wait 10");
         Assert.Null(Find(Fight));
-        Assert.Equal(face + 30, player_data.Instance.Face);
-        Assert.Contains(Log, l => l.Contains(ReadXml.GetString("Fight_Win")));
+        Assert.Equal(face + paid, player_data.Instance.Face);
+        Assert.Single(Log, l => l.Contains(ReadXml.GetString("Fight_Win")));
+        NoErrors();
     }
 
     [Theory]
     [InlineData(0, -50)]
-    [InlineData(3, 10)]
+    [InlineData(3, 20)]
     public void Duel_without_knockout_pays_the_difference_after_round_five(int learned, int paid)
     {
         NewGame();
@@ -153,7 +157,7 @@ public class ContestTests : GameTest
         const string Election = "Canvas/Panel_candidate(Clone)";
         NewGame();
         player_data.Instance.Charm = 100000;
-        PlayWeekAfter(14);
+        PlayWeekAfter(21);
         float wisdom = player_data.Instance.Wisdom;
         Run("click Canvas/actions/list/candidate(Clone)");
         Run("wait 2.5");
@@ -176,7 +180,7 @@ public class ContestTests : GameTest
         }
         Assert.Null(Find(Election));
         Assert.Equal(5, moves);
-        Assert.Equal(wisdom + 20 * 15, player_data.Instance.Wisdom);
+        Assert.Equal(wisdom + 20 * 22, player_data.Instance.Wisdom);
         Assert.Equal(1, player_data.Instance.candidateCount);
         Assert.Contains("Achievement: Class cadre", Log);
     }
@@ -187,7 +191,7 @@ public class ContestTests : GameTest
         const string Essay = "Canvas/Panel_composition(Clone)";
         NewGame();
         player_data.Instance.Iq = player_data.Instance.Eq = player_data.Instance.Imagination = player_data.Instance.Memory = 100000;
-        PlayWeekAfter(15);
+        PlayWeekAfter(30);
         float wisdom = player_data.Instance.Wisdom;
         Run("click Canvas/actions/list/composition(Clone)");
         Chats();
@@ -249,7 +253,7 @@ public class ContestTests : GameTest
     {
         const string Review = "Canvas/lifeprocess_manager/Panel_review(Clone)";
         NewGame();
-        PlayWeekAfter(12);
+        PlayWeekAfter(39);
         player_data.Instance.Potentiality = 50;
         Run("click " + Main + "/bg/stage/player");
         Run("wait 2");

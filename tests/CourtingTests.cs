@@ -289,25 +289,21 @@ public class CourtingTests : GameTest
     }
 
     [Fact]
-    public void The_close_friends_event_comes_at_round_30_after_six_weeks_without_her()
+    public void The_close_friends_event_comes_at_the_end_of_round_30_after_six_weeks_without_her()
     {
         NewGame(2);
+        SetRound(24);
         for (int i = 0; i < 6; i++)
             ClearAndPlayWeek();
-        Assert.Equal(6, BoysManager.Instance.CloseFriendNoCompany);
-        ClearActions();
-        SetRound(29);
-        BoysManager.Instance.OnEndRound();
-        Assert.Empty(action_manager.Instance.ComedyList);
-        SetRound(30);
-        BoysManager.Instance.OnEndRound();
-        Assert.Equal(new[] { DEF.CloseFriendEventId }, action_manager.Instance.ComedyList);
+        Assert.DoesNotContain(DEF.CloseFriendEventId, action_manager.Instance.ComedyList);
+        ClearAndPlayWeek();
+        Assert.Contains(DEF.CloseFriendEventId, action_manager.Instance.ComedyList);
         Run("click Canvas/actions/list/comedy(Clone)");
         Run("wait 4");
         Assert.Equal("Let's never drift apart again.", Text(Chat + "/Text"));
         Assert.True(BoysManager.Instance.CloseFriendSpecialEvent);
         Assert.Equal(0, Boy(1).inviteId);
-        BoysManager.Instance.OnEndRound();
+        ClearAndPlayWeek();
         Assert.Equal(2, Boy(1).inviteId);
     }
 }

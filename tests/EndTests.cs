@@ -25,7 +25,7 @@ public class EndTests : GameTest
     /// </summary>
     void TakeExam()
     {
-        SetRound(24);
+        SetRound(48);
         MessageCenter.sendMessage("refresh_ui_data");
         Run("click " + Main + "/plan_button");
         Run("wait 0.1");
@@ -225,15 +225,19 @@ public class EndTests : GameTest
     }
 
     [Fact]
-    public void The_career_goal_picker_offers_the_end_types_of_the_learned_skills_and_sets_the_ideal()
+    public void The_career_goal_picked_in_the_week_before_the_exam_leads_the_ending()
     {
         NewGame();
-        action_manager.Instance.add_button_career();
+        SetRound(43);
+        PlayWeek();
         Run("click Canvas/actions/list/career(Clone)");
         Assert.Equal("Champion", Text("Canvas/Panel_career(Clone)/mask/rect/list/3/Text"));
         Run("click Canvas/Panel_career(Clone)/mask/rect/list/3");
         Assert.Equal(3, player_data.Instance.ideal);
         Assert.Contains(Find("Canvas/emailbox").transform.Cast<Transform>(), t => t.GetComponent<Text>().text == "Dream job: Champion");
+        player_data.Instance.Stamination = 40;
+        TakeExam();
+        Assert.Equal("Footballer", Text(End + "/job"));
     }
 
     [Fact]

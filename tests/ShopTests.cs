@@ -158,7 +158,7 @@ public class ShopTests : GameTest
     [Fact]
     public void Red_packet_is_two_rounds_of_taps_a_loss_chats_and_a_win_pays_with_its_achievement()
     {
-        NewGame(15);
+        NewGame(17);
         PlayWeek();
         Run("click Canvas/actions/list/redpacket(Clone)");
         const string Packet = "Canvas/Panel_redpacket(Clone)";

@@ -53,18 +53,18 @@ public class SidePanelTests : SidePanelTest
         Run("click " + Skills + "/mask/Button_skilltree/Button_skill");
         string tree = "Canvas/chat/Panel_skilltree(Clone)/Panel";
         Assert.Equal(new[] { "0", "1" }, Children(tree + "/mask/list/grid"));
-        Assert.Equal(1f, Find(tree + "/mask/list/grid/0/Slider").GetComponent<UnityEngine.UI.Slider>().value);
-        Assert.Equal(0.5f, Find(tree + "/mask/list/grid/1/Slider").GetComponent<UnityEngine.UI.Slider>().value);
+        Assert.Equal(0.25f, Find(tree + "/mask/list/grid/0/Slider").GetComponent<UnityEngine.UI.Slider>().value);
+        Assert.Equal(1 / 3f, Find(tree + "/mask/list/grid/1/Slider").GetComponent<UnityEngine.UI.Slider>().value);
 
         Run("click " + tree + "/mask/list/grid/1");
         Run("wait 0.1");
         Assert.Equal("Numbers", Text(tree + "/info/tyep"));
-        Assert.Equal(new[] { "Counting beads", "Times tables" }, Find(tree + "/info/mask/list/list").GetComponentsInChildren<UnityEngine.UI.Text>().Select(t => t.text));
+        Assert.Equal(new[] { "Counting beads", "Times tables", "???" }, Find(tree + "/info/mask/list/list").GetComponentsInChildren<UnityEngine.UI.Text>().Select(t => t.text));
 
-        // Of the outdoor skills only hopscotch is for boys, and it is not open yet.
+        // Of the outdoor skills the ribbon dance is for girls; the boys' three are not open yet.
         Run("call Canvas/chat/Panel_skilltree(Clone) panel_skilltree.show_info 2");
         Run("wait 0.1");
-        Assert.Equal(new[] { "???" }, Find(tree + "/info/mask/list/list").GetComponentsInChildren<UnityEngine.UI.Text>().Select(t => t.text));
+        Assert.Equal(new[] { "???", "???", "???" }, Find(tree + "/info/mask/list/list").GetComponentsInChildren<UnityEngine.UI.Text>().Select(t => t.text));
         NoErrors();
     }
 
@@ -85,7 +85,7 @@ public class SidePanelTests : SidePanelTest
         Assert.True(Active("Canvas/Panel_mainplay/Toggle_task/cue"));
 
         skill_manager.InstanceManager.LearnedDictionary.Add(6101, skill.create(6101));
-        Rec.Imagination = 5;
+        Rec.Imagination = 20;
         Run("wait 0.6");
         Run("call Canvas UIManager.pushPanel task");
         Assert.False(Find(Tasks + "/mask/task/Text_NoTask").GetComponent<UnityEngine.UI.Text>().enabled);
@@ -97,7 +97,7 @@ public class SidePanelTests : SidePanelTest
         Run("wait 2");
         Run("call " + Tasks + " Panel_task.OnclosePanel");
 
-        Rec.round_current = 4;
+        Rec.round_current = 14;
         Run("call Canvas/Panel_mainplay task_manager.isclose");
         Assert.Empty(task_manager.InstancManager.TaskDictionary);
         Assert.Equal(5, Rec.Pressure);

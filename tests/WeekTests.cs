@@ -86,7 +86,7 @@ public class WeekTests : GameTest
         SetRound(7);
         PlayWeek();
         Assert.Equal(8, player_data.Instance.Round_current);
-        Assert.Equal("9 yrs", Text(Main + "/panel_age/Text"));
+        Assert.Equal("5 yrs", Text(Main + "/panel_age/Text"));
         Assert.Equal(Mathf.CeilToInt(player_data.Instance.Wisdom).ToString(), Text(Main + "/panel_wisdom/Text"));
         Assert.Equal(Mathf.CeilToInt(player_data.Instance.Potentiality) + "/100", Text(Main + "/panel_potential/Text"));
         Run("wait 1.1");
@@ -144,11 +144,11 @@ public class WeekTests : GameTest
         Assert.Contains(12, record_manager.InstanceManagerRecord.CurrentRecord.LifeprocessList);
         Assert.Equal(1, lifeprocess_manager.InstanceLifeprocessManager.NewAmuse);
         Assert.Equal(3, player_data.Instance.Confidence);
-        SetRound(23);
+        SetRound(3);
         Run("click Canvas/actions/list/comedy(Clone)");
         Run("wait 8");
         PlayWeek();
-        Assert.Equal(24, player_data.Instance.Round_current);
+        Assert.Equal(4, player_data.Instance.Round_current);
         Assert.Contains(action_manager.Instance.ActionGameObjectsliList, a => a.name == "1");
         Assert.Contains(1, action_manager.Instance.FacefightList);
     }
@@ -251,7 +251,7 @@ public class WeekTests : GameTest
     {
         NewGame();
         Dig();
-        SetRound(23);
+        SetRound(47);
         PlayWeek();
         Assert.Equal(ReadXml.GetString("GoGaokao"), Text(Main + "/plan_button/Text"));
     }
