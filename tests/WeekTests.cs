@@ -203,6 +203,24 @@ public class WeekTests : GameTest
     }
 
     [Fact]
+    public void A_save_continued_at_round_9_shows_the_shop_and_skills_without_the_pocket_money_again()
+    {
+        NewGame();
+        Dig();
+        SetRound(8);
+        PlayWeek();
+        int money = player_data.Instance.Money;
+        Restart();
+        Run("call Canvas/gatemenu gatemenu.open_restart");
+        Run("click Canvas/gatemenu/Panel_RecordList(Clone)/Bg/List/Item_RecordList(Clone)");
+        Run("call Canvas/Panel_newgame(Clone) panel_startgames.begin");
+        Run("wait 0.3");
+        Assert.True(Find(Main + "/button_shop").activeSelf);
+        Assert.True(Find(Main + "/button_skill").activeSelf);
+        Assert.Equal(money, player_data.Instance.Money);
+    }
+
+    [Fact]
     public void First_generation_guide_opens_its_steps_in_their_rounds_and_advances_on_click()
     {
         NewGame();
