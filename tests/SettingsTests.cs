@@ -16,6 +16,7 @@ public class SettingsTests : GameTest
         try
         {
             Run("click Canvas/gatemenu/menu/setting");
+            Assert.Null(Find(Panel + "/back_main"));
             Run("click " + Panel + "/Resolution");
             Run("click " + Panel + "/Resolution/List/Item_0");
             Run("click " + Panel + "/Frame");

@@ -221,7 +221,7 @@ public class WeekTests : GameTest
     }
 
     [Fact]
-    public void First_generation_guide_opens_its_steps_in_their_rounds_and_advances_on_click()
+    public void First_generation_guide_opens_its_steps_in_their_rounds_advances_on_click_and_ends()
     {
         NewGame();
         Run("wait 0.6");
@@ -239,6 +239,10 @@ public class WeekTests : GameTest
         SetRound(7);
         PlayWeek();
         Assert.NotNull(Find(Main + "/guide_parentdream(Clone)"));
+        Run("wait 0.6");
+        Run("click " + Main + "/panel_parentdream");
+        Run("wait 0.1");
+        Assert.Null(Find(Main + "/guide_parentdream(Clone)"));
     }
 
     [Fact]

@@ -100,6 +100,7 @@ namespace UnityEngine
             var dst = new GameObject(src.name, parent == null);
             if (parent != null) dst.transform.Reparent(parent, false, false);
             dst.tag = src.tag;
+            dst.strict = src.strict;
             if (!src.activeSelf) dst.SetActive(false);
             map[src] = dst;
             foreach (Component c in src.components)

@@ -37,6 +37,7 @@ namespace UnityEngine
         [NonSerialized] internal readonly List<Component> components = new List<Component>();
         [NonSerialized] internal bool isAsset;      // root of a prefab loaded from a view file: not in the scene
         [NonSerialized] internal bool dontDestroy;  // root marked DontDestroyOnLoad
+        [NonSerialized] internal bool strict;       // its view file lists all its children: Transform.Find creates none
         bool m_Active = true;
         string m_Tag = "Untagged";
 

@@ -64,7 +64,8 @@ namespace UnityEngine
 
         /// <summary>
         /// Lenient: each missing child along the '/'-separated path is created (a prefab or scene
-        /// would have supplied it), so the result is never null.
+        /// would have supplied it), except under an object whose view file lists all its children
+        /// (`!strict`): there a missing child gives null, as in Unity.
         /// </summary>
         public Transform Find(string path)
         {
@@ -76,6 +77,7 @@ namespace UnityEngine
                 foreach (Transform c in t.children) if (c.go.name == part && !c.destroyed) { next = c; break; }
                 if (next == null)
                 {
+                    if (t.go.strict) return null;
                     var created = new GameObject(part);
                     created.transform.Reparent(t, false, true);
                     next = created.transform;
