@@ -7,8 +7,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The start: does Unity's part of running the game. It registers the scenes, loads the title
-/// screen and reads console commands (show, click, call, type, key, wait, quit) from standard
-/// input.
+/// screen and reads console commands (show, click, hover, call, type, key, wait, quit) from
+/// standard input.
 /// </summary>
 public static class Program
 {
@@ -53,6 +53,9 @@ public static class Program
                 case "click":
                     EngineLoop.Click(Find(rest));
                     return "clicked " + rest;
+                case "hover":
+                    EngineLoop.Hover(Find(rest));
+                    return "hovered " + rest;
                 case "call":
                     return Call(rest);
                 case "type":
@@ -65,7 +68,7 @@ public static class Program
                     EngineLoop.Run(float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture));
                     return "waited " + rest + " s";
                 default:
-                    return "commands: show [path], click <path>, call <path> <Component>.<method> [args], type <path> <text>, key <KeyCode>, wait <seconds>, quit";
+                    return "commands: show [path], click <path>, hover <path>, call <path> <Component>.<method> [args], type <path> <text>, key <KeyCode>, wait <seconds>, quit";
             }
         }
         catch (Exception e)

@@ -184,29 +184,27 @@ namespace UnityEngine
             else objects.Insert(objects.IndexOf(roots[Math.Max(index, 0)]), go);
         }
 
-        /// <summary>'/'-joined names from a root; active or inactive; null when missing.</summary>
+        /// <summary>
+        /// '/'-joined names from a root; active or inactive; null when missing. `name#n` is the n-th
+        /// (from 1) of the same-named siblings; a plain name, the first that the rest of the path is under.
+        /// </summary>
         public static GameObject FindPath(string path)
         {
             if (string.IsNullOrEmpty(path)) return null;
-            string[] parts = path.Trim('/').Split('/');
-            foreach (GameObject root in Roots())
-            {
-                if (root.name != parts[0]) continue;
-                GameObject found = Descend(root, parts, 1);
-                if (found != null) return found;
-            }
-            return null;
+            return Descend(Roots(), path.Trim('/').Split('/'), 0);
         }
 
-        static GameObject Descend(GameObject g, string[] parts, int i)
+        static GameObject Descend(IEnumerable<GameObject> candidates, string[] parts, int i)
         {
-            if (i == parts.Length) return g;
-            foreach (Transform c in g.transform.children)
-                if (!c.destroyed && c.go.name == parts[i])
-                {
-                    GameObject found = Descend(c.go, parts, i + 1);
-                    if (found != null) return found;
-                }
+            string name = parts[i];
+            int hash = name.LastIndexOf('#'), nth = 0, seen = 0;
+            if (hash > 0 && int.TryParse(name.Substring(hash + 1), out nth)) name = name.Substring(0, hash);
+            foreach (GameObject g in candidates.ToList())
+            {
+                if (g.destroyed || g.name != name || (nth > 0 && ++seen != nth)) continue;
+                GameObject found = i + 1 == parts.Length ? g : Descend(g.transform.children.Select(c => c.go), parts, i + 1);
+                if (found != null || nth > 0) return found;
+            }
             return null;
         }
 
@@ -323,6 +321,7 @@ namespace UnityEngine
             Resources.ClearCache();
             PlayerPrefs.Invalidate();
             EventSystem.Clear();
+            hovered = null;
         }
 
         // ---------------- console ----------------
@@ -349,6 +348,21 @@ namespace UnityEngine
                 ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerUpHandler);
                 ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerClickHandler);
                 ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerExitHandler);
+            });
+        }
+
+        static GameObject hovered;
+
+        /// <summary>Moves the pointer onto an object: in one frame, pointer exit to the one hovered before, then pointer enter to this one.</summary>
+        public static void Hover(GameObject go)
+        {
+            Frame(() =>
+            {
+                if (!go.activeInHierarchy) { Debug.LogWarning("hover: " + go.name + " is not active"); return; }
+                var data = new PointerEventData(EventSystem.current) { position = new Vector2(go.transform.position.x, go.transform.position.y) };
+                if (hovered != null && hovered != go) ExecuteEvents.ExecuteHierarchy(hovered, data, ExecuteEvents.pointerExitHandler);
+                hovered = go;
+                ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerEnterHandler);
             });
         }
 
