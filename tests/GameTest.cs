@@ -37,14 +37,17 @@ public abstract class GameTest : IDisposable
 
     /// <summary>
     /// Names a new save from the title screen, sets the child's sex (1 a son, 2 a daughter) and
-    /// starts it: the loading scene, then the main screen.
+    /// starts it: the loading scene, then the main screen. prepare changes the record before the
+    /// main screen reads it.
     /// </summary>
-    protected void StartSave(int sex = 1)
+    protected void StartSave(int sex = 1, Action prepare = null)
     {
         Run("call Canvas/gatemenu gatemenu.open_restart");
         Run("type Canvas/gatemenu/Panel_restart(Clone)/Panel/InputField/Text Smith");
         Run("call Canvas/gatemenu/Panel_restart(Clone) Panel_restart.restart");
         record_manager.InstanceManagerRecord.CurrentRecord.playerSex = sex;
+        if (prepare != null)
+            prepare();
         Run("call Canvas/Panel_newgame(Clone) panel_startgames.begin");
         Assert.NotNull(Find("Canvas/Slider_loading"));
         Run("wait 0.3");

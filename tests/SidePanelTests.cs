@@ -35,7 +35,7 @@ public class SidePanelTests : SidePanelTest
         Assert.Contains(6101, skill_manager.InstanceManager.LearnedDictionary.Keys);
         Assert.Contains(602, Rec.LifeprocessList);
         Assert.Contains(6201, trick_manager.InstanceManager.LearnedTricks.Keys);
-        Assert.True(Active("Canvas/trick/itemobj"));
+        Assert.True(Active("Canvas/trick/cue"));
         Assert.Equal(60011, mail_manager.InstanceManager.MailstackMails.Peek().id);
         Assert.Null(Find(row));
 
