@@ -69,7 +69,7 @@ public class SidePanelTests : SidePanelTest
     }
 
     [Fact]
-    public void Tasks_open_pay_their_reward_expire_with_their_effect_and_light_badge_and_cue()
+    public void Tasks_open_pay_their_reward_expire_with_their_effect_and_light_badge_and_cue_until_clicked()
     {
         StartGame();
         Run("call Canvas UIManager.pushPanel task");
@@ -103,6 +103,11 @@ public class SidePanelTests : SidePanelTest
         Assert.Equal(5, Rec.Pressure);
         Assert.Equal(player_data.mood.Sad, player_data.Instance.CurrentMood);
         Assert.False(Active("Canvas/Panel_mainplay/Toggle_task/count"));
+
+        Run("call Canvas/Panel_mainplay task_manager.add_task 6302");
+        Assert.True(Active("Canvas/Panel_mainplay/Toggle_task/cue"));
+        Run("click Canvas/Panel_mainplay/Toggle_task");
+        Assert.False(Active("Canvas/Panel_mainplay/Toggle_task/cue"));
         NoErrors();
     }
 
