@@ -3,8 +3,9 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Lives on a scene's Canvas. Keeps the stack of open panels, each loaded once from
-/// "UIpanel/Panel_" + its UIPanelType name, and opens the check and reward dialogs.
+/// Lives on a scene's Canvas (on the title screen, on its gatemenu). Keeps the stack of open
+/// panels, each loaded once from "UIpanel/Panel_" + its UIPanelType name, and opens the check and
+/// reward dialogs.
 /// </summary>
 public class UIManager : MonoBehaviour
 {

@@ -7,7 +7,7 @@ using Xunit;
 /// </summary>
 public class AnnouncementTests : GameTest
 {
-    const string Panel = "Canvas/Panel_Announcement(Clone)";
+    const string Panel = "Canvas/gatemenu/Panel_Announcement(Clone)#2";
 
     Transform Row(int i)
     {

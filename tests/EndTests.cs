@@ -215,7 +215,7 @@ public class EndTests : GameTest
         Assert.Equal("Doctor", Text(End + "/job"));
         Restart();
         Run("click Canvas/gatemenu/menu/JobMap");
-        Transform lists = Find("Canvas/Panel_JobMap(Clone)/Bg/Scroll View/Viewport/Content").transform;
+        Transform lists = Find("Canvas/gatemenu/Panel_JobMap(Clone)/Bg/Scroll View/Viewport/Content").transform;
         Assert.Equal(new[] { "Any work", "Medicine", "Art", "Sport" }, lists.Cast<Transform>().Select(l => l.Find("JobName").GetComponent<Text>().text));
         Transform medicine = lists.GetChild(1).Find("Grid");
         Assert.Equal(new[] { "Nurse", "Doctor" }, medicine.Cast<Transform>().Select(j => j.Find("Name").GetComponent<Text>().text));

@@ -48,7 +48,7 @@ public abstract class GameTest : IDisposable
         record_manager.InstanceManagerRecord.CurrentRecord.playerSex = sex;
         if (prepare != null)
             prepare();
-        Run("call Canvas/Panel_newgame(Clone) panel_startgames.begin");
+        Run("call Canvas/gatemenu/Panel_newgame(Clone) panel_startgames.begin");
         Assert.NotNull(Find("Canvas/Slider_loading"));
         Run("wait 0.3");
     }

@@ -18,7 +18,7 @@ public class NaodongTests : GameTest
         Run("call Canvas/gatemenu gatemenu.open_restart");
         Run("type Canvas/gatemenu/Panel_restart(Clone)/Panel/InputField/Text Smith");
         Run("call Canvas/gatemenu/Panel_restart(Clone) Panel_restart.restart");
-        Run("call Canvas/Panel_newgame(Clone) panel_startgames.begin");
+        Run("call Canvas/gatemenu/Panel_newgame(Clone) panel_startgames.begin");
         Run("wait 0.3");
     }
 
@@ -82,7 +82,7 @@ public class NaodongTests : GameTest
         Restart();
         Run("call Canvas/gatemenu gatemenu.open_restart");
         Run("click Canvas/gatemenu/Panel_RecordList(Clone)/Bg/List/Item_RecordList(Clone)");
-        Run("call Canvas/Panel_newgame(Clone) panel_startgames.begin");
+        Run("call Canvas/gatemenu/Panel_newgame(Clone) panel_startgames.begin");
         Run("wait 0.3");
         OpenMap();
         Assert.Equal(map, Map_signature());

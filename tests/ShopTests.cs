@@ -214,7 +214,7 @@ public class ShopTests : GameTest
         Run("call Canvas/gatemenu/Panel_restart(Clone) Panel_restart.restart");
         record_manager.InstanceManagerRecord.CurrentRecord.round_current = player_data.GrowRounds[16];
         record_manager.InstanceManagerRecord.CurrentRecord.backgroundIndex = 2;
-        Run("call Canvas/Panel_newgame(Clone) panel_startgames.begin");
+        Run("call Canvas/gatemenu/Panel_newgame(Clone) panel_startgames.begin");
         Run("wait 0.3");
         const string Kuwo = Main + "/bg/stage/Kuwo(Clone)";
         AudioSource bgm = audio_manager.InstanceAudioManager.bgmSource;

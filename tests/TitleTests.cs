@@ -23,7 +23,7 @@ public class TitleTests : GameTest
             return Naming;
         Transform list = Find(Menu + "/Panel_RecordList(Clone)/Bg/List").transform;
         EngineLoop.Click(list.GetChild(list.childCount - 1).gameObject);
-        return "Canvas/Panel_restart(Clone)";
+        return Naming;
     }
 
     void NewSave(string name)
@@ -32,9 +32,8 @@ public class TitleTests : GameTest
         Run("type " + naming + "/Panel/InputField/Text " + name);
         Run("call " + naming + " Panel_restart.restart");
         Run("wait 0.1");
-        foreach (GameObject root in EngineLoop.Roots())
-            foreach (Transform panel in root.transform.Cast<Transform>().Where(t => t.name.EndsWith("(Clone)")).ToList())
-                Object.Destroy(panel.gameObject);
+        foreach (Transform panel in Find(Menu).transform.Cast<Transform>().Where(t => t.name.EndsWith("(Clone)")).ToList())
+            Object.Destroy(panel.gameObject);
         Run("wait 0.1");
     }
 
@@ -64,8 +63,8 @@ public class TitleTests : GameTest
         Run("type " + Naming + "/Panel/InputField/Text Smith");
         Run("call " + Naming + " Panel_restart.restart");
         Assert.Null(Find(Naming));
-        Assert.Equal("Smith", Text("Canvas/Panel_newgame(Clone)/name"));
-        Assert.Equal(string.Format(ReadXml.GetString("FamilyRecord_Generation"), 1), Text("Canvas/Panel_newgame(Clone)/generation"));
+        Assert.Equal("Smith", Text("Canvas/gatemenu/Panel_newgame(Clone)/name"));
+        Assert.Equal(string.Format(ReadXml.GetString("FamilyRecord_Generation"), 1), Text("Canvas/gatemenu/Panel_newgame(Clone)/generation"));
 
         Run("wait 0.1");
         string naming = OpenNaming();
@@ -88,11 +87,11 @@ public class TitleTests : GameTest
         Assert.Equal(new[] { "Smith", "Jones", "", "", "" }, names);
 
         Run("click " + list + "/Item_RecordList(Clone)");
-        string summary = "Canvas/Panel_newgame(Clone)";
+        string summary = "Canvas/gatemenu/Panel_newgame(Clone)";
         Assert.Equal("Smith", Text(summary + "/name"));
         Run("click " + summary + "/Button_DeleteRecord");
         Assert.Equal(2, record_manager.InstanceManagerRecord.RecordsList.Count);
-        Run("click Canvas/Panel_Check(Clone)/Button1");
+        Run("click " + Menu + "/Panel_Check(Clone)/Button1");
         Run("wait 0.1");
         Restart();
         Assert.Equal(new[] { "Jones" }, record_manager.InstanceManagerRecord.RecordsList.Select(r => r.Name));
@@ -103,6 +102,17 @@ public class TitleTests : GameTest
         Assert.Equal("Jones", record_manager.InstanceManagerRecord.CurrentRecord.Name);
         Assert.Null(Find(Menu));
         Assert.NotNull(Find("Canvas/Slider_loading"));
+    }
+
+    [Fact]
+    public void Restart_from_a_summary_of_the_save_list_opens_the_naming_panel()
+    {
+        NewSave("Smith");
+        Run("call " + Menu + " gatemenu.open_restart");
+        Run("click " + Menu + "/Panel_RecordList(Clone)/Bg/List/Item_RecordList(Clone)");
+        Run("call " + Menu + "/Panel_newgame(Clone) panel_startgames.restart");
+        Assert.NotNull(Find("Canvas/Panel_restart(Clone)"));
+        NoErrors();
     }
 
     [Fact]

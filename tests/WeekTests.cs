@@ -194,7 +194,7 @@ public class WeekTests : GameTest
         Restart();
         Run("call Canvas/gatemenu gatemenu.open_restart");
         Run("click Canvas/gatemenu/Panel_RecordList(Clone)/Bg/List/Item_RecordList(Clone)");
-        Run("call Canvas/Panel_newgame(Clone) panel_startgames.begin");
+        Run("call Canvas/gatemenu/Panel_newgame(Clone) panel_startgames.begin");
         Run("wait 0.3");
         Assert.Equal(2, player_data.Instance.Round_current);
         Assert.Equal(12, player_data.Instance.Iq);
@@ -213,7 +213,7 @@ public class WeekTests : GameTest
         Restart();
         Run("call Canvas/gatemenu gatemenu.open_restart");
         Run("click Canvas/gatemenu/Panel_RecordList(Clone)/Bg/List/Item_RecordList(Clone)");
-        Run("call Canvas/Panel_newgame(Clone) panel_startgames.begin");
+        Run("call Canvas/gatemenu/Panel_newgame(Clone) panel_startgames.begin");
         Run("wait 0.3");
         Assert.True(Find(Main + "/button_shop").activeSelf);
         Assert.True(Find(Main + "/button_skill").activeSelf);
