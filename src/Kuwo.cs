@@ -160,7 +160,7 @@ public class Kuwo : MonoBehaviour
     public float KuwoPlay(string name)
     {
         audio_manager.InstanceAudioManager.bgmSource.Pause();
-        AudioClip audioClip = Resources.Load(DEF.PATH_AUDIO + name, typeof(AudioClip)) as AudioClip;
+        AudioClip audioClip = Resources.Load(DEF.PATH_AUDIO + name) as AudioClip;
         audioSource.Stop();
         audioSource.clip = audioClip;
         audioSource.Play();

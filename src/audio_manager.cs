@@ -72,7 +72,7 @@ public class audio_manager : MonoBehaviour
         if (BGM.ContainsKey(name)) { clip = BGM[name]; }
         else
         {
-            clip = Resources.Load(DEF.PATH_BGM + name, typeof(AudioClip)) as AudioClip;
+            clip = Resources.Load(DEF.PATH_BGM + name) as AudioClip;
             BGM.Add(name, clip);
         }
         // 播放

@@ -29,7 +29,13 @@ namespace UnityEngine
     {
         public static int width { get; private set; } = 1920;
         public static int height { get; private set; } = 1080;
-        public static bool fullScreen { get; set; } = true;
+        const string FullScreenKey = "Screenmanager Is Fullscreen mode";
+        /// <summary>Kept across runs in the PlayerPrefs file, as Unity keeps it; full screen until set.</summary>
+        public static bool fullScreen
+        {
+            get => !PlayerPrefs.HasKey(FullScreenKey) || PlayerPrefs.GetInt(FullScreenKey) == 1;
+            set => PlayerPrefs.SetInt(FullScreenKey, value ? 1 : 0);
+        }
         public static void SetResolution(int width, int height, bool fullscreen)
         {
             Screen.width = width; Screen.height = height; fullScreen = fullscreen;
