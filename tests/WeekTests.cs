@@ -194,7 +194,7 @@ public class WeekTests : GameTest
         Restart();
         Run("call Canvas/gatemenu gatemenu.open_restart");
         Run("click Canvas/gatemenu/Panel_RecordList(Clone)/Bg/List/Item_RecordList(Clone)");
-        Run("call Canvas/Panel_newgame(Clone) panel_startgames.begin");
+        Run("call Canvas/gatemenu/Panel_newgame(Clone) panel_startgames.begin");
         Run("wait 0.3");
         Assert.Equal(2, player_data.Instance.Round_current);
         Assert.Equal(12, player_data.Instance.Iq);
@@ -203,7 +203,25 @@ public class WeekTests : GameTest
     }
 
     [Fact]
-    public void First_generation_guide_opens_its_steps_in_their_rounds_and_advances_on_click()
+    public void A_save_continued_at_round_9_shows_the_shop_and_skills_without_the_pocket_money_again()
+    {
+        NewGame();
+        Dig();
+        SetRound(8);
+        PlayWeek();
+        int money = player_data.Instance.Money;
+        Restart();
+        Run("call Canvas/gatemenu gatemenu.open_restart");
+        Run("click Canvas/gatemenu/Panel_RecordList(Clone)/Bg/List/Item_RecordList(Clone)");
+        Run("call Canvas/gatemenu/Panel_newgame(Clone) panel_startgames.begin");
+        Run("wait 0.3");
+        Assert.True(Find(Main + "/button_shop").activeSelf);
+        Assert.True(Find(Main + "/button_skill").activeSelf);
+        Assert.Equal(money, player_data.Instance.Money);
+    }
+
+    [Fact]
+    public void First_generation_guide_opens_its_steps_in_their_rounds_advances_on_click_and_ends()
     {
         NewGame();
         Run("wait 0.6");
@@ -221,6 +239,10 @@ public class WeekTests : GameTest
         SetRound(7);
         PlayWeek();
         Assert.NotNull(Find(Main + "/guide_parentdream(Clone)"));
+        Run("wait 0.6");
+        Run("click " + Main + "/panel_parentdream");
+        Run("wait 0.1");
+        Assert.Null(Find(Main + "/guide_parentdream(Clone)"));
     }
 
     [Fact]
