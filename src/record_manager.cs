@@ -31,9 +31,6 @@ public class record_manager
     {
         if (File.Exists(SavePath))
             RecordsList = (List<record>)IOHelper.GetData(SavePath, typeof(List<record>));
-        record recent = RecordsList.FirstOrDefault(r => r.isRecent);
-        if (recent != null)
-            CurrentRecord = recent;
     }
 
     public void save_data()

@@ -12,11 +12,15 @@ public class SidePanelTests : SidePanelTest
     const string Tasks = "Canvas/Panel_task(Clone)";
 
     [Fact]
-    public void Skill_is_learned_for_wisdom_and_pays_reward_trick_mail_and_the_next_skill()
+    public void The_second_week_opens_a_skill_learned_for_wisdom_that_pays_reward_trick_mail_and_the_next_skill()
     {
-        StartGame();
-        Run("call Canvas/Panel_mainplay skill_manager.unlock_skill 6101");
+        StartSave();
+        player_data.Instance.Potentiality = 0;
+        MessageCenter.sendMessage("refresh_ui_data");
+        PlayWeek();
+        Assert.Equal(2, Rec.round_current);
         Assert.True(Active("Canvas/Panel_mainplay/Toggle_learn/cue"));
+        float iq = Rec.Iq;
         Run("call Canvas UIManager.pushPanel skill");
         string row = Skills + "/mask/learn/LearnItems/6101";
         Assert.Equal("5", Text(row + "/Button/Text"));
@@ -30,7 +34,7 @@ public class SidePanelTests : SidePanelTest
         Run("call " + row + " skill.use_button");
         Run("wait 1.5");
         Assert.Equal(7, Rec.Wisdom);
-        Assert.Equal(3, Rec.Iq);
+        Assert.Equal(iq + 3, Rec.Iq);
         Assert.Equal(2, Rec.math);
         Assert.Contains(6101, skill_manager.InstanceManager.LearnedDictionary.Keys);
         Assert.Contains(602, Rec.LifeprocessList);

@@ -79,7 +79,11 @@ public class TitleTests : GameTest
     {
         NewSave("Smith");
         NewSave("Jones");
+        // The most recent save is a daughter's: the title screen reads none of it.
+        record_manager.InstanceManagerRecord.CurrentRecord.playerSex = 2;
+        record_manager.InstanceManagerRecord.save_data();
         Restart();
+        NoErrors();
 
         Run("call " + Menu + " gatemenu.open_restart");
         string list = Menu + "/Panel_RecordList(Clone)/Bg/List";
