@@ -9,16 +9,13 @@ using Xunit;
 /// </summary>
 public class ContestTests : GameTest
 {
-    const string Plan = Main + "/Panel_plan(Clone)";
     const string Choose = "Canvas/actions/1";
     const string Fight = "Canvas/actions/Panel_fight(Clone)";
 
     void NewGame()
     {
         StartSave();
-        player_data.Instance.Potentiality = 0;
-        MessageCenter.sendMessage("refresh_ui_data");
-        Run("wait 0.1");
+        Dig();
     }
 
     /// <summary>

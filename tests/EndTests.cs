@@ -15,9 +15,7 @@ public class EndTests : GameTest
     void NewGame(int sex = 1)
     {
         StartSave(sex);
-        player_data.Instance.Potentiality = 0;
-        MessageCenter.sendMessage("refresh_ui_data");
-        Run("wait 0.1");
+        Dig();
     }
 
     /// <summary>

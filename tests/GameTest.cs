@@ -65,6 +65,17 @@ public abstract class GameTest : IDisposable
     }
 
     /// <summary>
+    /// Spends the potential as digging the brain map does: in the first round of a first
+    /// generation that shows the plan button.
+    /// </summary>
+    protected void Dig()
+    {
+        player_data.Instance.Potentiality = 0;
+        MessageCenter.sendMessage("refresh_ui_data");
+        Run("wait 0.1");
+    }
+
+    /// <summary>
     /// Opens the planner, plans the shown process into all six slots and turns the week.
     /// </summary>
     protected void PlayWeek()

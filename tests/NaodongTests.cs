@@ -13,15 +13,6 @@ public class NaodongTests : GameTest
 {
     const string Map = "Canvas/map/naodong_list(Clone)";
 
-    void NewGame()
-    {
-        Run("call Canvas/gatemenu gatemenu.open_restart");
-        Run("type Canvas/gatemenu/Panel_restart(Clone)/Panel/InputField/Text Smith");
-        Run("call Canvas/gatemenu/Panel_restart(Clone) Panel_restart.restart");
-        Run("call Canvas/gatemenu/Panel_newgame(Clone) panel_startgames.begin");
-        Run("wait 0.3");
-    }
-
     void OpenMap()
     {
         Run("click " + Main + "/bg/stage/player");
@@ -67,7 +58,7 @@ public class NaodongTests : GameTest
     [Fact]
     public void The_map_shows_the_level_nodes_and_the_saved_map_comes_back()
     {
-        NewGame();
+        StartSave();
         OpenMap();
         naodong[] nodes = Nodes();
         Assert.Equal(11, nodes.Length);
@@ -91,7 +82,7 @@ public class NaodongTests : GameTest
     [Fact]
     public void Digging_spends_potential_grants_the_stat_and_opens_only_the_nodes_in_reach()
     {
-        NewGame();
+        StartSave();
         OpenMap();
         SetNode(7, 1);
         Run("click " + Map + "/n7");
@@ -119,7 +110,7 @@ public class NaodongTests : GameTest
     [Fact]
     public void A_bursting_idea_digs_its_neighbours_in_reach_for_free()
     {
-        NewGame();
+        StartSave();
         OpenMap();
         SetNode(5, 10);
         Dig(5, 1.2f);
@@ -134,7 +125,7 @@ public class NaodongTests : GameTest
     [Fact]
     public void An_inspiring_idea_adds_a_tenth_to_half_of_the_round_potential()
     {
-        NewGame();
+        StartSave();
         OpenMap();
         SetNode(0, 11);
         Dig(0);
@@ -147,7 +138,7 @@ public class NaodongTests : GameTest
     [Fact]
     public void An_echo_idea_digs_the_open_ideas_of_its_target_kind()
     {
-        NewGame();
+        StartSave();
         OpenMap();
         SetNode(0, 20);
         var target = (NaodongType)(Node(0).magic_type - 2);
@@ -171,7 +162,7 @@ public class NaodongTests : GameTest
     [Fact]
     public void An_insight_opens_every_locked_idea()
     {
-        NewGame();
+        StartSave();
         OpenMap();
         SetNode(0, 12);
         Dig(0);
@@ -182,7 +173,7 @@ public class NaodongTests : GameTest
     [Fact]
     public void A_surprise_idea_turns_into_a_gift_row_and_grants_it_too()
     {
-        NewGame();
+        StartSave();
         OpenMap();
         SetNode(0, 14);
         Dig(0);
@@ -200,7 +191,7 @@ public class NaodongTests : GameTest
     [Fact]
     public void A_fearful_child_wins_two_potential_back_on_an_iq_idea_only()
     {
-        NewGame();
+        StartSave();
         OpenMap();
         player_data.Instance.CurrentMood = player_data.mood.fear;
         SetNode(0, 1);
@@ -214,7 +205,7 @@ public class NaodongTests : GameTest
     [Fact]
     public void The_door_of_a_map_raises_the_level_and_the_maps_are_saved_by_save_name()
     {
-        NewGame();
+        StartSave();
         SetRound(2);
         OpenMap();
         naodong gate = Nodes().Single(n => n.is_gate_naodong);

@@ -11,7 +11,6 @@ public class ShopTests : GameTest
     const string Shop = Main + "/panel_shop(Clone)";
     const string Slots = Shop + "/mask/Rect/list";
     const string Lottery = Main + "/Panel_Lottery(Clone)";
-    const string Plan = Main + "/Panel_plan(Clone)";
     const string Chat = "Canvas/chat/Panel_chat(Clone)";
 
     /// <summary>
@@ -21,9 +20,7 @@ public class ShopTests : GameTest
     void NewGame(int round, int sex = 1)
     {
         StartSave(sex);
-        player_data.Instance.Potentiality = 0;
-        MessageCenter.sendMessage("refresh_ui_data");
-        Run("wait 0.1");
+        Dig();
         SetRound(round);
     }
 
@@ -209,13 +206,11 @@ public class ShopTests : GameTest
     [Fact]
     public void Music_player_pauses_the_background_music_resumes_it_and_changes_track()
     {
-        Run("call Canvas/gatemenu gatemenu.open_restart");
-        Run("type Canvas/gatemenu/Panel_restart(Clone)/Panel/InputField/Text Smith");
-        Run("call Canvas/gatemenu/Panel_restart(Clone) Panel_restart.restart");
-        record_manager.InstanceManagerRecord.CurrentRecord.round_current = player_data.GrowRounds[16];
-        record_manager.InstanceManagerRecord.CurrentRecord.backgroundIndex = 2;
-        Run("call Canvas/gatemenu/Panel_newgame(Clone) panel_startgames.begin");
-        Run("wait 0.3");
+        StartSave(1, () =>
+        {
+            record_manager.InstanceManagerRecord.CurrentRecord.round_current = player_data.GrowRounds[16];
+            record_manager.InstanceManagerRecord.CurrentRecord.backgroundIndex = 2;
+        });
         const string Kuwo = Main + "/bg/stage/Kuwo(Clone)";
         AudioSource bgm = audio_manager.InstanceAudioManager.bgmSource;
         AudioSource player = Find(Kuwo + "/Audio Source").GetComponent<AudioSource>();

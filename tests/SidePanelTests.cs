@@ -15,8 +15,7 @@ public class SidePanelTests : SidePanelTest
     public void The_second_week_opens_a_skill_learned_for_wisdom_that_pays_reward_trick_mail_and_the_next_skill()
     {
         StartSave();
-        player_data.Instance.Potentiality = 0;
-        MessageCenter.sendMessage("refresh_ui_data");
+        Dig();
         PlayWeek();
         Assert.Equal(2, Rec.round_current);
         Assert.True(Active("Canvas/Panel_mainplay/Toggle_learn/cue"));

@@ -21,17 +21,6 @@ public class WeekTests : GameTest
         StartSave(sex);
     }
 
-    /// <summary>
-    /// Spends the potential as digging the brain map does: in the first round of a first
-    /// generation that shows the plan button.
-    /// </summary>
-    void Dig()
-    {
-        player_data.Instance.Potentiality = 0;
-        MessageCenter.sendMessage("refresh_ui_data");
-        Run("wait 0.1");
-    }
-
     void OpenPlanner()
     {
         Run("click " + Main + "/plan_button");
@@ -52,7 +41,6 @@ public class WeekTests : GameTest
         Run("call " + Plan + "/Panel/Button_start NextRound.buttonclick");
         Run("wait 0.2");
     }
-
 
     int Actions(string kind)
     {
