@@ -121,6 +121,7 @@ public class NextRound : MonoBehaviour
         {
             global_data.InstanceGlobalData.SetAchievement("FirstClass");
         }
+        map_init.Instantce.change_listOfNaodong();
         map_init.Instantce.idelist_change();
         MessageCenter.sendMessage("refresh_ui_data", null);
 

@@ -224,4 +224,29 @@ public class NaodongTests : GameTest
         Assert.Contains(127, maps["Smith"][1]);
         Assert.Equal(10, maps["Smith"][2].Count);
     }
+
+    [Fact]
+    public void Each_week_turn_brings_a_new_undug_map_of_the_next_level_with_a_door()
+    {
+        StartSave();
+        OpenMap();
+        Dig(7);
+        Assert.Equal(naodong.State.Done, Node(7).cur_state);
+        Run("click Canvas/map/Button");
+        Dig();
+        PlayWeek();
+        OpenMap();
+        Assert.Equal("Idea level 2: stat gains +3%", Find("Canvas/map/bg/Text").GetComponent<Text>().text);
+        Assert.DoesNotContain(Nodes(), n => n.cur_state == naodong.State.Done);
+        Assert.Single(Nodes(), n => n.is_gate_naodong);
+        string map = Map_signature();
+
+        Restart();
+        Run("call Canvas/gatemenu gatemenu.open_restart");
+        Run("click Canvas/gatemenu/Panel_RecordList(Clone)/Bg/List/Item_RecordList(Clone)");
+        Run("call Canvas/gatemenu/Panel_newgame(Clone) panel_startgames.begin");
+        Run("wait 0.3");
+        OpenMap();
+        Assert.Equal(map, Map_signature());
+    }
 }
