@@ -164,6 +164,7 @@ public class ShopTests : GameTest
         System.Reflection.FieldInfo strength = typeof(RedPacket).GetField("Slider_add_base", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
         int money = player_data.Instance.Money;
         Run("wait 5");
+        Assert.StartsWith("Red packet time!", Text(Chat + "/Text"));
         Run("click " + Chat);
         Run("wait 5.5");
         Assert.Equal("Luck comes in", Find(Packet + "/Couplet/Text_Left").GetComponent<Text>().text);
