@@ -153,6 +153,24 @@ public class ShopTests : GameTest
     }
 
     [Fact]
+    public void The_first_lesson_lost_or_won_gives_a_job_before_the_board_opens()
+    {
+        StartSave();
+        Dig();
+        PlayWeek();
+        Run("click Canvas/actions/list/message(Clone)");
+        SetRound(7);
+        PlayWeek();
+        PlayWeek();
+        Run("hover " + Main + "/facereward/face_reward");
+        Run("click " + Main + "/facereward/face_reward/Button_facereward(Clone)#2");
+        string board = Main + "/facereward/panel_work(Clone)";
+        Assert.Equal(new[] { "1" }, Find(board + "/mask/Rect/list").transform.Cast<Transform>().Select(t => t.name));
+        Assert.Equal("Lemonade stand", Find(board + "/info/name").GetComponent<Text>().text);
+        NoErrors();
+    }
+
+    [Fact]
     public void Red_packet_is_two_rounds_of_taps_a_loss_chats_and_a_win_pays_with_its_achievement()
     {
         NewGame(17);

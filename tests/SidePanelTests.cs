@@ -94,6 +94,7 @@ public class SidePanelTests : SidePanelTest
         Assert.False(Find(Tasks + "/mask/task/Text_NoTask").GetComponent<UnityEngine.UI.Text>().enabled);
         Run("call " + Tasks + "/mask/task/list_task/1001 task.complete_task");
         Assert.Equal(10, Rec.Wisdom);
+        Assert.Equal(new[] { 2 }, workmanager.InstanceWorkmanager.MyworkInts);
         Assert.True(Active("Canvas/Panel_mainplay/Toggle_task/cue"));
         Run("call " + Tasks + "/mask/task/list_task/6302 task.complete_task");
         Assert.False(Active("Canvas/Panel_mainplay/Toggle_task/cue"));
