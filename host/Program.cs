@@ -14,6 +14,8 @@ public static class Program
 {
     public static void Main()
     {
+        // As Unity does, a new program draws other random numbers than the last one.
+        UnityEngine.Random.InitState(Environment.TickCount);
         Start();
         string line;
         while (!EngineLoop.QuitRequested && (line = Console.ReadLine()) != null)
