@@ -58,13 +58,14 @@ public class ContestTests : GameTest
     }
 
     /// <summary>
-    /// Opens the first duel, in round four, with the tricks learned, and waits for the first choice.
+    /// Opens the duel of the week after the given round (the first, in round four, by default)
+    /// with the tricks learned, and waits for the first choice.
     /// </summary>
-    void StartDuel()
+    void StartDuel(int after = 3, string duel = "1")
     {
-        PlayWeekAfter(3);
-        Run("click Canvas/actions/list/1");
-        Run("click " + Choose + "/confirm");
+        PlayWeekAfter(after);
+        Run("click Canvas/actions/list/" + duel);
+        Run("click Canvas/actions/" + duel + "/confirm");
         WaitFor(Fight + "/list/" + trick_manager.InstanceManager.LearnedTricks.Keys.First());
     }
 
@@ -101,20 +102,38 @@ public class ContestTests : GameTest
     }
 
     [Theory]
-    [InlineData(new[] { 8010002, 8010003, 8010004, 8010005 }, 30)]
-    [InlineData(new[] { 8010007, 8010009 }, 55)]
-    public void Duel_knockout_pays_face_once_in_round_five_or_before(int[] learned, int paid)
+    [InlineData(3, "1", new[] { 8010002, 8010003, 8010004, 8010005 }, 30)]
+    [InlineData(3, "1", new[] { 8010007, 8010009 }, 55)]
+    [InlineData(45, "2", new[] { 8010004, 8010006, 8010008, 8010010 }, 15)]
+    public void Duel_knockout_pays_face_once_in_round_five_or_before(int after, string duel, int[] learned, int paid)
     {
         NewGame();
         Learn(learned);
         float face = player_data.Instance.Face;
-        StartDuel();
+        StartDuel(after, duel);
         DuelRounds();
         Run("wait 10");
         Assert.Null(Find(Fight));
         Assert.Equal(face + paid, player_data.Instance.Face);
         Assert.Single(Log, l => l.Contains(ReadXml.GetString("Fight_Win")));
         NoErrors();
+    }
+
+    [Fact]
+    public void A_daughter_learns_the_trick_of_week_24_and_brags_with_it_in_week_46()
+    {
+        StartSave(2);
+        Dig();
+        PlayWeekAfter(23);
+        player_data.Instance.Wisdom = 25;
+        Run("call Canvas UIManager.pushPanel skill");
+        Run("call Canvas/Panel_skill(Clone)/mask/learn/LearnItems/8010010 skill.use_button");
+        Run("wait 1.5");
+        Run("call Canvas/Panel_skill(Clone) Panel_skill.OnclosePanel");
+        ClearActions();
+        PlayWeekAfter(45);
+        Run("click Canvas/actions/list/2");
+        Assert.Contains("Beatboxing", Find("Canvas/actions/2/list").GetComponentsInChildren<Text>().Select(t => t.text));
     }
 
     [Theory]

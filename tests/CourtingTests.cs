@@ -37,18 +37,6 @@ public class CourtingTests : GameTest
     }
 
     /// <summary>
-    /// Drops the week's queued actions unread.
-    /// </summary>
-    void ClearActions()
-    {
-        foreach (GameObject action in action_manager.Instance.ActionGameObjectsliList)
-            Object.Destroy(action);
-        action_manager.Instance.ActionGameObjectsliList.Clear();
-        action_manager.Instance.ComedyList.Clear();
-        Run("wait 0.1");
-    }
-
-    /// <summary>
     /// Lets each chat line type out and clicks it away, until no line is left.
     /// </summary>
     void ReadChats()

@@ -89,6 +89,18 @@ public abstract class GameTest : IDisposable
     }
 
     /// <summary>
+    /// Drops the week's queued actions unread.
+    /// </summary>
+    protected void ClearActions()
+    {
+        foreach (GameObject action in action_manager.Instance.ActionGameObjectsliList)
+            UnityEngine.Object.Destroy(action);
+        action_manager.Instance.ActionGameObjectsliList.Clear();
+        action_manager.Instance.ComedyList.Clear();
+        Run("wait 0.1");
+    }
+
+    /// <summary>
     /// Nothing went wrong but Steam, which does not run here.
     /// </summary>
     protected void NoErrors()
