@@ -67,6 +67,8 @@ public class gatemenu : MonoBehaviour
         buildNumber = transform.Find("Text_BuildNumber").GetComponent<Text>();
         jobMapPanel = Resources.Load("UI/job_map/Panel_JobMap") as GameObject;
         announcementPanel = Resources.Load("UI/announcement/Panel_Announcement") as GameObject;
+        // Back on the title no record is chosen, until the player picks one again.
+        record_manager.InstanceManagerRecord.CurrentRecord = new record();
         // The BoysManager state is reset each time the menu loads.
         BoysManager.Instance.Clear();
         mImages = UI.GetImage(transform);

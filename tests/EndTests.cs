@@ -77,10 +77,13 @@ public class EndTests : GameTest
         Assert.Equal(1, rec.round_current);
         Assert.Equal(0, rec.Shadow);
         Run("wait 10");
-        Assert.Equal(ReadXml.GetString("End_Bad"), Text(Main + "/Panel_end_info_bad(Clone)/info/Text"));
+        Assert.Equal("Your child packed a bag and left home. The house is quiet now.", Text(Main + "/Panel_end_info_bad(Clone)/info/Text"));
+        // The next child is a daughter: the title reads nothing of her record.
+        rec.playerSex = 2;
         Run("click " + Main + "/Panel_end_info_bad(Clone)/Button");
         Run("wait 0.1");
         Assert.NotNull(Find("Canvas/gatemenu"));
+        Assert.Null(Find("Canvas/gatemenu/Panel_mainMenu(Clone)"));
         NoErrors();
     }
 

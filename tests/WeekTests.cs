@@ -112,6 +112,25 @@ public class WeekTests : GameTest
     }
 
     [Fact]
+    public void The_plan_that_hopscotch_brings_shows_its_type()
+    {
+        NewGame();
+        Dig();
+        SetRound(5);
+        PlayWeek();
+        player_data.Instance.Wisdom = 8;
+        Run("call Canvas UIManager.pushPanel skill");
+        Run("call Canvas/Panel_skill(Clone)/mask/learn/LearnItems/6103 skill.use_button");
+        Run("wait 1.5");
+        Run("call Canvas/Panel_skill(Clone) Panel_skill.OnclosePanel");
+        ClearActions();
+        OpenPlanner();
+        Run("click " + Plan + "/Panel_plan_learn/Panel/list/603");
+        Assert.Equal("Yard games", Text(Plan + "/info/name"));
+        Assert.Equal("Learn", Text(Plan + "/info/type"));
+    }
+
+    [Fact]
     public void Next_week_carries_out_the_plan_queues_actions_and_waits_for_them()
     {
         NewGame();
