@@ -126,10 +126,7 @@ public class ContestTests : GameTest
         Dig();
         PlayWeekAfter(23);
         player_data.Instance.Wisdom = 25;
-        Run("call Canvas UIManager.pushPanel skill");
-        Run("call Canvas/Panel_skill(Clone)/mask/learn/LearnItems/8010010 skill.use_button");
-        Run("wait 1.5");
-        Run("call Canvas/Panel_skill(Clone) Panel_skill.OnclosePanel");
+        LearnSkill(8010010);
         ClearActions();
         PlayWeekAfter(45);
         Run("click Canvas/actions/list/2");

@@ -53,6 +53,19 @@ public abstract class GameTest : IDisposable
         Run("wait 0.3");
     }
 
+    /// <summary>
+    /// Ends the program, starts it again and continues the first save of the list into the main
+    /// screen.
+    /// </summary>
+    protected void ContinueSave()
+    {
+        Restart();
+        Run("call Canvas/gatemenu gatemenu.open_restart");
+        Run("click Canvas/gatemenu/Panel_RecordList(Clone)/Bg/List/Item_RecordList(Clone)");
+        Run("call Canvas/gatemenu/Panel_newgame(Clone) panel_startgames.begin");
+        Run("wait 0.3");
+    }
+
     protected const string Main = "Canvas/Panel_mainMenu(Clone)";
 
     /// <summary>
@@ -86,6 +99,17 @@ public abstract class GameTest : IDisposable
             Run("click " + Main + "/Panel_plan(Clone)/info/Button_Arrange");
         Run("call " + Main + "/Panel_plan(Clone)/Panel/Button_start NextRound.buttonclick");
         Run("wait 0.2");
+    }
+
+    /// <summary>
+    /// Learns an offered skill from the skill panel, as its button does.
+    /// </summary>
+    protected void LearnSkill(int id)
+    {
+        Run("call Canvas UIManager.pushPanel skill");
+        Run("call Canvas/Panel_skill(Clone)/mask/learn/LearnItems/" + id + " skill.use_button");
+        Run("wait 1.5");
+        Run("call Canvas/Panel_skill(Clone) Panel_skill.OnclosePanel");
     }
 
     /// <summary>

@@ -70,11 +70,7 @@ public class NaodongTests : GameTest
         Assert.Equal("Idea level 1: no bonus yet", Find("Canvas/map/bg/Text").GetComponent<Text>().text);
         string map = Map_signature();
 
-        Restart();
-        Run("call Canvas/gatemenu gatemenu.open_restart");
-        Run("click Canvas/gatemenu/Panel_RecordList(Clone)/Bg/List/Item_RecordList(Clone)");
-        Run("call Canvas/gatemenu/Panel_newgame(Clone) panel_startgames.begin");
-        Run("wait 0.3");
+        ContinueSave();
         OpenMap();
         Assert.Equal(map, Map_signature());
     }
@@ -241,11 +237,7 @@ public class NaodongTests : GameTest
         Assert.Single(Nodes(), n => n.is_gate_naodong);
         string map = Map_signature();
 
-        Restart();
-        Run("call Canvas/gatemenu gatemenu.open_restart");
-        Run("click Canvas/gatemenu/Panel_RecordList(Clone)/Bg/List/Item_RecordList(Clone)");
-        Run("call Canvas/gatemenu/Panel_newgame(Clone) panel_startgames.begin");
-        Run("wait 0.3");
+        ContinueSave();
         OpenMap();
         Assert.Equal(map, Map_signature());
     }

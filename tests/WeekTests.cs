@@ -119,10 +119,7 @@ public class WeekTests : GameTest
         SetRound(5);
         PlayWeek();
         player_data.Instance.Wisdom = 8;
-        Run("call Canvas UIManager.pushPanel skill");
-        Run("call Canvas/Panel_skill(Clone)/mask/learn/LearnItems/6103 skill.use_button");
-        Run("wait 1.5");
-        Run("call Canvas/Panel_skill(Clone) Panel_skill.OnclosePanel");
+        LearnSkill(6103);
         ClearActions();
         OpenPlanner();
         Run("click " + Plan + "/Panel_plan_learn/Panel/list/603");
@@ -198,11 +195,7 @@ public class WeekTests : GameTest
         Run("click " + Main + "/guide_player(Clone)/0");
         Dig();
         PlayWeek();
-        Restart();
-        Run("call Canvas/gatemenu gatemenu.open_restart");
-        Run("click Canvas/gatemenu/Panel_RecordList(Clone)/Bg/List/Item_RecordList(Clone)");
-        Run("call Canvas/gatemenu/Panel_newgame(Clone) panel_startgames.begin");
-        Run("wait 0.3");
+        ContinueSave();
         Assert.Equal(2, player_data.Instance.Round_current);
         Assert.Equal(12, player_data.Instance.Iq);
         Assert.True(Find(Main + "/plan_button").activeSelf);
@@ -217,11 +210,7 @@ public class WeekTests : GameTest
         SetRound(8);
         PlayWeek();
         int money = player_data.Instance.Money;
-        Restart();
-        Run("call Canvas/gatemenu gatemenu.open_restart");
-        Run("click Canvas/gatemenu/Panel_RecordList(Clone)/Bg/List/Item_RecordList(Clone)");
-        Run("call Canvas/gatemenu/Panel_newgame(Clone) panel_startgames.begin");
-        Run("wait 0.3");
+        ContinueSave();
         Assert.True(Find(Main + "/button_shop").activeSelf);
         Assert.True(Find(Main + "/button_skill").activeSelf);
         Assert.Equal(money, player_data.Instance.Money);
