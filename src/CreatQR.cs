@@ -77,7 +77,8 @@ public class CreatQR  {
         str = Encoding.GetEncoding("ISO-8859-1").GetString(Encoding.UTF8.GetBytes(str));
 
         //生成的二维码的尺寸要和RawImage本身的尺寸一样
-        encoded = new Texture2D(256, 256);
+        if (encoded == null)
+            encoded = new Texture2D(256, 256);
         Color32[] data = Encode(str, encoded.width, encoded.height);
         encoded.SetPixels32(data);
         encoded.Apply();

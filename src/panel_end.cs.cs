@@ -15,9 +15,10 @@ public class panel_end : MonoBehaviour {
     }
     public void init()
     {
-        // Instantiate clones a throwaway new GameObject, which leaves the original empty object in
-        // the scene as well.
-        GameObject endbutton = Instantiate(new GameObject(), transform.position, Quaternion.identity, transform);
+        // Instantiate clones a throwaway new GameObject, which is destroyed once cloned.
+        GameObject blank = new GameObject();
+        GameObject endbutton = Instantiate(blank, transform.position, Quaternion.identity, transform);
+        Destroy(blank);
         endbutton.name = "end_button";
         endbutton.AddComponent<Image>();
         endbutton.AddComponent<Button>();

@@ -154,6 +154,7 @@ public class ending_manager : MonoBehaviour
     {
         EndingList = new List<int>();
         ResultList = new List<int>();
+        idealresultList = new List<int>();
         IdList = ReadXml.GetIDList("ending");
         // The ending with id 1 is the default until a real result is chosen.
         resultfinal = ending.create (1);

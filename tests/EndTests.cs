@@ -66,6 +66,20 @@ public class EndTests : GameTest
     }
 
     [Fact]
+    public void An_exam_taken_again_reads_the_career_goal_anew()
+    {
+        NewGame();
+        player_data.Instance.math = player_data.Instance.english = player_data.Instance.chinese = 150;
+        player_data.Instance.Stamination = 40;
+        player_data.Instance.ideal = 1;
+        TakeExam();
+        Assert.Equal("Nurse", Text(End + "/job"));
+        player_data.Instance.ideal = 2;
+        TakeExam();
+        Assert.Equal("Footballer", Text(End + "#2/job"));
+    }
+
+    [Fact]
     public void Shadow_at_100_gives_the_bad_ending_resets_the_record_and_goes_back_to_the_title()
     {
         NewGame();
