@@ -48,6 +48,8 @@ public class Panel_GuideBase : MonoBehaviour, IPointerClickHandler, IPointerDown
         {
             foreach (var item in objects)
             {
+                // Rewiring after a rebuilt target must not add Func twice to the targets that stayed.
+                EventTriggerListener.Get(item).onClick -= Func;
                 EventTriggerListener.Get(item).onClick += Func;
             }
         }

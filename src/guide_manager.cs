@@ -46,10 +46,10 @@ public class guide_manager : MonoBehaviour
     GameObject last_panel;
 
     /// <summary>
-    /// Falls back to creating the component with new when nothing is assigned yet; Start assigns
-    /// the scene instance.
+    /// Falls back to looking up the scene's instance when nothing is assigned yet; Start assigns
+    /// it.
     /// </summary>
-    public static guide_manager InstanceGuideManager { get { if (instanceGuideManager == null) { return instanceGuideManager = new guide_manager(); } else { return instanceGuideManager; } } set => instanceGuideManager = value; }
+    public static guide_manager InstanceGuideManager { get { if (instanceGuideManager == null) { return instanceGuideManager = FindObjectOfType<guide_manager>(); } else { return instanceGuideManager; } } set => instanceGuideManager = value; }
 
     // Use this for initialization
 

@@ -21,7 +21,7 @@ public class loading : MonoBehaviour
         yield return new WaitForEndOfFrame();
         while (op.progress == 1)
         {
-
+            yield return null;
         }
     }
 

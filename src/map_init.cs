@@ -42,7 +42,7 @@ public class map_init : MonoBehaviour
         {
             if (instantce == null)
             {
-                instantce = new map_init();
+                instantce = FindObjectOfType<map_init>();
                 instantce.GetMap();
             }
 
@@ -62,7 +62,7 @@ public class map_init : MonoBehaviour
         }
         else
         {
-            randomint = UnityEngine.Random.Range(0, SceneList.Count - 1);
+            randomint = UnityEngine.Random.Range(0, SceneList.Count);
         }
 
         NaodongListGameObject = SceneList[randomint];
@@ -277,12 +277,14 @@ public class map_init : MonoBehaviour
         {
             NaodongMapsList =
                        (Dictionary<string, Dictionary<int, List<int>>>)
-                       IOHelper.GetData(saveMapPath, typeof(Dictionary<string, Dictionary<int, List<int>>>));
+                       IOHelper.GetData(saveMapPath, typeof(Dictionary<string, Dictionary<int, List<int>>>)) ?? throw new System.IO.InvalidDataException("empty");
 
         }
-        catch
+        catch (Exception e)
         {
-
+            // SaveMap writes the file anew, so the unreadable one is kept beside it.
+            Debug.LogError("Unreadable " + saveMapPath + " kept as .bak: " + e.Message);
+            System.IO.File.Copy(saveMapPath, saveMapPath + ".bak", true);
         }
 
         if (record_manager.InstanceManagerRecord.CurrentRecord.Name != null &&
@@ -298,11 +300,12 @@ public class map_init : MonoBehaviour
         {
             ListTypes =
                        (Dictionary<string, Dictionary<int, int>>)
-                       IOHelper.GetData(saveTypePath, typeof(Dictionary<string, Dictionary<int, int>>));
+                       IOHelper.GetData(saveTypePath, typeof(Dictionary<string, Dictionary<int, int>>)) ?? throw new System.IO.InvalidDataException("empty");
         }
-        catch
+        catch (Exception e)
         {
-
+            Debug.LogError("Unreadable " + saveTypePath + " kept as .bak: " + e.Message);
+            System.IO.File.Copy(saveTypePath, saveTypePath + ".bak", true);
         }
 
         if (record_manager.InstanceManagerRecord.CurrentRecord.Name != null &&
@@ -325,7 +328,7 @@ public class map_init : MonoBehaviour
         if (!NaodongMaps.ContainsKey(curDateListNum))
         {
             NaodongMaps.Add(curDateListNum, new List<int>());
-            ListType.Add(curDateListNum, randomint);
+            ListType[curDateListNum] = randomint;
         }
     }
 

@@ -65,8 +65,8 @@ public class naodong : MonoBehaviour
     /// </summary>
     private Color[] sameColor = new Color[]
     {
-        new Color(19, 255, 0), new Color(255, 0, 0), new Color(255, 0, 227), new Color(255, 248, 0),
-        new Color(0, 181, 255)
+        new Color32(19, 255, 0, 255), new Color32(255, 0, 0, 255), new Color32(255, 0, 227, 255), new Color32(255, 248, 0, 255),
+        new Color32(0, 181, 255, 255)
     };
 
     public SkeletonDataAsset[] images = new SkeletonDataAsset[20];
@@ -173,7 +173,7 @@ public class naodong : MonoBehaviour
                 }
                 GameObject particleGameObject = GameObjectPool.instance.GetPooltransform(ParticleGameObject, transform.position, transform.parent);
                 particleGameObject.transform.position = new Vector3(transform.position.x, transform.position.y, -1f);
-                particleGameObject.GetComponent<ParticleSystem>().startColor = new Color(255, 234, 148);
+                particleGameObject.GetComponent<ParticleSystem>().startColor = new Color32(255, 234, 148, 255);
                 // The pooled burn particle is always taken and returned 1 s later, even when the
                 // effect is hidden, as it is when Start restores a saved Done node.
                 particleGameObject.SetActive(is_done_effect);

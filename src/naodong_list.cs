@@ -78,7 +78,7 @@ public class naodong_list : MonoBehaviour {
                 // mapid is the node's index among tagged children. It is the same index used to
                 // read savedMap.
                 cur_naodong.mapid = map_num;
-                maplist.Add(this.gameObject);
+                maplist.Add(navigage.gameObject);
                 navigage.GetComponent<RectTransform>().anchoredPosition = new Vector2(navigage.GetComponent<RectTransform>().anchoredPosition.x, navigage.GetComponent<RectTransform>().anchoredPosition.y);
                 map_num += 1;
                 mapchildnode += 1;

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -204,6 +205,7 @@ public class NaodongTests : GameTest
         StartSave();
         SetRound(2);
         OpenMap();
+        GameObject first = map_init.Instantce.currentNaodongListGameObject;
         naodong gate = Nodes().Single(n => n.is_gate_naodong);
         Run("call " + Map + "/" + gate.name + " naodong.state_change Unlock");
         Run("wait 0.4");
@@ -212,13 +214,44 @@ public class NaodongTests : GameTest
         Assert.Equal(2, player_data.Instance.naodong_level);
         Assert.Equal(before - 5 + 50, player_data.Instance.Potentiality);
         Assert.Equal("Idea level 2: stat gains +3%", Find("Canvas/map/bg/Text").GetComponent<Text>().text);
-        Assert.Null(Find(Map));
-        Assert.Equal(10, Nodes().Length);
+        Assert.True(first == null);
 
         var maps = (Dictionary<string, Dictionary<int, List<int>>>)IOHelper.GetData(
             Application.persistentDataPath + DEF.PATH_SAVE_NAODONG_MAP, typeof(Dictionary<string, Dictionary<int, List<int>>>));
         Assert.Contains(127, maps["Smith"][1]);
-        Assert.Equal(10, maps["Smith"][2].Count);
+        Assert.Equal(Nodes().Length, maps["Smith"][2].Count);
+    }
+
+    [Fact]
+    public void Each_map_of_the_list_can_come_at_a_later_level()
+    {
+        StartSave();
+        OpenMap();
+        UnityEngine.Random.InitState(1);
+        var maps = new HashSet<string>();
+        for (int i = 0; i < 10; i++)
+        {
+            Run("call Canvas/map map_init.next_naodong_level");
+            maps.Add(map_init.Instantce.currentNaodongListGameObject.name);
+        }
+        Assert.Equal(3, maps.Count);
+    }
+
+    [Theory]
+    [InlineData("/Save/NaodongData.sav")]
+    [InlineData("/Save/ListType.sav")]
+    public void An_unreadable_map_file_is_reported_and_kept_when_the_maps_are_saved_anew(string file)
+    {
+        StartSave();
+        OpenMap();
+        string path = Application.persistentDataPath + file;
+        string half = File.ReadAllText(path).Substring(0, 20);
+        File.WriteAllText(path, half);
+        ContinueSave();
+        OpenMap();
+        Assert.Equal(half, File.ReadAllText(path + ".bak"));
+        Assert.Single(Log, l => l.StartsWith("[Error] Unreadable ") && l.Contains(file));
+        Assert.Single(Log, l => l.StartsWith("[Error] ") && !l.Contains("SteamAPI_Init"));
     }
 
     [Fact]
