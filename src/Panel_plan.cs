@@ -51,15 +51,15 @@ public class Panel_plan : MonoBehaviour
     private GameObject hadTrick;
 
     /// <summary>
-    /// Start overwrites this getter's result with the real component; before that, reading it
-    /// builds a MonoBehaviour with new, which Unity does not attach to any GameObject.
+    /// Start sets this getter's result to the real component; before that, or once that planner
+    /// is destroyed, reading it looks up a planner open in the scene (null when none is open).
     /// </summary>
     public static Panel_plan InstancePanelPlan
     {
         get
         {
             if (instancePanelPlan == null)
-                instancePanelPlan = new Panel_plan();
+                instancePanelPlan = FindObjectOfType<Panel_plan>();
             return instancePanelPlan;
         }
 
@@ -499,7 +499,7 @@ public class Panel_plan : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        // This replaces any placeholder built by the static getter.
+        // This replaces any planner the static getter found in the scene.
         InstancePanelPlan = this;
         currentIndex = 0;
         InstancePanelPlan.sort_index = player_data.Instance.plan_sort_index;

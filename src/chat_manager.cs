@@ -9,8 +9,7 @@ public class chat_manager : MonoBehaviour
     private static chat_manager instanceChatManager;
 
     /// <summary>
-    /// Returns the instance set in Start; before that, the getter builds a MonoBehaviour with new,
-    /// which Unity does not attach to any object.
+    /// Returns the instance set in Start; before that, the getter looks up the one in the scene.
     /// </summary>
     public static chat_manager InstanceChatManager
     {
@@ -18,7 +17,7 @@ public class chat_manager : MonoBehaviour
         {
             if (instanceChatManager == null)
             {
-                instanceChatManager = new chat_manager();
+                instanceChatManager = FindObjectOfType<chat_manager>();
             }
             return instanceChatManager;
         }

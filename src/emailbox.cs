@@ -37,11 +37,11 @@ public class emailbox : MonoBehaviour
     }
     public void Addemail( string email)
     {
-        // Trimmed before and after adding; Destroy takes effect at frame end, so childCount still
-        // counts removed objects.
+        // Trimmed before and after adding; the oldest line goes at once, so several lines added in
+        // one frame each trim a different one.
         if (transform.childCount > 10)
         {
-            Destroy(transform.GetChild(0).gameObject);
+            DestroyImmediate(transform.GetChild(0).gameObject);
         }
         GameObject obj = Instantiate(this.PrefabEmail, this.gameObject.transform);
         obj.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
@@ -53,7 +53,7 @@ public class emailbox : MonoBehaviour
         });
         if (transform.childCount > 10)
         {
-            Destroy(transform.GetChild(0).gameObject);
+            DestroyImmediate(transform.GetChild(0).gameObject);
         }
         
     }

@@ -19,9 +19,14 @@ public class mainMenu_value : MonoBehaviour
     void Start()
     {
         getchilds(null);
-        // Never removed in OnDestroy, so the listener outlives this object.
+        // Removed in OnDestroy.
         MessageCenter.AddMsgListener("refresh_ui_data", getchilds);
 
+    }
+
+    void OnDestroy()
+    {
+        MessageCenter.RemoveMsgListener("refresh_ui_data", getchilds);
     }
 
     // Update is called once per frame

@@ -167,11 +167,12 @@ public class myplayer : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
 
         // 设置Particle.
         string particlePath = data.GetString("particlePath");
-        // A particle path of "0" means none; otherwise a new instance is added each call, so
-        // earlier ones stay.
+        // A particle path of "0" means none; otherwise the earlier effects make way for a new one.
         if (particlePath != "0")
         {
             ParticleTrans.gameObject.SetActive(true);
+            foreach (Transform old in ParticleTrans)
+                Destroy(old.gameObject);
             GameObject particle = Instantiate(Resources.Load(particlePath) as GameObject, ParticleTrans);
             particle.transform.localPosition = new Vector3(data.GetFloat("particlePosX"), data.GetFloat("particlePosY"), -1f);
         }
@@ -203,7 +204,7 @@ public class myplayer : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
     //
     private void ForKuwo(int id)
     {
-        if (kuwoIds.Contains(id))
+        if (kuwoIds.Contains(id) && transform.parent.GetComponentInChildren<Kuwo>() == null)
         {
             Instantiate(Resources.Load("UI/kuwo/Kuwo") as GameObject, transform.parent);
         }
@@ -307,6 +308,11 @@ public class myplayer : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
         // In the last two stages the idle does not chain to a random idle when a clip ends.
         if (curIndex < player_data.GrowSort.Length - 2)
         {
+            // The state's handler also ends the first clip, so the clip's own one is dropped, and
+            // a state kept from an earlier call holds it once.
+            TrackEntry first = mSkeletonGraphic.AnimationState.GetCurrent(0);
+            if (first != null) first.Complete -= AnimationState_Complete;
+            mSkeletonGraphic.AnimationState.Complete -= AnimationState_Complete;
             mSkeletonGraphic.AnimationState.Complete += AnimationState_Complete;
         }
 
@@ -317,6 +323,7 @@ public class myplayer : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
         SpaceController.Instance.SetActionOnly(delegate ()
         {
         });
+        go.GetComponent<Button>().onClick.RemoveAllListeners();
 
         // An empty end picture closes the panel at once; otherwise the picture is shown and a
         // click on it closes the panel.

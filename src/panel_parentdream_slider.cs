@@ -15,9 +15,8 @@ public class panel_parentdream_slider : MonoBehaviour, IPointerEnterHandler, IPo
         // Parentdream is taken as 0 to 100 and rounded up before scaling, so 37.2 gives 0.38 and a
         // 1 second tween.
         gameObject.transform.Find("Slider").GetComponent<Slider>().DOValue(Mathf.CeilToInt(player_data.Instance.Parentdream) / 100f, 1);
-        // This reads the value before the tween has moved it, so the colour follows the previous
-        // value and catches up on the next refresh.
-        if (gameObject.transform.Find("Slider").GetComponent<Slider>().value < 0.2f)
+        // The colour follows the value the tween moves to.
+        if (Mathf.CeilToInt(player_data.Instance.Parentdream) / 100f < 0.2f)
         {
             gameObject.transform.Find("Slider").gameObject.transform.Find("Fill Area").gameObject.transform.Find("Fill").gameObject.transform.GetComponent<Image>().color = new Color(1, 0.4f, 0.4f);
         }

@@ -71,7 +71,8 @@ public class panel_transition_yiyuanchusheng : MonoBehaviour
         if (Input.GetKeyDown(KeyCode.Escape))
         {
             // Restores the material alpha before destroying, because a material fade-out left here
-            // would otherwise carry over to whatever shares the material.
+            // would otherwise carry over to whatever shares the material; a running fade stops first.
+            transform.Find("bg").GetComponent<CanvasRenderer>().GetMaterial().DOKill();
             transform.Find("bg").GetComponent<CanvasRenderer>().GetMaterial().DOFade(1, 0);
             StopCoroutine("bIenumberator");
             Destroy(gameObject);

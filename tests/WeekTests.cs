@@ -112,6 +112,21 @@ public class WeekTests : GameTest
     }
 
     [Fact]
+    public void A_second_planner_closed_leaves_the_first_to_start_the_week_and_close()
+    {
+        NewGame();
+        Dig();
+        OpenPlanner();
+        OpenPlanner();
+        Run("click " + Plan + "#2/Button_close");
+        Run("wait 0.1");
+        Arrange(6);
+        NextWeek();
+        Assert.Equal(2, player_data.Instance.Round_current);
+        Assert.Null(Find(Plan));
+    }
+
+    [Fact]
     public void The_plan_that_hopscotch_brings_shows_its_type()
     {
         NewGame();

@@ -69,6 +69,15 @@ namespace DG.Tweening
             return n;
         }
 
+        /// <summary>Stops the running tweens of this material (their OnComplete does not run); returns how many.</summary>
+        public static int DOKill(this Material target)
+        {
+            int n = 0;
+            foreach (Tween tw in TweenManager.Running())
+                if (ReferenceEquals(tw.target, target)) { tw.killed = true; n++; }
+            return n;
+        }
+
         // ---- RectTransform, Slider, CanvasGroup, Material ----
         public static Tweener DOSizeDelta(this RectTransform t, Vector2 endValue, float duration) =>
             Make(t, duration, () => { Vector2 a = t.sizeDelta; return p => t.sizeDelta = L(a, endValue, p); });
