@@ -67,9 +67,8 @@ public class panel_shop : MonoBehaviour {
 		{
 			if (instanceShop == null)
 			{
-				// Only reached before Start assigns the instance; a MonoBehaviour made with new
-				// has no GameObject, so nothing built here can touch the scene.
-				instanceShop = new panel_shop();
+				// Only reached before Start assigns the instance; the open shop panel is looked up.
+				instanceShop = FindObjectOfType<panel_shop>();
 			}
 			return instanceShop;
 		}
@@ -232,7 +231,7 @@ public class panel_shop : MonoBehaviour {
 		}
 		// Selects the first filtered item; this throws if the filtered list is empty.
 		current_item_id=shop.InstanceShop.finalList[0];
-		ItemlistGameObject.transform.GetChild(0).transform.Find ("spine").gameObject.SetActive(true);
+		show_arrow ();
 		showinfo ();
 	}
 

@@ -41,7 +41,7 @@ public class shop : MonoBehaviour
         {
             if (instanceShop == null)
             {
-                instanceShop = new shop();
+                instanceShop = FindObjectOfType<shop>();
             }
             return instanceShop;
         }
@@ -95,7 +95,7 @@ public class shop : MonoBehaviour
     }
 
     /// <summary>
-    /// Rebuilds finalList from every shop id that passes is_condition.
+    /// Rebuilds finalList from every shop id that passes is_condition, highest id first.
     /// </summary>
     public void filter()
     {
@@ -108,7 +108,7 @@ public class shop : MonoBehaviour
                 finalList.Add(item);
             }
         }
-        newList.OrderByDescending(i => i.ToString());
+        finalList = finalList.OrderByDescending(i => i.ToString()).ToList();
     }
 
     void Start()

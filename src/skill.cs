@@ -267,12 +267,16 @@ public class skill : MonoBehaviour
     /// </summary>
     public void learnstart()
     {
+        // A skill already being learned has left UnlockDictionary, so a second click spends nothing.
+        if (!skill_manager.InstanceManager.UnlockDictionary.ContainsKey(id))
+        {
+            return;
+        }
         if (need_wisdom <= player_data.Instance.Wisdom)
         {
             gameObject.transform.Find("Button").gameObject.transform.Find("Text").gameObject.SetActive(false);   //价值按钮消失
 
-            // Wisdom is taken before the coroutine runs, so the cost is spent even if the skill is
-            // not in UnlockDictionary.
+            // Wisdom is taken before the coroutine runs, while the skill is still in UnlockDictionary.
             player_data.Instance.Wisdom -= need_wisdom;
 
             GameAnalyticsSDK.GameAnalytics.NewDesignEvent(begin_analytic.SkillLearn + id);
@@ -394,7 +398,6 @@ public class skill : MonoBehaviour
     /// </summary>
     void Awake()
     {
-        MessageCenter.AddMsgListener("refresh_ui_data", updatavalue);
         this.buttonGameObject = this.transform.Find("Button").gameObject;
         this.button = buttonGameObject.GetComponent<Button>();
         this.buttonText = buttonGameObject.transform.Find("Text").GetComponent<Text>();
@@ -406,6 +409,10 @@ public class skill : MonoBehaviour
         EventTriggerListener.Get(this.gameObject).onEnter = OnEnter;
         EventTriggerListener.Get(this.gameObject).onExit = OnExit;
         return;
+    }
+    private void OnEnable()
+    {
+        MessageCenter.AddMsgListener("refresh_ui_data", updatavalue);
     }
     private void OnDisable()
     {

@@ -84,9 +84,9 @@ public class skill_manager : MonoBehaviour
     {
         get
         {
-            // Creating a MonoBehaviour with new does not attach it to a GameObject, so members
-            // that use gameObject fail until Start assigns the real instance.
-            if (instanceManager == null) { instanceManager = new skill_manager(); }
+            // Before Start assigns it, the scene's instance is looked up, so early readers share
+            // its state and gameObject.
+            if (instanceManager == null) { instanceManager = FindObjectOfType<skill_manager>(); }
             return instanceManager;
         }
         set

@@ -272,8 +272,8 @@ public class task : MonoBehaviour
         if (value_type != 0)
         {
             buttonText.text = valuetype_string + aim_value.ToString() + "/" + value_para.ToString();
-            // Equal values were already handled by the >= branch above.
-            if (aim_value > value_para)
+            // The progress text above replaces Complete, so a reached goal sets it again.
+            if (aim_value >= value_para)
             {
                 SetComplete();
             }
@@ -287,11 +287,16 @@ public class task : MonoBehaviour
 
     /// <summary>
     /// Button callback. It checks the condition again before granting the reward. showcount and
-    /// ShowCue(false) run either way.
+    /// ShowCue(false) run either way, unless the task was already claimed.
     /// </summary>
     public void complete_task()
     {
         //按钮回调处理
+        // A claimed task has left TaskDictionary; its row lingers for the effect only.
+        if (!task_manager.InstancManager.TaskDictionary.ContainsKey(id))
+        {
+            return;
+        }
         if (value_type == 0)
         {
             if (skill_manager.InstanceManager.LearnedDictionary.ContainsKey(value_para))

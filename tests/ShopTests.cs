@@ -43,7 +43,7 @@ public class ShopTests : GameTest
         player_data.Instance.Money = 60;
         Run("click " + Main + "/button_shop");
         Run("wait 0.1");
-        Assert.Equal(new[] { "701001", "701006", "701002", "701003", "701010", "701004" }, Offered());
+        Assert.Equal(new[] { "701006", "701001", "701010", "701003", "701002", "701004" }, Offered());
         Run("click " + Slots + "/701002");
         Assert.Equal(40, player_data.Instance.Money);
         Assert.Contains(lifeprocess_manager.InstanceLifeprocessManager.CurrentLifeprocesseslList, p => p.Name == "Kite flying");
@@ -69,7 +69,7 @@ public class ShopTests : GameTest
         Assert.Equal(new[] { 701002, 701003 }, record_manager.InstanceManagerRecord.CurrentRecord.BoughtList);
         Run("click " + Main + "/button_shop");
         Run("wait 0.1");
-        Assert.Equal(new[] { "701001", "701006", "701004" }, Offered());
+        Assert.Equal(new[] { "701006", "701001", "701004" }, Offered());
     }
 
     [Fact]

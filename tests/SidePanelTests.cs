@@ -49,6 +49,22 @@ public class SidePanelTests : SidePanelTest
     }
 
     [Fact]
+    public void A_second_click_while_the_skill_is_being_learned_spends_no_more_wisdom()
+    {
+        StartSave();
+        Dig();
+        PlayWeek();
+        Run("call Canvas UIManager.pushPanel skill");
+        string row = Skills + "/mask/learn/LearnItems/6101";
+        Rec.Wisdom = 12;
+        Run("call " + row + " skill.use_button");
+        Run("wait 0.5");
+        Run("call " + row + " skill.use_button");
+        Run("wait 1.5");
+        Assert.Equal(7, Rec.Wisdom);
+    }
+
+    [Fact]
     public void Skill_tree_shows_the_share_learned_per_type_for_the_childs_sex()
     {
         StartGame(() => { Rec.LearnedskillList.Add(8010001); Rec.LearnedskillList.Add(6101); Rec.UnlockskillList.Add(6102); });
@@ -113,6 +129,18 @@ public class SidePanelTests : SidePanelTest
         Run("click Canvas/Panel_mainplay/Toggle_task");
         Assert.False(Active("Canvas/Panel_mainplay/Toggle_task/cue"));
         NoErrors();
+    }
+
+    [Fact]
+    public void A_task_claimed_twice_before_its_row_goes_pays_once()
+    {
+        StartGame();
+        Run("call Canvas/Panel_mainplay task_manager.add_task 1001");
+        skill_manager.InstanceManager.LearnedDictionary.Add(6101, skill.create(6101));
+        Run("call Canvas UIManager.pushPanel task");
+        Run("call " + Tasks + "/mask/task/list_task/1001 task.complete_task");
+        Run("call " + Tasks + "/mask/task/list_task/1001 task.complete_task");
+        Assert.Equal(10, Rec.Wisdom);
     }
 
     [Fact]
