@@ -468,6 +468,7 @@ public class BoysManager
 	public void Clear()
 	{
 		instance = null;
+		hadInit = false;
 	}
 
 	public int CloseFriendNoCompany = 0;

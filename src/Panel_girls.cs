@@ -301,10 +301,10 @@ public class panel_girls : MonoBehaviour
         //奖励相应的喜爱度
         if (girlmanager.InstanceGirlmanager.GirlsDictionary.ContainsKey(girl_id))
         {
-            // Affection gains bonus plus base_loving and is then capped at the gift's max_loving;
-            // e.g. 70 + 5 + 10 with a cap of 80 gives 80.
-            girlmanager.InstanceGirlmanager.GirlsDictionary[girl_id] += num + gift.GetInt("base_loving");
-            girlmanager.InstanceGirlmanager.GirlsDictionary[girl_id] = Mathf.Min(girlmanager.InstanceGirlmanager.GirlsDictionary[girl_id], gift.GetInt("max_loving"));
+            // Affection gains bonus plus base_loving, capped at the gift's max_loving or at what
+            // she had if that is higher; e.g. 70 + 5 + 10 with a cap of 80 gives 80, and 90 stays 90.
+            int loving = girlmanager.InstanceGirlmanager.GirlsDictionary[girl_id];
+            girlmanager.InstanceGirlmanager.GirlsDictionary[girl_id] = Mathf.Min(loving + num + gift.GetInt("base_loving"), Mathf.Max(loving, gift.GetInt("max_loving")));
             CheckAchievement();
         }
     }

@@ -6,10 +6,10 @@ public class girlmanager : MonoBehaviour
 
     private static girlmanager instanceGirlmanager;
     /// <summary>
-    /// Falls back to creating the component with new when nothing is assigned yet; Start replaces
-    /// it with the scene instance.
+    /// Falls back to the scene's instance when nothing is assigned yet (null while the scene has
+    /// none); Start assigns it too.
     /// </summary>
-    public static girlmanager InstanceGirlmanager { get { if (instanceGirlmanager == null) { return (instanceGirlmanager = new girlmanager()); }  else { return instanceGirlmanager; } } set => instanceGirlmanager = value; }
+    public static girlmanager InstanceGirlmanager { get { if (instanceGirlmanager == null) { return (instanceGirlmanager = FindObjectOfType<girlmanager>()); }  else { return instanceGirlmanager; } } set => instanceGirlmanager = value; }
     //girlid gift_id
     public Dictionary<int, int> girlsDictionary;
     public Dictionary<int, int> GirlsDictionary { get => girlsDictionary; set => girlsDictionary = value; }

@@ -360,9 +360,9 @@ public class panel_fight : MonoBehaviour
                   Hp_monster -= trickData.GetInt("attack");
               }
               Hp_monster = Mathf.Max(0, Hp_monster);
-              // This is integer math before the division. With 37 of 120 points left, 3700/120 =
-              // 30, giving 0.30 on the bar.
-              float value = Mathf.CeilToInt(100 * Hp_monster / hp_monster_max) / 100f;
+              // Rounded up to a hundredth. With 37 of 120 points left, 3700/120 = 30.8, giving
+              // 0.31 on the bar; 1 of 120 still shows 0.01.
+              float value = Mathf.CeilToInt(100f * Hp_monster / hp_monster_max) / 100f;
               var sequence = DOTween.Sequence();
               sequence.Append(otherSlider.DOValue(value,1));//1
               // The scale tween to 1 is used purely as a 0.5-second delay before the next round.
@@ -370,7 +370,7 @@ public class panel_fight : MonoBehaviour
                   Destroy(current_speak);
                   Current_round += 1;
                   is_finish();
-                  if (Current_round < desc.Length)
+                  if (Current_round < desc.Length && Hp_monster > 0)
                   {
                       monster_attck(Current_round);
                   }

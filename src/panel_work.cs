@@ -26,12 +26,14 @@ public class panel_work : MonoBehaviour
     private XmlList workList;
 
     /// <summary>
-    /// Adds one list item per owned job. Each call adds items without clearing the old ones, and
-    /// MyworkInts must not be empty or the selection at the end fails.
+    /// Lists one item per owned job, in place of the items listed before, and selects the first
+    /// job when there is one.
     /// </summary>
     public void init()
     {
         workList = ReadXml.GetList("work");
+        for (int i = ListGameObject.transform.childCount - 1; i >= 0; i--)
+            DestroyImmediate(ListGameObject.transform.GetChild(i).gameObject);
 
         using (List<int>.Enumerator enumerator = workmanager.InstanceWorkmanager.MyworkInts.GetEnumerator())
         {
@@ -53,7 +55,8 @@ public class panel_work : MonoBehaviour
                  });
             }
         }
-        show_id(workmanager.InstanceWorkmanager.MyworkInts[0]);
+        if (workmanager.InstanceWorkmanager.MyworkInts.Count > 0)
+            show_id(workmanager.InstanceWorkmanager.MyworkInts[0]);
     }
     /// <summary>
     /// workid
@@ -71,8 +74,9 @@ public class panel_work : MonoBehaviour
         EventTriggerListener.Get(StartButton.gameObject).onClick = delegate (GameObject go)
         {
             print(id);
-            // isWorking blocks starting a second job until panel_working clears it.
-            if (!isWorking)
+            // isWorking blocks starting a second job until panel_working clears it; a used-up job
+            // can't be started again.
+            if (!isWorking && workmanager.InstanceWorkmanager.MyworkInts.Contains(current_work_id))
             {
                 start_work(current_work_id);
             }
@@ -114,6 +118,7 @@ public class panel_work : MonoBehaviour
         // rebuilt.
         if (aXmlData.GetString("type") != 1.ToString())
         {
+            isWorking = false;
             workmanager.InstanceWorkmanager.MyworkInts.Remove(id);
             init();
         }

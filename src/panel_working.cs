@@ -155,8 +155,8 @@ public class panel_working : MonoBehaviour
         MyGraphic.Initialize(true); 
         lzhspine.change_anim_ui2(MyGraphic, MyGraphic.skeletonDataAsset, workData.GetString("idle"), true);
       
-        // Rounded up: money 50 with Para 2.3 pays 115.
-        int number = Mathf.CeilToInt(workData.GetInt("money")*Para);
+        // Para as shown, to a tenth, then rounded up: money 50 with Para 2.3 pays 115.
+        int number = Mathf.CeilToInt(workData.GetInt("money")*Mathf.RoundToInt(Para*10)/10f);
         string desc = string.Format(ReadXml.GetString("Work_Complete"), workData.GetString("name"), number);
         player_data.Instance.Money += number;
         DialogueText.text = string.Empty;

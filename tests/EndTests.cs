@@ -157,6 +157,35 @@ public class EndTests : GameTest
     }
 
     [Fact]
+    public void A_daughter_after_a_son_of_a_family_that_had_a_daughter_meets_her_boys()
+    {
+        NewGame(2);
+        player_data.Instance.Shadow = 100;
+        PlayWeek();
+        Run("wait 10");
+        record_manager.InstanceManagerRecord.CurrentRecord.playerSex = 1;
+        Run("click " + Main + "/Panel_end_info_bad(Clone)/Button");
+        Run("wait 0.1");
+        Run("call Canvas/gatemenu gatemenu.open_restart");
+        Run("click Canvas/gatemenu/Panel_RecordList(Clone)/Bg/List/Item_RecordList(Clone)");
+        Run("call Canvas/gatemenu/Panel_newgame(Clone) panel_startgames.begin");
+        Run("wait 0.3");
+        PlayWeek();
+        Panel_blinddate panel = OpenBlindDate();
+        panel.Blinddates[1].base_winrate = 100;
+        Run("click " + Date + "/Panel_choose/" + panel.Blinddates[1].id + "/Button");
+        Run("wait 10.1");
+        Tap(5);
+        record_manager.InstanceManagerRecord.CurrentRecord.playerSex = 2;
+        Run("click " + Date + "/Button");
+        Run("click Canvas/Panel_Check(Clone)/Button1");
+        Run("wait 0.5");
+        PlayWeek();
+        Assert.NotNull(BoysManager.Instance.BoysDictionary);
+        NoErrors();
+    }
+
+    [Fact]
     public void A_partner_at_0_percent_never_wins_and_the_family_goes_back_to_the_title()
     {
         NewGame();

@@ -145,11 +145,71 @@ public class ShopTests : GameTest
         Assert.Equal(money, player_data.Instance.Money);
         Run("wait 1");
         Assert.True(working.Para > 1);
-        Assert.Equal(money + Mathf.CeilToInt(20 * working.Para), player_data.Instance.Money);
+        // 20 coins for each tenth of the multiplier shown, e.g. 5.6 pays 112.
+        Assert.Equal(money + 2 * Mathf.RoundToInt(working.Para * 10), player_data.Instance.Money);
         Run("wait 1.1");
         Run("click " + board + "/panel_working(Clone)");
         Assert.Null(Find(board + "/panel_working(Clone)"));
         Assert.False(panel_work.InstancePanelWork.isWorking);
+    }
+
+    /// <summary>
+    /// Opens the job board holding the given jobs, of which job 3 is not of the timed kind (type 1)
+    /// and is used up once started, as the table allows.
+    /// </summary>
+    void OpenBoardWithUsedUpJob(params int[] jobs)
+    {
+        NewGame(11);
+        PlayWeek();
+        var work = ReadXml.GetList("work").value;
+        work[3] = new XmlData(new System.Collections.Generic.Dictionary<string, string>(work[2].value) { ["type"] = "2" });
+        workmanager.InstanceWorkmanager.MyworkInts.AddRange(jobs);
+        Run("call " + Main + "/facereward facereward_manager.open_panel");
+        Run("click " + Main + "/facereward/Panel_facereward(Clone)/Button_work");
+        player_data.Instance.Potentiality = 30;
+    }
+
+    [Fact]
+    public void A_used_up_job_leaves_the_board_and_the_next_job_can_start()
+    {
+        try
+        {
+            OpenBoardWithUsedUpJob(3, 1);
+            string board = Main + "/facereward/panel_work(Clone)";
+            Run("click " + board + "/mask/Rect/list/3");
+            Run("click " + board + "/info/Button");
+            Run("wait 0.1");
+            Assert.Equal(22, player_data.Instance.Potentiality);
+            Assert.Equal(new[] { "1" }, Find(board + "/mask/Rect/list").transform.Cast<Transform>().Select(t => t.name));
+            Assert.Equal("Lemonade stand", Text(board + "/info/name"));
+            Run("click " + board + "/info/Button");
+            Assert.NotNull(Find(board + "/panel_working(Clone)"));
+            Assert.Equal(17, player_data.Instance.Potentiality);
+        }
+        finally
+        {
+            ReadXml.GetList("work").value.Remove(3);
+        }
+    }
+
+    [Fact]
+    public void Using_up_the_last_job_empties_the_board()
+    {
+        try
+        {
+            OpenBoardWithUsedUpJob(3);
+            string board = Main + "/facereward/panel_work(Clone)";
+            Run("click " + board + "/info/Button");
+            Run("wait 0.1");
+            Assert.Equal(0, Find(board + "/mask/Rect/list").transform.childCount);
+            Run("click " + board + "/info/Button");
+            Assert.Equal(22, player_data.Instance.Potentiality);
+            NoErrors();
+        }
+        finally
+        {
+            ReadXml.GetList("work").value.Remove(3);
+        }
     }
 
     [Fact]
