@@ -171,8 +171,7 @@ public class myplayer : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
         if (particlePath != "0")
         {
             ParticleTrans.gameObject.SetActive(true);
-            foreach (Transform old in ParticleTrans)
-                Destroy(old.gameObject);
+            ParticleTrans.gameObject.clear_childs();
             GameObject particle = Instantiate(Resources.Load(particlePath) as GameObject, ParticleTrans);
             particle.transform.localPosition = new Vector3(data.GetFloat("particlePosX"), data.GetFloat("particlePosY"), -1f);
         }
