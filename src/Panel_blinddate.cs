@@ -36,11 +36,11 @@ public class Panel_blinddate : MonoBehaviour
 
     private List<string> AnimationNameList = new List<string>()
     {
-        ("chidacan"),
-        ("guangjie"),
-        ("kaihei"),
-        ("memeda"),
-        ("sinian"),
+        "chidacan",
+        "guangjie",
+        "kaihei",
+        "memeda",
+        "sinian",
     };
 
     void Awake()
@@ -141,11 +141,11 @@ public class Panel_blinddate : MonoBehaviour
         newpanel.transform.Find("Button").GetComponent<Button>().onClick.AddListener(() =>
         {
             print(prefab_blindate.name);
-            datingEnumerator(prefab_blindate, i);
+            start_dating(prefab_blindate, i);
         });
     }
 
-    private void datingEnumerator(blinddate myBlinddate, int i)
+    private void start_dating(blinddate myBlinddate, int i)
     {
         GameObject datinGameObject = Instantiate(DatinGameObject, transform);
         myGraphic = datinGameObject.transform.Find("spine").GetComponent<SkeletonGraphic>();
@@ -233,7 +233,7 @@ public class Panel_blinddate : MonoBehaviour
             if (record_manager.InstanceManagerRecord.IsBoy())
             {
                 int maxPopGirl = girlmanager.InstanceGirlmanager.GirlsDictionary.Keys.Select(x =>
-                        new ew<int, int>(x,
+                        new Pair<int, int>(x,
                             girlmanager.InstanceGirlmanager.GirlsDictionary[x])).OrderByDescending(x => x.y)
                     .First().x;
                 blinddate aBlinddate = blinddate.create(maxPopGirl);
