@@ -87,8 +87,7 @@ public class BoysManager
 		{
 			BoyData data = new BoyData ();
 			data.id = item.Key;
-			XmlData xmlData = item.Value;
-			data.Init (xmlData);
+			data.Init (item.Value);
 			AllBoys.Add (item.Key, data);
 		}
 		CheckUnlock ();
@@ -245,8 +244,7 @@ public class BoysManager
 	{
 		if (BoysDictionary.Count < num)
 			return null;
-		Dictionary<int,BoyRecord> tmp = new Dictionary<int, BoyRecord> ();
-		tmp = BoysDictionary.OrderByDescending (o => o.Value.loving).ToDictionary (p => p.Key, o => o.Value);
+		Dictionary<int,BoyRecord> tmp = BoysDictionary.OrderByDescending (o => o.Value.loving).ToDictionary (p => p.Key, o => o.Value);
 		List<int> result = new List<int> ();
 		int index = 0;
 		foreach (var item in tmp) {
@@ -300,20 +298,20 @@ public class BoysManager
 					continue;
 				// Type 5 events ignore boy_type. They go only to the boy with the second-highest
 				// affection.
-				if (eventData.GetInt ("type") != 5
+				if (eventData.GetInt ("type") != (int)EventType.Girl
 				   && eventData.GetInt ("boy_type") != AllBoys [item.Key].lovingType)
 					continue;
 				if (eventData.GetInt ("trigger_round") != 0 &&
 					player_data.Instance.Round_current != eventData.GetInt ("trigger_round"))
 					continue;
-				if (eventData.GetInt ("type") == 5) 
+				if (eventData.GetInt ("type") == (int)EventType.Girl) 
 				{
 					List<int> tmpList = GetMaxLoving (2); 
 					if (tmpList == null || GetMaxLoving (2) [1] != item.Key)
 						continue;
 				}
-				// porb is divided by 10, so porb 5 gives a probability of 0.5, assuming
-				// probability takes a value from 0 to 1.
+				// porb is divided by 10 and probability takes a percentage, so porb 5 gives a
+				// chance of 0.5%.
 				if (!NumbercialDesigner.probability (eventData.GetFloat ("porb") / 10f))
 					continue;
 				eventList.Add(item1.Key);
@@ -410,8 +408,8 @@ public class BoysManager
 
 	public void CreateEvent()
 	{
-		// Round 48 queues no event buttons and keeps the pending events.
-		if (player_data.Instance.Round_current == 48)
+		// The end round queues no event buttons and keeps the pending events.
+		if (player_data.Instance.Round_current == player_data.end_round)
 			return;
 		if (BoysEvents == null)
 			BoysEvents = new Dictionary<int,int> ();

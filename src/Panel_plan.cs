@@ -209,9 +209,9 @@ public class Panel_plan : MonoBehaviour
 
 
         // The name must look like "prefix_N"; N is the sort index, and a name without '_' throws.
-        int star = int.Parse(go.name.Split('_')[1]);
+        int sortIndex = int.Parse(go.name.Split('_')[1]);
 
-        refresh_panel(star);
+        refresh_panel(sortIndex);
     }
     /// <summary>
     /// 排序
@@ -233,13 +233,13 @@ public class Panel_plan : MonoBehaviour
 
         List<lifeprocess> returenProcesses = totalProcess;
 
-        // The numbers follow SortType: 0 all, 1 recommend, 2 to 7 stats in descending order.
+        // sort is a SortType index; the stat sorts put the highest value first.
         switch (sort)
         {
-            case 0:
+            case (int)SortType.All:
                 break;
             //推荐，相同sort只显示一个
-            case 1:
+            case (int)SortType.Recommend:
 
                 returenProcesses = new List<lifeprocess>();
                 if (totalProcess.Count == 1)
@@ -274,7 +274,7 @@ public class Panel_plan : MonoBehaviour
 
                 break;
             //智力
-            case 2:
+            case (int)SortType.IQ:
                 // List.Sort is not stable, so entries with equal values may change order.
                 returenProcesses.Sort((x, y) =>
                 {
@@ -283,28 +283,28 @@ public class Panel_plan : MonoBehaviour
                
                 break;
             //情商
-            case 3:
+            case (int)SortType.EQ:
                 returenProcesses.Sort((x, y) =>
                 {
                     return y.Eq.CompareTo(x.Eq);
                 });
                 break;
             //体力
-            case 4:
+            case (int)SortType.Stamination:
                 returenProcesses.Sort((x, y) =>
                 {
                     return y.Stamination.CompareTo(x.Stamination);
                 });
                 break;
             //记忆
-            case 5:
+            case (int)SortType.Memory:
                 returenProcesses.Sort((x, y) =>
                 {
                     return y.Memory.CompareTo(x.Memory);
                 });
                 break;
             //想象力
-            case 6:
+            case (int)SortType.Imagineation:
 
                 returenProcesses.Sort((x, y) =>
                 {
@@ -312,7 +312,7 @@ public class Panel_plan : MonoBehaviour
                 });
                 break;
             //魅力
-            case 7:
+            case (int)SortType.Charm:
                 returenProcesses.Sort((x, y) =>
                 {
                     return y.Charm.CompareTo(x.Charm);

@@ -45,7 +45,7 @@ public class week_player : MonoBehaviour {
         girlmanager.InstanceGirlmanager.alertness = 0;
         BoysManager.Instance.alertness = 0;
 
-        if (player_data.Instance.Round_current >= 7)
+        if (player_data.Instance.Round_current >= player_data.facereward_open_round)
         {
             facereward_manager.InstanceFacerewardManager.loadreward();
         }
@@ -129,14 +129,14 @@ public class week_player : MonoBehaviour {
         {
             open_system.InstanceOpenSystem.opensystem(open_system.InstanceOpenSystem.skillbutton);
         }
-        if (player_data.Instance.Round_current >= 8)
+        if (player_data.Instance.Round_current >= player_data.pressure_open_round)
         {
             print("fasdfasdasfd");
             open_system.InstanceOpenSystem.opensystem(open_system.InstanceOpenSystem.ParentdreamGameObject);
             open_system.InstanceOpenSystem.opensystem(open_system.InstanceOpenSystem.PressureGameObject);
             // In round 8, when these bars open, pressure and parent dream are set to 50. Any
             // effects applied earlier to these two stats are overwritten.
-            if (player_data.Instance.Round_current == 8)
+            if (player_data.Instance.Round_current == player_data.pressure_open_round)
             {
                 player_data.Instance.Pressure = 50;
                 player_data.Instance.Parentdream = 50;
@@ -165,12 +165,12 @@ public class week_player : MonoBehaviour {
             if (player_data.Instance.Round_current == player_data.shop_open_round)
             {
                 //数据列表
-                var school_id = ReadXml.GetID("ending", "job_id", player_data.Instance.father_job.ToString());
+                var ending_id = ReadXml.GetID("ending", "job_id", player_data.Instance.father_job.ToString());
                 //找出行
-                var temp = ReadXml.GetData("ending", school_id).GetInt("pocket_money");
+                var pocket_money = ReadXml.GetData("ending", ending_id).GetInt("pocket_money");
                 //改变行数据key 属性
-                player_data.Instance.Round_money += temp;
-                player_data.Instance.Money += temp;
+                player_data.Instance.Round_money += pocket_money;
+                player_data.Instance.Money += pocket_money;
                 MessageCenter.sendMessage("refresh_ui_data");
             }
         }

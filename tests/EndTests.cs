@@ -23,7 +23,7 @@ public class EndTests : GameTest
     /// </summary>
     void TakeExam()
     {
-        SetRound(48);
+        SetRound(player_data.end_round);
         MessageCenter.sendMessage("refresh_ui_data");
         Run("click " + Main + "/plan_button");
         Run("wait 0.1");

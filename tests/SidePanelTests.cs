@@ -67,7 +67,7 @@ public class SidePanelTests : SidePanelTest
     [Fact]
     public void Skill_tree_shows_the_share_learned_per_type_for_the_childs_sex()
     {
-        StartGame(() => { Rec.LearnedskillList.Add(8010001); Rec.LearnedskillList.Add(6101); Rec.UnlockskillList.Add(6102); });
+        StartGame(() => { Rec.LearnedskillList.Add(DEF.BoyStartSkill); Rec.LearnedskillList.Add(6101); Rec.UnlockskillList.Add(6102); });
         Run("call Canvas UIManager.pushPanel skill");
         Run("click " + Skills + "/mask/Button_skilltree/Button_skill");
         string tree = "Canvas/chat/Panel_skilltree(Clone)/Panel";
