@@ -38,7 +38,7 @@ public class DropdownGrid : MonoBehaviour
 
     public void AddItem(string text,EventTriggerListener.VoidDelegate voidDelegate)
     {
-        GameObject go = Instantiate(item, list) as GameObject;
+        GameObject go = Instantiate(item, list);
         go.transform.Find("Text").GetComponent<Text>().text = text; 
 
         // The name uses the sibling index, so item names follow their position in the list.
@@ -61,9 +61,9 @@ public class DropdownGrid : MonoBehaviour
 	/// <summary>
 	/// The list and the mask are always shown or hidden together.
 	/// </summary>
-	void ChangeEnabke(bool isTrue){
+	void ChangeEnabke(bool active){
 
-		list.gameObject.SetActive (isTrue);
-		mask.gameObject.SetActive (isTrue);
+		list.gameObject.SetActive (active);
+		mask.gameObject.SetActive (active);
 	}
 }

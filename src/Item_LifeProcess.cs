@@ -275,9 +275,9 @@ public class Item_LifeProcess : MonoBehaviour
 
     }
 
-    public void SetCircleShow(bool isTrue)
+    public void SetCircleShow(bool show)
     {
-        mImages["Circle"].gameObject.SetActive(isTrue);
+        mImages["Circle"].gameObject.SetActive(show);
     }
 
     public bool GetCircleActive()

@@ -42,20 +42,20 @@ public class Panel_GuideBase : MonoBehaviour, IPointerClickHandler, IPointerDown
         // the branch below adds to the target's handlers.
         if (Name.Length == 0)
         {
-            EventTriggerListener.Get(gameObject).onClick = Func;
+            EventTriggerListener.Get(gameObject).onClick = OnTargetClick;
         }
         else
         {
             foreach (var item in objects)
             {
-                // Rewiring after a rebuilt target must not add Func twice to the targets that stayed.
-                EventTriggerListener.Get(item).onClick -= Func;
-                EventTriggerListener.Get(item).onClick += Func;
+                // Rewiring after a rebuilt target must not add the handler twice to the targets that stayed.
+                EventTriggerListener.Get(item).onClick -= OnTargetClick;
+                EventTriggerListener.Get(item).onClick += OnTargetClick;
             }
         }
         areadyAdd = true;
     }
-    void Func(GameObject go)
+    void OnTargetClick(GameObject go)
     {
         // Adds a new CanvasGroup on every call; the step fades for 0.2 s and then disables itself.
         CanvasGroup canvasGroup = gameObject.AddComponent<CanvasGroup>();
@@ -88,7 +88,7 @@ public class Panel_GuideBase : MonoBehaviour, IPointerClickHandler, IPointerDown
         {
             if (item != null)
             {
-                EventTriggerListener.Get(item).onClick -= Func;
+                EventTriggerListener.Get(item).onClick -= OnTargetClick;
             }
         }
     }
@@ -98,7 +98,7 @@ public class Panel_GuideBase : MonoBehaviour, IPointerClickHandler, IPointerDown
         {
             if (item != null)
             {
-                EventTriggerListener.Get(item).onClick -= Func;
+                EventTriggerListener.Get(item).onClick -= OnTargetClick;
             }
         }
     }

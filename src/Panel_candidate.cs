@@ -71,9 +71,9 @@ public class Panel_candidate : MonoBehaviour
             moral[i] = player[i].transform.Find("moral");
             relation[i] = player[i].transform.Find("relation");
         }
-        property[0] = masses;
-        property[1] = moral;
-        property[2] = relation;
+        property[(int)CandidateProperty.masses] = masses;
+        property[(int)CandidateProperty.moral] = moral;
+        property[(int)CandidateProperty.relation] = relation;
         helpGameObject = panel.Find("help").gameObject;
         descGameObject = panel.Find("desc").gameObject;
         descGameObject.SetActive(false);
@@ -476,7 +476,7 @@ public class Panel_candidate : MonoBehaviour
             descGameObject.gameObject.SetActive(false);
         };
     }
-    public void showEnumerator(string talk, candidate playerCandidate, int type = 0, candidate otherCandidate = null)
+    public void show_talk(string talk, candidate playerCandidate, int type = 0, candidate otherCandidate = null)
     {
         print(talk);
         playerCandidate.transform.Find("talk").gameObject.SetActive(true); ;

@@ -151,7 +151,7 @@ public class Panel_composite : MonoBehaviour {
             obj.transform.Find("Text").GetComponent<Text>().text = ReadXml.GetData("composition_element", id).GetString("name");
             obj.GetComponent<Button>().onClick.AddListener(() =>
             {
-                element_choosed((int.Parse(obj.name)));
+                element_choosed(int.Parse(obj.name));
             });
         }
     }
@@ -211,16 +211,16 @@ public class Panel_composite : MonoBehaviour {
             obj.transform.Find("Text").GetComponent<Text>().text = ReadXml.GetData("composition_element", id).GetString("name");
             obj.GetComponent<Button>().onClick.AddListener(() =>
             {
-                type_choosed((int.Parse(obj.name)));
+                type_choosed(int.Parse(obj.name));
             });
         }
     }
 
-    void type_choosed(int v)
+    void type_choosed(int type_id)
     {
         syvenex_lib.clear_childs(ButtonListGameObject);
         MyText.text = "";
-        XmlData data = ReadXml.GetData("composition_element", v);
+        XmlData data = ReadXml.GetData("composition_element", type_id);
         MyText.DOText(ReadXml.GetString("Composite_TypeChoose") + data.GetString("name"), 0.1f, true, ScrambleMode.None, null).OnComplete(() =>
         {
             chat_manager.InstanceChatManager.start_chat(701002, 0, 0, () =>

@@ -113,8 +113,7 @@ public class Panel_restart : MonoBehaviour
     }
     /// <summary>
     /// Cuts str to a width of len where chars above 255 count as 2 and others as 1; e.g. len 4
-    /// keeps "ab" from "abcdef" untrimmed only up to width, giving "abcd", and two wide chars fill
-    /// it.
+    /// gives "abcd" from "abcdef", and two wide chars fill it.
     /// </summary>
     public string GetSubString(string str, int len)
     {

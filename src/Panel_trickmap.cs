@@ -121,8 +121,8 @@ public class Panel_trickmap : MonoBehaviour
 
         // Percent found, rounded to two decimals, for example 7 of 30 gives 23.33. With no tricks
         // in the list the count divides by zero.
-        double a= System.Math.Round(100f * record_manager.InstanceManagerRecord.CurrentRecord.RecordTrickDictionary.Count / AlltrickInts.Count,2);
-        transform.Find("percent").GetComponent<Text>().text = string.Format(ReadXml.GetString("Trick_MapComplete"),a, record_manager.InstanceManagerRecord.CurrentRecord.RecordTrickDictionary.Count,AlltrickInts.Count);
+        double percent= System.Math.Round(100f * record_manager.InstanceManagerRecord.CurrentRecord.RecordTrickDictionary.Count / AlltrickInts.Count,2);
+        transform.Find("percent").GetComponent<Text>().text = string.Format(ReadXml.GetString("Trick_MapComplete"),percent, record_manager.InstanceManagerRecord.CurrentRecord.RecordTrickDictionary.Count,AlltrickInts.Count);
         transform.Find("Text").GetComponent<Text>().text = (Current_index + 1).ToString() + "/" + index_count;
         gameObject.transform.Find("next").gameObject.GetComponent<Button>().onClick.AddListener(delegate
         {

@@ -51,7 +51,7 @@ public class RedPacket : MonoBehaviour
     private Result result;
     private XmlList monster;
     private XmlList talk;
-    private int openTaskId;
+    private int openTalkId;
     private int monsterNum;
 
     private Spine.AnimationState.TrackEntryDelegate showResult;
@@ -118,7 +118,7 @@ public class RedPacket : MonoBehaviour
         transform.DOScale(Vector3.one, 0.5f).OnComplete(() => {
             bg.gameObject.SetActive(true);
             couplet.gameObject.SetActive(true);
-            chat_manager.InstanceChatManager.start_chat(openTaskId, 0, 0, () => { Next(); });
+            chat_manager.InstanceChatManager.start_chat(openTalkId, 0, 0, () => { Next(); });
         });
     }
 
@@ -143,7 +143,7 @@ public class RedPacket : MonoBehaviour
         max_value = data.GetFloat("max_value");
         attack_value = data.GetFloat("attack_value");
         money = data.GetInt("money");
-        openTaskId = data.GetInt("open_talk");
+        openTalkId = data.GetInt("open_talk");
         timeText.text = allTime.ToString();
         coupletLeft.text = data.GetString("couplet_left");
         coupletRight.text = data.GetString("couplet_right");
@@ -257,7 +257,7 @@ public class RedPacket : MonoBehaviour
         if (monsterNum < 2)
         {
             Init(ReadXml.GetRandomID("RedPacket_monster", "type", "2"));
-            chat_manager.InstanceChatManager.start_chat(openTaskId, 0, 0, () => { Next(); });
+            chat_manager.InstanceChatManager.start_chat(openTalkId, 0, 0, () => { Next(); });
         }
         else
             Destroy(gameObject);

@@ -14,16 +14,16 @@ public class action_message : MonoBehaviour //消息提示打印
         id = this.id;
         // The new panel is parented three levels above this button, so it survives the Destroy of
         // this object further down.
-        var gameobject = Instantiate(PanelGameObject, gameObject.transform.parent.transform.parent.transform.parent.transform.position, Quaternion.identity, gameObject.transform.parent.transform.parent.transform.parent.transform);//开启点击消息框;
+        var panel = Instantiate(PanelGameObject, gameObject.transform.parent.transform.parent.transform.parent.transform.position, Quaternion.identity, gameObject.transform.parent.transform.parent.transform.parent.transform);//开启点击消息框;
         print(id);
-        gameobject.gameObject.transform.Find("Button").transform.GetComponent<Button>().onClick.AddListener(() =>
+        panel.gameObject.transform.Find("Button").transform.GetComponent<Button>().onClick.AddListener(() =>
         {
-            Destroy(gameobject.gameObject);
+            Destroy(panel.gameObject);
         });
         // The text stores line breaks as a literal backslash-n, which is turned into a real
         // newline before display.
-        string str = (ReadXml.GetData("message", id).GetString("desc")) as string;
-        gameobject.gameObject.transform.Find("Text").transform.GetComponent<Text>().text = str.Replace("\\n", "\n");
+        string str = ReadXml.GetData("message", id).GetString("desc");
+        panel.gameObject.transform.Find("Text").transform.GetComponent<Text>().text = str.Replace("\\n", "\n");
         Destroy(gameObject);
         action_manager.Instance.ActionGameObjectsliList.Remove(gameObject);//消息框列表中移除消息框
     }

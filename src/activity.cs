@@ -71,19 +71,19 @@ public class activity : MonoBehaviour
 
     static void InitData(activity mActivity, int activity_id)
     {
-        var activity = ReadXml.GetData("activity", activity_id);
+        var data = ReadXml.GetData("activity", activity_id);
 
         mActivity.id = activity_id;
-        mActivity.activity_name = activity.GetString("name").ToString();
-        mActivity.level = activity.GetInt("level");
-        mActivity.type = activity.GetInt("type");
-        mActivity.need_family = activity.GetInt("need_family");
-        mActivity.close_week = activity.GetInt("close_week");
-        mActivity.need_potentiality = activity.GetInt("need_potentiality");
-        mActivity.effectid = activity.GetInt("effectid");
-        mActivity.desc = activity.GetString("desc").ToString();
-        mActivity.open_effectid = activity.GetInt("open_effectid");
-        mActivity.close_effectid = activity.GetInt("close_effectid");
+        mActivity.activity_name = data.GetString("name");
+        mActivity.level = data.GetInt("level");
+        mActivity.type = data.GetInt("type");
+        mActivity.need_family = data.GetInt("need_family");
+        mActivity.close_week = data.GetInt("close_week");
+        mActivity.need_potentiality = data.GetInt("need_potentiality");
+        mActivity.effectid = data.GetInt("effectid");
+        mActivity.desc = data.GetString("desc");
+        mActivity.open_effectid = data.GetInt("open_effectid");
+        mActivity.close_effectid = data.GetInt("close_effectid");
     }
 
     /// <summary>

@@ -63,8 +63,7 @@ public class candidate : MonoBehaviour
                 else id++;
             }
             this.head = "self" + id;
-            var bo = record_manager.InstanceManagerRecord.IsBoy();
-            if (bo == false)
+            if (record_manager.InstanceManagerRecord.IsBoy() == false)
             {
                 this.head = this.head + "_girl";
             }
@@ -100,7 +99,7 @@ public class candidate : MonoBehaviour
             this.excuse_count++;
             excuseText = attackCandidate.name + ReadXml.GetString("Candidate_Handle");
         }
-        Panel_candidate.InstanceCandidate.showEnumerator(GetTalk(attackCandidate,
+        Panel_candidate.InstanceCandidate.show_talk(GetTalk(attackCandidate,
             defenderCandidate, 1), this, 1);
         Panel_candidate.InstanceCandidate.showText(attackCandidate, defenderCandidate, 1,
             excuseText);
@@ -109,7 +108,7 @@ public class candidate : MonoBehaviour
     {
         this.moral = this.moral + this.moral_add;
         this.masses -= Mathf.CeilToInt(this.masses * UnityEngine.Random.Range(0.05f, 0.1f));
-        Panel_candidate.InstanceCandidate.showEnumerator(GetTalk(attackCandidate,
+        Panel_candidate.InstanceCandidate.show_talk(GetTalk(attackCandidate,
             defenderCandidate, 2), this, 2);
         Panel_candidate.InstanceCandidate.showText(attackCandidate, defenderCandidate, 2,
             string.Empty);
@@ -125,7 +124,7 @@ public class candidate : MonoBehaviour
             this.excuse_count++;
             excuse_text = attackCandidate.name + ReadXml.GetString("Candidate_Handle");
         }
-        Panel_candidate.InstanceCandidate.showEnumerator(GetTalk(attackCandidate, defenderCandidate, 3),
+        Panel_candidate.InstanceCandidate.show_talk(GetTalk(attackCandidate, defenderCandidate, 3),
             this, 3);
         Panel_candidate.InstanceCandidate.showText(attackCandidate, defenderCandidate, 3, excuse_text);
     }
@@ -149,7 +148,7 @@ public class candidate : MonoBehaviour
             attackCandidate.excuse_count++;
             excuseText = attackCandidate.name + ReadXml.GetString("Candidate_Handle");
         }
-                Panel_candidate.InstanceCandidate.showEnumerator(GetTalk(attackCandidate,
+                Panel_candidate.InstanceCandidate.show_talk(GetTalk(attackCandidate,
             defenderCandidate, 4), attackCandidate, 4, defenderCandidate);
         Panel_candidate.InstanceCandidate.showText(attackCandidate, defenderCandidate, 4,
             excuseText);
@@ -164,7 +163,7 @@ public class candidate : MonoBehaviour
         attackCandidate.masses -= Mathf.CeilToInt(attackCandidate.masses *
             UnityEngine.Random.Range(0.05f, 0.15f));
         defenderCandidate.excuse_count = 0;
-        Panel_candidate.InstanceCandidate.showEnumerator(GetTalk(attackCandidate,
+        Panel_candidate.InstanceCandidate.show_talk(GetTalk(attackCandidate,
             defenderCandidate, 5), attackCandidate, 5, defenderCandidate);
         Panel_candidate.InstanceCandidate.showText(attackCandidate, defenderCandidate, 5,
             string.Empty);
@@ -183,7 +182,7 @@ public class candidate : MonoBehaviour
             attackCandidate.excuse_count++;
             excuseText = attackCandidate.name + ReadXml.GetString("Candidate_Handle");
         }
-        Panel_candidate.InstanceCandidate.showEnumerator(GetTalk(attackCandidate,
+        Panel_candidate.InstanceCandidate.show_talk(GetTalk(attackCandidate,
             defenderCandidate, 6), attackCandidate, 6, defenderCandidate);
         Panel_candidate.InstanceCandidate.showText(attackCandidate, defenderCandidate, 6,
             excuseText);
@@ -202,7 +201,7 @@ public class candidate : MonoBehaviour
             UnityEngine.Random.Range(0.05f, 0.15f));
         defenderCandidate.relation -= Mathf.CeilToInt(defenderCandidate.relation *
             UnityEngine.Random.Range(0.05f, 0.15f));
-        Panel_candidate.InstanceCandidate.showEnumerator(GetTalk(attackCandidate,
+        Panel_candidate.InstanceCandidate.show_talk(GetTalk(attackCandidate,
             defenderCandidate, 7), attackCandidate, 7, defenderCandidate);
         Panel_candidate.InstanceCandidate.showText(attackCandidate, defenderCandidate, 7,
             string.Empty);
@@ -211,14 +210,14 @@ public class candidate : MonoBehaviour
     /// Builds every variant line for this type with the defender's name filled into {0} and returns
     /// one at random.
     /// </summary>
-    public string GetTalk(candidate attackCandidate, candidate denfednCandidate, int type)
+    public string GetTalk(candidate attackCandidate, candidate defenderCandidate, int type)
     {
         List<string> typeList = new List<string>();
         for (int i = 1; i <= length[type - 1]; i++)
         {
             typeList.Add(String.Format(ReadXml.GetString("Candidate_Type" + type.ToString() +
                 "_" + i),
-                denfednCandidate.name));
+                defenderCandidate.name));
         }
         return (syvenex_lib.randomId_inList(typeList));
     }

@@ -126,13 +126,13 @@ public class facereward_manager : MonoBehaviour
         int len = 0;
         foreach (int id in ids)
         {
-            facereward rd = facereward.create(id);
+            facereward reward = facereward.create(id);
             // Keeps at most the first three rows matching the player's sex (0 means either sex).
             // refresh indexes slots 0 to 2, so fewer than three makes it throw.
-            if (rd.sex == 0 || rd.sex == record_manager.InstanceManagerRecord.CurrentRecord.playerSex)
+            if (reward.sex == 0 || reward.sex == record_manager.InstanceManagerRecord.CurrentRecord.playerSex)
             {
                 len++;
-                MyFacerewards.Add(rd);
+                MyFacerewards.Add(reward);
                 if (len >= 3)
                     break;
             }
@@ -144,42 +144,42 @@ public class facereward_manager : MonoBehaviour
     public void open_panel(bool isshake = true)
     {
        
-        GameObject p1 = (GameObject)Instantiate(PanelGameObject, transform.position, Quaternion.identity, transform);
-        p1.transform.Find("main").Find("Button").transform.GetComponent<Button>().onClick.AddListener(() =>
+        GameObject panel = Instantiate(PanelGameObject, transform.position, Quaternion.identity, transform);
+        panel.transform.Find("main").Find("Button").transform.GetComponent<Button>().onClick.AddListener(() =>
         {
          InstanceFacerewardManager.close();
         }
         );
-        lib_ui.open_panel(p1.transform.gameObject , isshake);
+        lib_ui.open_panel(panel.transform.gameObject , isshake);
         // Work opens from round 12, and others from round 99.
         if (player_data.Instance.Round_current >= 12)
         {
-            p1.transform.Find("Button_work").gameObject.SetActive(true);
-            p1.transform.Find("Button_work").GetComponent<Button>().onClick.RemoveAllListeners();
-            p1.transform.Find("Button_work").GetComponent<Button>().onClick.AddListener(() =>
+            panel.transform.Find("Button_work").gameObject.SetActive(true);
+            panel.transform.Find("Button_work").GetComponent<Button>().onClick.RemoveAllListeners();
+            panel.transform.Find("Button_work").GetComponent<Button>().onClick.AddListener(() =>
             {
                 InstanceFacerewardManager.close();
-                GameObject p2 = (GameObject)Instantiate(PanelworkGameObject, transform.position, Quaternion.identity, transform);
+                GameObject workPanel = Instantiate(PanelworkGameObject, transform.position, Quaternion.identity, transform);
 
             }
         );
         }
         else
         {
-            p1.transform.Find("Button_work").gameObject.SetActive(false);
+            panel.transform.Find("Button_work").gameObject.SetActive(false);
         }
         if (player_data.Instance.Round_current >= 99)
         {
-            p1.transform.Find("Button_other").transform.GetComponent<Button>().onClick.AddListener(() =>
+            panel.transform.Find("Button_other").transform.GetComponent<Button>().onClick.AddListener(() =>
             {
                 InstanceFacerewardManager.close();
-                GameObject p2 = (GameObject)Instantiate(PanelothersGameObject, transform.position, Quaternion.identity, transform);
+                GameObject othersPanel = Instantiate(PanelothersGameObject, transform.position, Quaternion.identity, transform);
             }
         );
         }
         else
         {
-            p1.transform.Find("Button_other").gameObject.SetActive(false);
+            panel.transform.Find("Button_other").gameObject.SetActive(false);
         }
         refresh();
         // The tutorial runs once: only in the first generation, on the exact opening round, and
@@ -263,16 +263,16 @@ public class facereward_manager : MonoBehaviour
         // The height grows to 270 to fit the extra buttons, and exit_button shrinks it back to 90.
         mFaceRewardRect.sizeDelta = new Vector2(mFaceRewardRect.sizeDelta.x, 270f);
         ClearButtons();
-        GameObject p1 = CreateButton(player_data.facereward_open_round, ReadXml.GetString("FaceReward"), (go) => { open_panel(); });
+        GameObject faceRewardButton = CreateButton(player_data.facereward_open_round, ReadXml.GetString("FaceReward"), (go) => { open_panel(); });
         CreateButton(player_data.work_open_round, ReadXml.GetString("Work"), (go) =>
         {
-            GameObject p2 = Instantiate(PanelworkGameObject, transform.position, Quaternion.identity, transform);
-            lib_ui.open_panel(p2, true);
+            GameObject workPanel = Instantiate(PanelworkGameObject, transform.position, Quaternion.identity, transform);
+            lib_ui.open_panel(workPanel, true);
 
         });
 
         // The favour button may not exist yet, in which case only the main red point is updated.
-        GameObject childRed = p1 != null ? p1.transform.Find("RedPoint").gameObject : null;
+        GameObject childRed = faceRewardButton != null ? faceRewardButton.transform.Find("RedPoint").gameObject : null;
         SetRedPoint(childRed);
     }
     /// <summary>

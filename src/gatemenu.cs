@@ -37,9 +37,9 @@ public class gatemenu : MonoBehaviour
     public void open_panel_newgame2(keyValueUpdate aKeyValueUpdate)
     {
         Debug.Log("open start panel");
-        GameObject a = Instantiate(Panel_newgame, this.gameObject.transform.position, Quaternion.identity, this.gameObject.transform);
-        panel_startgames b= a.GetComponent<panel_startgames>();
-        b.refresh_data(record_manager.InstanceManagerRecord.CurrentRecord, null);
+        GameObject panel = Instantiate(Panel_newgame, this.gameObject.transform.position, Quaternion.identity, this.gameObject.transform);
+        panel_startgames startPanel = panel.GetComponent<panel_startgames>();
+        startPanel.refresh_data(record_manager.InstanceManagerRecord.CurrentRecord, null);
     }
     public void open_restart()
     {

@@ -40,10 +40,10 @@ public class girlmanager : MonoBehaviour
     public void init()
     {
         girlsDictionary = new Dictionary<int,int>();
-        List<int> trickIdList = ReadXml.GetIDList("girl", null, null);
-        for (int i = 0; i < trickIdList.Count; i++)
+        List<int> girlIdList = ReadXml.GetIDList("girl", null, null);
+        for (int i = 0; i < girlIdList.Count; i++)
         {
-            GirlsDictionary.Add(trickIdList[i], 0);
+            GirlsDictionary.Add(girlIdList[i], 0);
         }
         alertness = 0;
     }

@@ -32,10 +32,10 @@ public class item_manager_task : MonoBehaviour
 
     public void create_item(int task_Id)   //创建条目
     {
-        GameObject gameObject = GameObject.Instantiate(task_item, this.transform);
-        gameObject.GetComponent<task>().create_data(task_Id);
-        gameObject.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
-        task_manager.InstancManager.TaskGameObject.Add(gameObject);   //添加到任务的条目表里
+        GameObject item = GameObject.Instantiate(task_item, this.transform);
+        item.GetComponent<task>().create_data(task_Id);
+        item.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
+        task_manager.InstancManager.TaskGameObject.Add(item);   //添加到任务的条目表里
     }
     public void remove_item(int id)
     {

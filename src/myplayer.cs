@@ -217,7 +217,7 @@ public class myplayer : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
     /// <param name="refresh_audio">If set to <c>true</c> 是否刷新音频 </param>
     public void change(bool is_show_panel = false, bool refresh_audio = false)
     {
-        int BgIndex = player_data.Instance.Round_current;
+        int round = player_data.Instance.Round_current;
 
         int curIndex = 0;
 
@@ -229,7 +229,7 @@ public class myplayer : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
         }
 
         // 当前背景，还没成长
-        if (BgIndex < player_data.GrowRounds[player_data.GrowSort[0]] && record_manager.InstanceManagerRecord.CurrentRecord.backgroundIndex != 1)
+        if (round < player_data.GrowRounds[player_data.GrowSort[0]] && record_manager.InstanceManagerRecord.CurrentRecord.backgroundIndex != 1)
         {
             ChangePlayer(1);
         }
@@ -239,7 +239,7 @@ public class myplayer : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
         //
         for (int i = 0; i < player_data.GrowSort.Length - 1; i++)
         {
-            if (BgIndex >= player_data.GrowRounds[player_data.GrowSort[i]] && BgIndex < player_data.GrowRounds[player_data.GrowSort[i + 1]])
+            if (round >= player_data.GrowRounds[player_data.GrowSort[i]] && round < player_data.GrowRounds[player_data.GrowSort[i + 1]])
             {
                 ChangePlayer(i + 2);
 
@@ -254,7 +254,7 @@ public class myplayer : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
                 }
 
                 // The age transition panel only appears on the first round of a stage.
-                if (is_show_panel && BgIndex == player_data.GrowRounds[player_data.GrowSort[i]])
+                if (is_show_panel && round == player_data.GrowRounds[player_data.GrowSort[i]])
                 {
                     GameObject go = (GameObject)Instantiate(Resources.Load("UI/transition/Panel_transition_age"), transform.parent.parent.position, Quaternion.identity, transform.parent.parent);
 
@@ -449,7 +449,7 @@ public class myplayer : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
             else
             {
                 opened = round_num;
-                GameObject go = Instantiate(PanelReviewGameObject, lifeprocess_manager.InstanceLifeprocessManager.transform.position,
+                Instantiate(PanelReviewGameObject, lifeprocess_manager.InstanceLifeprocessManager.transform.position,
                     Quaternion.identity, lifeprocess_manager.InstanceLifeprocessManager.transform);
 
                 map_init.Instantce.set_naodonglist(false);

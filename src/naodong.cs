@@ -58,7 +58,7 @@ public class naodong : MonoBehaviour
     private GameObject mParticleEffectGameObject;
     private GameObject mBoomEffectGameObject;
     private RectTransform mRect;
-    private naodong[] naodongTransform;
+    private naodong[] naodongs;
     
     /// <summary>
     /// 相同magic飞行粒子的颜色
@@ -225,13 +225,13 @@ public class naodong : MonoBehaviour
     /// 获取pool中的gameobject后，等待时间过很久后加载到pool中
     /// </summary>
     /// <returns></returns>
-    private IEnumerator waitEnumerator(float waitfloat, GameObject a)
+    private IEnumerator waitEnumerator(float seconds, GameObject pooled)
     {
         // The pooled object is moved under the pool at once, so destroying this node cannot
         // destroy it before it goes back.
-        a.transform.SetParent(GameObjectPool.instance.transform);
-        yield return new WaitForSeconds(waitfloat);
-        GameObjectPool.instance.IntoPool(a.gameObject);
+        pooled.transform.SetParent(GameObjectPool.instance.transform);
+        yield return new WaitForSeconds(seconds);
+        GameObjectPool.instance.IntoPool(pooled.gameObject);
     }
 
 
@@ -388,12 +388,12 @@ public class naodong : MonoBehaviour
                     20, 40f, true);
                 // After a shake, the spine is tweened back to its local origin so repeated failed
                 // clicks cannot leave it offset.
-                mTween.OnComplete(setrotation);
+                mTween.OnComplete(reset_position);
             }
         }
     }
 
-    private void setrotation()
+    private void reset_position()
     {
         currentSpineGameObject.transform.DOLocalMove(new Vector3(0, 0, 0), 0.2f);
     }
@@ -456,20 +456,20 @@ public class naodong : MonoBehaviour
         }
     }
 
-    public static IEnumerator DelayToInvokeDo(GameObject VARIABLE, float delaySeconds, GameObject particleGameObject)
+    public static IEnumerator DelayToInvokeDo(GameObject target, float delaySeconds, GameObject particleGameObject)
     {
         yield return new WaitForSeconds(delaySeconds);
         GameObjectPool.instance.IntoPool(particleGameObject.gameObject);
         particleGameObject.gameObject.transform.SetParent(GameObjectPool.instance.transform);
         // The delayed dig passes false for range unlock, so a chained node does not spread to its
         // neighbours.
-        VARIABLE.GetComponent<naodong>().dig_no_potential(false, true);
+        target.GetComponent<naodong>().dig_no_potential(false, true);
     }
 
     public void magic_4to8()
     {
-        naodongTransform = transform.parent.GetComponentsInChildren<naodong>();
-        foreach (var naodong in naodongTransform)
+        naodongs = transform.parent.GetComponentsInChildren<naodong>();
+        foreach (var naodong in naodongs)
         {
             if (naodong.tag == "naodong" && naodong.cur_state == State.Unlock &&
                 naodong.type == (NaodongType) (magic_type - 2))
@@ -479,10 +479,9 @@ public class naodong : MonoBehaviour
                 GameObject particleGameObject = GameObjectPool.instance.GetPooltransform(ParticleGameObject_naodong2, transform.position, transform);
                 particleGameObject.SetActive(false);
                 var mParticleEffectSystem = particleGameObject.GetComponent<ParticleSystem>();
-                Color c = mParticleEffectSystem.startColor;
                 // sameColor is indexed by magic_type - 4, so magic types 4..8 map to entries 0..4;
                 // a value outside that range would index out of bounds.
-                c = sameColor[magic_type - 4];
+                Color c = sameColor[magic_type - 4];
                 mParticleEffectSystem.startColor = c;
                 particleGameObject.transform.Find("tail").GetComponent<ParticleSystem>().startColor = c;
                 particleGameObject.transform.position = new Vector3(particleGameObject.transform.position.x,
@@ -507,8 +506,8 @@ public class naodong : MonoBehaviour
         mParticleEffectGameObject = Instantiate(ParticleGameObject_eye, new Vector3(-0.86f, 0.03f, 0.0f),
             Quaternion.identity, transform.parent);
         Destroy(mParticleEffectGameObject, 1.8f);
-        naodongTransform = transform.parent.GetComponentsInChildren<naodong>();
-        foreach (var naodong in naodongTransform)
+        naodongs = transform.parent.GetComponentsInChildren<naodong>();
+        foreach (var naodong in naodongs)
         {
             if (naodong.tag == "naodong" && naodong.cur_state == State.Locked)
             {
@@ -536,7 +535,7 @@ public class naodong : MonoBehaviour
     {
         // Int Range(101, 111) excludes the top, so ids 101..110. The node reloads as that id and
         // grants it at once, without changing state again.
-        create((int) UnityEngine.Random.Range(101, 111));
+        create(UnityEngine.Random.Range(101, 111));
         emailbox.InstanceEmailbox.Addemail(ReadXml.GetString("Naodong_Random"));
         player_data.Instance.add_player_value(this);
         numbers_show();
@@ -623,18 +622,18 @@ public class naodong : MonoBehaviour
         audio_manager.InstanceAudioManager.PlayAudio("naodong_boom");
         // The scale tween to 1 is used only as a 0.34 s delay before the blast, so the explode
         // effect plays first.
-        transform.DOScale(1, 0.34f).OnComplete(() => { boomEnumerator(); });
+        transform.DOScale(1, 0.34f).OnComplete(() => { boom_neighbours(); });
     }
 
     /// <summary>
-    /// 一个爆炸的协程
+    /// The blast: shakes and digs the nodes within range.
     /// </summary>
-    private void boomEnumerator()
+    private void boom_neighbours()
     {
         float field = 120f;
 
-        naodongTransform = transform.parent.GetComponentsInChildren<naodong>();
-        foreach (var naodong in naodongTransform)
+        naodongs = transform.parent.GetComponentsInChildren<naodong>();
+        foreach (var naodong in naodongs)
         {
             if (naodong.gameObject && naodong.tag == "naodong")
             {
@@ -642,7 +641,7 @@ public class naodong : MonoBehaviour
                 if (Vector3.Distance(naodongRect.anchoredPosition, mRect.anchoredPosition) <= field && naodong.tag != "naodonglist"
                                                                                                && naodong.GetComponent<naodong>().magic_type != 10)
                 {
-                    startEnumerator(naodong.gameObject);
+                    shake_and_dig(naodong.gameObject);
                 }
             }
         }
@@ -650,14 +649,14 @@ public class naodong : MonoBehaviour
         Destroy(mBoomEffectGameObject, 3);
     }
 
-    private void startEnumerator(GameObject variableGameObject)
+    private void shake_and_dig(GameObject target)
     {
-        variableGameObject.transform.DOShakePosition(0.5f, new Vector3(12f, 12f), 40, 40f, true, false);
-        variableGameObject.transform.DOScale(1, 0.5f).OnComplete(() =>
+        target.transform.DOShakePosition(0.5f, new Vector3(12f, 12f), 40, 40f, true, false);
+        target.transform.DOScale(1, 0.5f).OnComplete(() =>
         {
             // Exploded nodes are dug with range unlock on but without the mood bonus; Done ones
             // return at once because dig_no_potential checks for Unlock.
-            variableGameObject.GetComponent<naodong>().dig_no_potential(true, false);
+            target.GetComponent<naodong>().dig_no_potential(true, false);
         });
     }
 
@@ -834,11 +833,11 @@ public class naodong : MonoBehaviour
             // A random id from the map's list; the id is stored, or 127 for gate nodes, so the map
             // can be rebuilt from it.
             int i = UnityEngine.Random.Range(0, map_init.IdList.Count);
-            int b = int.Parse(map_init.IdList[i].ToString());
-            create(b);
-            int a = is_gate_naodong ? 127 : b;
+            int random_id = map_init.IdList[i];
+            create(random_id);
+            int saved_id = is_gate_naodong ? 127 : random_id;
 
-            map_init.Instantce.NaodongMaps[map_init.Instantce.curDateListNum].Add(a);
+            map_init.Instantce.NaodongMaps[map_init.Instantce.curDateListNum].Add(saved_id);
         }
         else
         {

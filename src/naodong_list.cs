@@ -19,8 +19,8 @@ public class naodong_list : MonoBehaviour {
         // maplist is rebuilt on each init, so earlier entries do not pile up between calls.
         maplist.Clear();
         Transform[]naodongs=GetComponentsInChildren<Transform>();
-        int temp = 0;
-        List<int> n = new List<int>();
+        int tagged_index = 0;
+        List<int> wait_indexes = new List<int>();
         int mapchildnode = 0;
         List<int> savedMap = null;
         foreach (Transform nao_childnode in naodongs)
@@ -28,29 +28,30 @@ public class naodong_list : MonoBehaviour {
             
             if (nao_childnode.tag == "naodong")
             {
-                // n holds the positions, counted among tagged children only, of the nodes still in
-                // the wait state. The gate is drawn from these.
+                // wait_indexes holds the positions, counted among tagged children only, of the nodes
+                // still in the wait state. The gate is drawn from these.
                 if(nao_childnode.GetComponent<naodong>().cur_state == global::naodong.State.wait)
                 {
-                    n.Add(temp);
+                    wait_indexes.Add(tagged_index);
                 }
-                temp += 1;
+                tagged_index += 1;
                 
             }
         }
-        // Random.Range with int bounds excludes the maximum, so rand is a valid index into n. When
-        // n is empty it returns 0, which is why the n.Count check below guards n[rand].
-        var rand = Random.Range(0, n.Count);
+        // Random.Range with int bounds excludes the maximum, so rand is a valid index into
+        // wait_indexes. When wait_indexes is empty it returns 0, which is why the
+        // wait_indexes.Count check below guards wait_indexes[rand].
+        var rand = Random.Range(0, wait_indexes.Count);
         if (map_init.Instantce.NaodongMaps.ContainsKey(map_init.Instantce.curDateListNum))
         {
             savedMap = map_init.Instantce.NaodongMaps[map_init.Instantce.curDateListNum];
         }
-        foreach (Transform navigage in naodongs)
+        foreach (Transform child in naodongs)
         {
             
-            if (navigage.tag == "naodong")
+            if (child.tag == "naodong")
             {
-                naodong cur_naodong = navigage.GetComponent<naodong>();
+                naodong cur_naodong = child.GetComponent<naodong>();
                 cur_naodong.is_gate_naodong = false;
                 // Saved entries take priority over a new roll. Only nodes beyond the saved count
                 // are rolled and can become the gate, so a restored map keeps no gate.
@@ -61,9 +62,9 @@ public class naodong_list : MonoBehaviour {
                 else
                 {
                     // No gate is rolled when naodong_level is a multiple of 4, including level 0,
-                    // or in round 1. mapchildnode counts tagged nodes in the same order as temp
-                    // did, so it matches the values stored in n.
-                    if (n.Count > 0 && mapchildnode == n[rand] && player_data.Instance.naodong_level%4!=0&&player_data.Instance.Round_current>1)
+                    // or in round 1. mapchildnode counts tagged nodes in the same order as
+                    // tagged_index did, so it matches the values stored in wait_indexes.
+                    if (wait_indexes.Count > 0 && mapchildnode == wait_indexes[rand] && player_data.Instance.naodong_level%4!=0&&player_data.Instance.Round_current>1)
                     {
                         //每个回合最后一个脑洞为关卡脑洞
 
@@ -78,8 +79,8 @@ public class naodong_list : MonoBehaviour {
                 // mapid is the node's index among tagged children. It is the same index used to
                 // read savedMap.
                 cur_naodong.mapid = map_num;
-                maplist.Add(navigage.gameObject);
-                navigage.GetComponent<RectTransform>().anchoredPosition = new Vector2(navigage.GetComponent<RectTransform>().anchoredPosition.x, navigage.GetComponent<RectTransform>().anchoredPosition.y);
+                maplist.Add(child.gameObject);
+                child.GetComponent<RectTransform>().anchoredPosition = new Vector2(child.GetComponent<RectTransform>().anchoredPosition.x, child.GetComponent<RectTransform>().anchoredPosition.y);
                 map_num += 1;
                 mapchildnode += 1;
             }

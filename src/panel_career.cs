@@ -13,9 +13,9 @@ public class panel_career : MonoBehaviour
     public void init()
     {
         List<int> types = new List<int>();
-        foreach (KeyValuePair<int, skill> loveSkill in skill_manager.InstanceManager.LearnedDictionary)
+        foreach (KeyValuePair<int, skill> learnedSkill in skill_manager.InstanceManager.LearnedDictionary)
         {
-            int endType = ReadXml.GetData("skill", loveSkill.Key).GetInt("end_type");
+            int endType = ReadXml.GetData("skill", learnedSkill.Key).GetInt("end_type");
             // Several skills can share an end type; each type is listed once.
             if (!types.Contains(endType))
             {
@@ -24,31 +24,31 @@ public class panel_career : MonoBehaviour
         }
         foreach (int type in types)
         {
-            GameObject myGame
+            GameObject item
                  = Instantiate(ItemGameObject, gameObject.transform.position, Quaternion.identity, gameObject.transform.Find("mask").Find("rect").Find("list"));
-            myGame.name = type.ToString();
-            myGame.transform.Find("Text").GetComponent<Text>().text =
+            item.name = type.ToString();
+            item.transform.Find("Text").GetComponent<Text>().text =
                 ReadXml.GetData("end_type", type).GetString("title");
-            myGame.GetComponent<Button>().onClick.AddListener(delegate ()
+            item.GetComponent<Button>().onClick.AddListener(delegate ()
 
             {
                 // The id is read back from the button name set just above.
-                choose(int.Parse(myGame.name));
+                choose(int.Parse(item.name));
             });
         }
         // With no learned skills, end type 0 is offered as the only choice.
         if (types.Count == 0)
         {
-            GameObject myGame
+            GameObject item
                    = Instantiate(ItemGameObject, gameObject.transform.position, Quaternion.identity, gameObject.transform.Find("mask").Find("rect").Find("list"));
-            myGame.name = 0.ToString();
+            item.name = 0.ToString();
 
-            myGame.transform.Find("Text").GetComponent<Text>().text =
+            item.transform.Find("Text").GetComponent<Text>().text =
                 ReadXml.GetData("end_type", 0).GetString("title");
-            myGame.GetComponent<Button>().onClick.AddListener(delegate ()
+            item.GetComponent<Button>().onClick.AddListener(delegate ()
 
             {
-                choose(int.Parse(myGame.name));
+                choose(int.Parse(item.name));
             });
         }
         chat_manager.InstanceChatManager.start_chat(ReadXml.GetRandomID("chat", "type", "900000"),

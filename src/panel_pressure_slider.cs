@@ -26,7 +26,7 @@ public class panel_pressure_slider : MonoBehaviour, IPointerEnterHandler, IPoint
         effect = transform.Find("effect").GetComponent<SkeletonGraphic>();
 
         // Registered in Awake and refreshed immediately, so the bar is correct before any message
-        // arrives; the handlers do not read keyValue, so null is fine.
+        // arrives; updatevalue does not read keyValue, so null is fine.
         player_data.Instance.panel_pressure_slider = gameObject;
 
         // 初始化时候的赋值
@@ -76,7 +76,7 @@ public class panel_pressure_slider : MonoBehaviour, IPointerEnterHandler, IPoint
     /// <summary>
     /// Hides the effect again when "close_slider_effect" is sent.
     /// </summary>
-    void AnimationState_Complete(keyValueUpdate trackEntry)
+    void AnimationState_Complete(keyValueUpdate keyValue)
     {
         effect.gameObject.SetActive(false);
     }

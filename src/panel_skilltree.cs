@@ -60,7 +60,7 @@ public class panel_skilltree : MonoBehaviour {
 		if (list2.Count != 0) {
 			//为个列表的按钮添加命名同时添加显示
 			foreach (string str in list2) {
-				GameObject typeitem = (GameObject)Instantiate (item_type, transform.Find("Panel").Find("mask").Find("list").Find("grid").gameObject.transform.position, Quaternion.identity, transform.Find("Panel").Find("mask").Find("list").Find("grid").gameObject.transform);
+				GameObject typeitem = Instantiate (item_type, transform.Find("Panel").Find("mask").Find("list").Find("grid").gameObject.transform.position, Quaternion.identity, transform.Find("Panel").Find("mask").Find("list").Find("grid").gameObject.transform);
 				typeitem.name = str;
 				typeitem.transform.Find ("Image").GetComponent<Image> ().sprite = Resources.Load ("UI/Main_ui/icon/" + ReadXml.GetData ("skill_type", int.Parse (str)).GetString ("image"), typeof(Sprite)) as Sprite;
 				typeitem.transform.Find ("Text").GetComponent<Text> ().text = ReadXml.GetData ("skill_type", int.Parse (str)).GetString ("name");
@@ -72,7 +72,7 @@ public class panel_skilltree : MonoBehaviour {
 			}
 		} else {
 			//添加孩童类型
-			GameObject typeitem = (GameObject)Instantiate (item_type, transform.Find("Panel").Find("mask").Find("list").Find("grid").gameObject.transform.position, Quaternion.identity, transform.Find("Panel").Find("mask").Find("list").Find("grid").gameObject.transform);
+			GameObject typeitem = Instantiate (item_type, transform.Find("Panel").Find("mask").Find("list").Find("grid").gameObject.transform.position, Quaternion.identity, transform.Find("Panel").Find("mask").Find("list").Find("grid").gameObject.transform);
 			typeitem.name = 0.ToString ();
 			typeitem.transform.Find ("Image").GetComponent<Image> ().sprite = Resources.Load ("UI/Main_ui/icon/" + ReadXml.GetData ("skill_type", 0).GetString ("image"), typeof(Sprite)) as Sprite;
 			typeitem.transform.Find ("Text").GetComponent<Text> ().text = ReadXml.GetData ("skill_type", 0).GetString ("name");
@@ -100,11 +100,11 @@ public class panel_skilltree : MonoBehaviour {
 	/// Share of learned skills in a type among those open to the player's sex, e.g. 3 learned of 12
 	/// gives 0.25.
 	/// </summary>
-	public float value_percet(int variable)
+	public float value_percet(int type)
 	{
 		int number = 0;
 		int temp_number = 0;
-		List<int> l = ReadXml.GetIDList ("skill", "type", variable.ToString ());
+		List<int> l = ReadXml.GetIDList ("skill", "type", type.ToString ());
 		foreach (int id in l) {
 			int sex = ReadXml.GetData ("skill", id).GetInt ("sex");
 			if (sex == 0 || sex == record_manager.InstanceManagerRecord.CurrentRecord.playerSex) {
@@ -114,7 +114,7 @@ public class panel_skilltree : MonoBehaviour {
 		//遍历已习得的技能初始化
 		foreach (KeyValuePair<int,skill> kvp in skill_manager.InstanceManager.LearnedDictionary)
 		{
-			if (kvp.Value.type == variable) {
+			if (kvp.Value.type == type) {
 				number++;
 			}
 		}
@@ -127,7 +127,7 @@ public class panel_skilltree : MonoBehaviour {
 	{
 		XmlData xd = ReadXml.GetData ("skill_type", type);
 		transform.Find("Panel/info/tyep").GetComponent<Text> ().text = xd.GetString ("name");
-		transform.Find("Panel/info/Image").GetComponent<Image> ().sprite = Resources.Load ("UI/Main_ui/icon/" + xd.GetString("image"), typeof(Sprite)) as Sprite;  ;
+		transform.Find("Panel/info/Image").GetComponent<Image> ().sprite = Resources.Load ("UI/Main_ui/icon/" + xd.GetString("image"), typeof(Sprite)) as Sprite;
 		transform.Find("Panel/info/desc").GetComponent<Text> ().text = xd.GetString ("desc");
 
 		// Destroy takes effect at frame end, so the index walk over children stays valid.

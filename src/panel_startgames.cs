@@ -38,7 +38,7 @@ public class panel_startgames : MonoBehaviour
 	{
 		// The restart panel is placed under this panel's grandparent at its position, before this
 		// panel is destroyed.
-		GameObject s = Instantiate(RestartGameObject, transform.parent.parent.position, Quaternion.identity, transform.parent.parent);
+		Instantiate(RestartGameObject, transform.parent.parent.position, Quaternion.identity, transform.parent.parent);
 		Destroy(gameObject);
 	}
 
@@ -54,7 +54,7 @@ public class panel_startgames : MonoBehaviour
 		CheckString check = new CheckString(ReadXml.GetString("Record_Delete"), string.Empty, ReadXml.GetString("Delete"), ReadXml.GetString("Cancel"));
 		// On confirm the save is deleted, the dialog and this panel are removed, and the list is
 		// rebuilt so it reflects the deletion.
-		EventTriggerListener.VoidDelegate del1 = (GameObject go1) =>
+		EventTriggerListener.VoidDelegate confirm = (GameObject go1) =>
 		{
 			record_manager.InstanceManagerRecord.DeleteRecord(rec.Name);
 			// go1's parent is taken to be the confirm dialog root, so the dialog closes itself.
@@ -66,11 +66,11 @@ public class panel_startgames : MonoBehaviour
 			}
 			recordPanel = Instantiate(Resources.Load("UI/Main_ui/Panel_RecordList"), UIManager.instance.Canvas_transform) as GameObject;
 		};
-		EventTriggerListener.VoidDelegate del2 = (GameObject go2) =>
+		EventTriggerListener.VoidDelegate cancel = (GameObject go2) =>
 		{
 			Destroy(go2.transform.parent.gameObject);
 		};
-		UIManager.instance.ShowCheckPanel(check, del1, del2);
+		UIManager.instance.ShowCheckPanel(check, confirm, cancel);
 	}
 	void Awake()
 	{

@@ -127,10 +127,10 @@ public class panel_working : MonoBehaviour
         }
         return alist;
     }
-    IEnumerator addvalue(float time)
+    IEnumerator addvalue(float windowEnd)
     {
         float scale = 1;
-        // With a 20 chance from probability, the rise in this window is five times larger: +0.5
+        // With a 20% chance from probability, the rise in this window is five times larger: +0.5
         // per step instead of +0.1.
         if (NumbercialDesigner.probability(20))
         {
@@ -140,7 +140,7 @@ public class panel_working : MonoBehaviour
         // or reaches 1.
         for (int i = 0; i < 10; i++)
         {
-            if (loadingvalue.value < time & loadingvalue.value < 1)
+            if (loadingvalue.value < windowEnd & loadingvalue.value < 1)
             {
                 Para += 0.1f * scale;
             }

@@ -51,8 +51,8 @@ public class setting_in : MonoBehaviour
             frameDropdown.AddItem(frames[i].ToString(), RefreshFrame);
         }
         // A saved value of 0 means no frame rate was ever chosen and shows as 30.
-        int index = PlayerPrefs.GetInt("FrameRate");
-        frameDropdown.showText.text = index == 0 ? "30" : index.ToString();
+        int frameRate = PlayerPrefs.GetInt("FrameRate");
+        frameDropdown.showText.text = frameRate == 0 ? "30" : frameRate.ToString();
     }
 
     /// <summary>

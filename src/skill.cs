@@ -64,7 +64,7 @@ public class skill : MonoBehaviour
     /// Upper bound on any skill's wisdom cost and on the get_selfvalue factor. It is shared by all
     /// skills.
     /// </summary>
-    public static int min_need_wisdom = 999;
+    public static int max_need_wisdom = 999;
 
     public List<Sprite> IconSprites;
     public GameObject SpriteGameObject;
@@ -80,14 +80,14 @@ public class skill : MonoBehaviour
     }
     /// <summary>
     /// Builds a data-only skill with no scene object. Its need_wisdom is the unscaled config cost
-    /// capped at min_need_wisdom, so it differs from the cost shown on the row.
+    /// capped at max_need_wisdom, so it differs from the cost shown on the row.
     /// </summary>
     public static skill create(int skill_id)
     {
         skill newSkill = new skill();
         InitData(newSkill, skill_id);
         // The value is already an int, so CeilToInt leaves it unchanged; only the cap applies.
-        newSkill.need_wisdom = Mathf.Min(Mathf.CeilToInt(newSkill.forever_need_wisdom), min_need_wisdom);
+        newSkill.need_wisdom = Mathf.Min(Mathf.CeilToInt(newSkill.forever_need_wisdom), max_need_wisdom);
         return newSkill;
     }
     static void InitData(skill curSkill, int skill_id)
@@ -137,7 +137,7 @@ public class skill : MonoBehaviour
 
         // Cost = ceil(base * get_selfvalue()), capped at 999. Example: base 2 with a factor of 3.5
         // gives 7.
-        this.need_wisdom = Mathf.Min(Mathf.CeilToInt(ReadXml.GetData("skill", id).GetInt("need_wisdom") * get_selfvalue()), min_need_wisdom);
+        this.need_wisdom = Mathf.Min(Mathf.CeilToInt(ReadXml.GetData("skill", id).GetInt("need_wisdom") * get_selfvalue()), max_need_wisdom);
         gameObject.name = id.ToString();
         gameObject.transform.Find("name").GetComponent<Text>().text = this.name; //技能名称
 
@@ -254,8 +254,7 @@ public class skill : MonoBehaviour
         // or negative.
         total = Mathf.Max(1, total);
 
-        float tempvalue = Mathf.Min(min_need_wisdom, Mathf.Max(1, Mathf.Pow(value / total, 2.2f)));
-        return tempvalue;
+        return Mathf.Min(max_need_wisdom, Mathf.Max(1, Mathf.Pow(value / total, 2.2f)));
     }
 
     public void use_button()
@@ -343,7 +342,7 @@ public class skill : MonoBehaviour
             }
             // Dictionary.Add throws if this id is already learned.
             skill_manager.InstanceManager.LearnedDictionary.Add(id, create(id));
-            emailbox.InstanceEmailbox.Addemail(ReadXml.GetString("Skill_Learned") + this.name.ToString());
+            emailbox.InstanceEmailbox.Addemail(ReadXml.GetString("Skill_Learned") + this.name);
             audio_manager.InstanceAudioManager.PlayAudio("learn_skill");
             MessageCenter.sendMessage("refresh_ui_data", null);
             // Unsubscribes before the row is destroyed so the refresh broadcast no longer reaches
@@ -377,7 +376,7 @@ public class skill : MonoBehaviour
                 trick_manager.InstanceManager.showcue();
                 trick_manager.InstanceManager.trick_sort();
                 MessageCenter.sendMessage("trick_list_init", null);
-                TipsManager.instance.AddTips(ReadXml.GetString("Skill_GetNewTrick") + global::trick.create(trickid).name.ToString(), 1);
+                TipsManager.instance.AddTips(ReadXml.GetString("Skill_GetNewTrick") + global::trick.create(trickid).name, 1);
             }
             Destroy(this.gameObject);
             tips_property_manager.instance.hangOverTipsclose();
@@ -402,9 +401,9 @@ public class skill : MonoBehaviour
         this.button = buttonGameObject.GetComponent<Button>();
         this.buttonText = buttonGameObject.transform.Find("Text").GetComponent<Text>();
 
-        ScrollRectListener scorect = ScrollRectListener.GetGameobject(this.gameObject);
+        ScrollRectListener scrollRectListener = ScrollRectListener.GetGameobject(this.gameObject);
         // Forwards drag input to the surrounding scroll view so rows can be dragged.
-        scorect.SetScrollRect(transform.parent.parent.parent.parent.GetComponent<ScrollRect>());
+        scrollRectListener.SetScrollRect(transform.parent.parent.parent.parent.GetComponent<ScrollRect>());
 
         EventTriggerListener.Get(this.gameObject).onEnter = OnEnter;
         EventTriggerListener.Get(this.gameObject).onExit = OnExit;
@@ -429,8 +428,7 @@ public class skill : MonoBehaviour
     {
         if (item_manager_skill.InstanceItemManagerSkill.gameObject.activeSelf)
         {
-            int current_need_wisdom = Mathf.Min(min_need_wisdom, Mathf.CeilToInt(ReadXml.GetData("skill", id).GetInt("need_wisdom") * get_selfvalue()));
-            this.need_wisdom = current_need_wisdom;
+            this.need_wisdom = Mathf.Min(max_need_wisdom, Mathf.CeilToInt(ReadXml.GetData("skill", id).GetInt("need_wisdom") * get_selfvalue()));
             buttonText.text = this.need_wisdom.ToString();
             // Sets interactable only when the value changes.
             if (button.interactable != this.need_wisdom <= player_data.Instance.Wisdom)

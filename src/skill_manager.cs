@@ -26,9 +26,9 @@ public class skill_manager : MonoBehaviour
                     unlockDictionary = new SerializableDictionary<int, skill>();
                     foreach (var skillid in record_manager.InstanceManagerRecord.CurrentRecord.UnlockskillList)
                     {
-                        var create = skill.create(skillid);
-                        if (create.sex == 0 || create.sex == record_manager.InstanceManagerRecord.CurrentRecord.playerSex)
-                            unlockDictionary.Add(skillid, create);
+                        var newSkill = skill.create(skillid);
+                        if (newSkill.sex == 0 || newSkill.sex == record_manager.InstanceManagerRecord.CurrentRecord.playerSex)
+                            unlockDictionary.Add(skillid, newSkill);
                     }
                 }
                 else
@@ -100,11 +100,11 @@ public class skill_manager : MonoBehaviour
     /// </summary>
     public void unlock_skill(int id, bool is_addlifeprocess = true)
     {
-        var create = skill.create(id);
-        if (UnlockDictionary.ContainsKey(id) || (create.sex != 0 && create.sex != record_manager.InstanceManagerRecord.CurrentRecord.playerSex))
+        var newSkill = skill.create(id);
+        if (UnlockDictionary.ContainsKey(id) || (newSkill.sex != 0 && newSkill.sex != record_manager.InstanceManagerRecord.CurrentRecord.playerSex))
             return;
 
-        UnlockDictionary.Add(id, create);
+        UnlockDictionary.Add(id, newSkill);
         // When true, the id is queued in Skill_open_list; when false, a tip is shown straight
         // away.
         if (is_addlifeprocess)

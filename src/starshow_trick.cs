@@ -129,8 +129,8 @@ public class starshow_trick : MonoBehaviour {
                             {
                                 chat_manager.InstanceChatManager.start_chat(620005, 0, 0, delegate
                                 {
-                                    string belonger;
-                                    string name;
+                                    string act;
+                                    string performer;
 
                                     // The standard award applies only when base_score < myscore <=
                                     // high_score. At or below base, or above high, the base
@@ -142,21 +142,21 @@ public class starshow_trick : MonoBehaviour {
                                         player_data.Instance.Face += 100;
                                         action_manager.Instance.Current_reward = 1;
 
-                                        belonger = trickName;
-                                        name = player_data.Instance.self_name;
+                                        act = trickName;
+                                        performer = player_data.Instance.self_name;
 
                                         global_data.InstanceGlobalData.SetAchievement("First-handed");
 
                                     }
                                     else
                                     {
-                                        belonger = starData.GetString("base_player");
-                                        name = starData.GetString("base_name");
+                                        act = starData.GetString("base_player");
+                                        performer = starData.GetString("base_name");
                                     }
 
-                                    // belonger goes to show_screen's name text, and name goes to
+                                    // act goes to show_screen's name text, and performer goes to
                                     // its person text.
-                                    show_screen(ReadXml.GetString("StartTrick_Potential"), belonger, name, delegate 
+                                    show_screen(ReadXml.GetString("StartTrick_Potential"), act, performer, delegate 
                                     {
                                         chat_manager.InstanceChatManager.start_chat(620004, 0, 0, delegate
                                         {
@@ -229,8 +229,7 @@ public class starshow_trick : MonoBehaviour {
                 }
                 else
                 {
-                    var high_player = starData.GetString("high_player");
-                    show_screen(ReadXml.GetString("StartTrick_BigReward"), high_player, starData.GetString("high_name"), delegate
+                    show_screen(ReadXml.GetString("StartTrick_BigReward"), starData.GetString("high_player"), starData.GetString("high_name"), delegate
                     {
                         over();
                     });

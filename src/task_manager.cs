@@ -202,15 +202,15 @@ public class task_manager : MonoBehaviour
 
     public void showcount()
     {
-        var GameObject = transform.Find("Toggle_task").gameObject.transform.Find("count").gameObject;
+        var countGameObject = transform.Find("Toggle_task").gameObject.transform.Find("count").gameObject;
 
         if (TaskDictionary.Count > 0)
         {
-            GameObject.SetActive(true);
+            countGameObject.SetActive(true);
         }
         else
         {
-            GameObject.SetActive(false);
+            countGameObject.SetActive(false);
         }
     }
     /// <summary>
@@ -219,9 +219,9 @@ public class task_manager : MonoBehaviour
     public void isclose()
     {
         // Walks a copy, since an expired task removes itself from the dictionary.
-        foreach (var itemdick in new List<task>(TaskDictionary.Values))
+        foreach (var item in new List<task>(TaskDictionary.Values))
         {
-            itemdick.islose();
+            item.islose();
         }
     }
 
