@@ -87,7 +87,7 @@ public class item_manager_trick : MonoBehaviour
         });
         gameObject.transform.Find("Button").GetComponent<Button>().onClick.AddListener(() =>
         {
-            var go = Instantiate(PaneltrickMap, new Vector3(0, 0, -2), Quaternion.identity, gameObject.transform);
+            Instantiate(PaneltrickMap, new Vector3(0, 0, -2), Quaternion.identity, gameObject.transform);
         });
 
 

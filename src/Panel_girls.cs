@@ -208,7 +208,7 @@ public class panel_girls : MonoBehaviour
         int num = girl.GetInt("loving_para");
         // A girl can be talked to only when the player's stat named by loving_type is strictly
         // above loving_para; an unlisted type always allows it.
-        switch ((LovingType)(girl).GetInt("loving_type"))
+        switch ((LovingType)girl.GetInt("loving_type"))
         {
             case LovingType.Iq:
                 return player_data.Instance.Iq > num;
@@ -247,7 +247,7 @@ public class panel_girls : MonoBehaviour
             nb.transform.Find("Text").GetComponent<Text>().text = giftData.GetString("name");
             EventTriggerListener.Get(nb.gameObject).onClick = (GameObject go) =>
             {
-                int needmoney = (giftData).GetInt("needmoney");
+                int needmoney = giftData.GetInt("needmoney");
                 if (player_data.Instance.Money >= needmoney)
                 {
                     // Button names end in "n" plus a 1-based index (e.g. "Button2" gives index 1);

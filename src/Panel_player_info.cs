@@ -66,7 +66,7 @@ public class Panel_player_info : MonoBehaviour
         //***********主角**************
 
         PanelGameObject.transform.Find("name").GetComponent<Text>().text = player_data.Instance.self_name;
-        PanelGameObject.transform.Find("age").GetComponent<Text>().text = (player_data.Instance.age) + ReadXml.GetString("Age");
+        PanelGameObject.transform.Find("age").GetComponent<Text>().text = player_data.Instance.age + ReadXml.GetString("Age");
         // Shadow may be negative; the absolute value is used, so a Shadow of -30 fills the bar to
         // 0.7 and shows 30.
         PanelGameObject.transform.Find("shadow/fill/Image").GetComponent<Image>().fillAmount = (100f - Mathf.Abs(player_data.Instance.Shadow)) / 100f;//阴影值
@@ -216,7 +216,7 @@ public class Panel_player_info : MonoBehaviour
         //角色信息（资料展示）
         PanelGameObject.transform.Find("Button_FamilyRecord").GetComponent<Button>().onClick.AddListener(() =>
         {
-            GameObject panel_player_info = Instantiate(panel_FamilyRecord, UIManager.instance.Canvas_transform);
+            Instantiate(panel_FamilyRecord, UIManager.instance.Canvas_transform);
         });
         // playerSex is expected to be 1 or 2, mapping to sexSpritePath[0] (boy) or [1] (girl).
         mImages["Sex"].sprite = Resources.Load(sexSpritePath[record_manager.InstanceManagerRecord.CurrentRecord.playerSex - 1], typeof(Sprite)) as Sprite;

@@ -145,15 +145,15 @@ public class ReadXml : MonoBehaviour
         // Every child of root must carry an integer id attribute; a duplicate id throws on Add.
         foreach (XmlElement xmlNode in mainNode)
         {
-            XmlData var = new XmlData(new Dictionary<string, string>());
+            XmlData row = new XmlData(new Dictionary<string, string>());
 
             foreach (XmlNode item in xmlNode)
             {
                 // A row repeating a child element name throws on Add.
-                var.value.Add(item.Name, item.InnerText);
+                row.value.Add(item.Name, item.InnerText);
             }
 
-            list.value.Add(int.Parse(xmlNode.GetAttribute("id")), var);
+            list.value.Add(int.Parse(xmlNode.GetAttribute("id")), row);
         }
 
       
@@ -289,7 +289,7 @@ public class ReadXml : MonoBehaviour
         {
             foreach (var item in list.value)
             {
-                ids.Add((int)item.Key);
+                ids.Add(item.Key);
             }
         }
         else
@@ -346,8 +346,7 @@ public class ReadXml : MonoBehaviour
         List<int> ids = ReadXml.GetIDList( name, type,para);
         int index = UnityEngine.Random.Range(0, ids.Count);
 		
-        int id = ids[index];
-        return id;
+        return ids[index];
     }
 
     public static string GetString(string name)

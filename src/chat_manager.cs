@@ -98,7 +98,7 @@ public class chat_manager : MonoBehaviour
             Debug.Log("transform" + transform);
         }
         var aGameObject = Instantiate(PanelGameObject, transform.position,
-            Quaternion.identity, transform) as GameObject;
+            Quaternion.identity, transform);
         aGameObject.transform.Find("next").gameObject.SetActive(false);
         var chatData = ReadXml.GetData("chat", id);
         var imageId = chatData.GetString("image", true);

@@ -44,8 +44,7 @@ public class item_manager_skill : MonoBehaviour
     }
     public void remove_item(int id)
     {
-        GameObject r = gameObject.transform.Find(id.ToString()).gameObject;
-        Destroy(r);
+        Destroy(gameObject.transform.Find(id.ToString()).gameObject);
     }
 
     public void item_list()//创建物品列表

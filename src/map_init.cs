@@ -164,10 +164,9 @@ public class map_init : MonoBehaviour
     }
     public void refresh_mood()
     {
-        var str = ReadXml.GetString(player_data.Instance.moodStr[(int)player_data.Instance.CurrentMood]);
-        moodText.text = str;
+        moodText.text = ReadXml.GetString(player_data.Instance.moodStr[(int)player_data.Instance.CurrentMood]);
 
-        mood.GetComponent<Image>().sprite = moodSprites[(int)player_data.Instance.moodType[(int)player_data.Instance.CurrentMood] - 1];
+        mood.GetComponent<Image>().sprite = moodSprites[player_data.Instance.moodType[(int)player_data.Instance.CurrentMood] - 1];
 
         //添加文字
         EventTriggerListener.Get(mood).onEnter = p =>
@@ -381,7 +380,6 @@ public class map_init : MonoBehaviour
         MapsAdd();
 
         print("重新start了一次");
-        return;
     }
 
     void Update()

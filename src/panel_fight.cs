@@ -106,7 +106,7 @@ public class panel_fight : MonoBehaviour
         face = data.GetInt("face");
         head = data.GetString("head");
         scene = data.GetString("scene");
-        intro = data.GetString("intro").ToString();
+        intro = data.GetString("intro");
         // Table columns are numbered value1..value5 and desc1..desc5, stored at indexes 0..4, one
         // pair per round.
         for (int i = 1; i <= 5; i++)
@@ -161,12 +161,12 @@ public class panel_fight : MonoBehaviour
 
             GameObject textMonster = gameObject.transform.Find("Panel").Find("Text_monster").gameObject;
             textMonster.SetActive(false);
-            GameObject textMebj = gameObject.transform.Find("Panel").Find("Text_me").gameObject;
-            textMebj.SetActive(false);
+            GameObject textMe = gameObject.transform.Find("Panel").Find("Text_me").gameObject;
+            textMe.SetActive(false);
 
             Hp_self =100;           
             Hp_monster = hp;
-            textMebj.SetActive(true);
+            textMe.SetActive(true);
             textMonster.GetComponent<Text>().text = name+" Lv." + level;
             textMonster.SetActive(true);
 
@@ -174,11 +174,11 @@ public class panel_fight : MonoBehaviour
 
             mefaceobj.SetActive(true);      
             mefaceobj.GetComponent<Image>().sprite = MefaceSprite;
-            Tweener myface_tweet = mefaceobj.transform.DOShakeScale(0.2f, new Vector3(1.1f, 1.1f), 10, 90, true);
+            mefaceobj.transform.DOShakeScale(0.2f, new Vector3(1.1f, 1.1f), 10, 90, true);
             monsterfaceobj.SetActive(true);
             monsterfaceobj.GetComponent<Image>().sprite = Resources.Load("UI/headSculpture/" + head, typeof(Sprite)) as Sprite;
             print("face head is:" + face);
-            Tweener monster_tweet = monsterfaceobj.transform.DOShakeScale(0.2f, new Vector3(1.1f, 1.1f), 10, 90, true);
+            monsterfaceobj.transform.DOShakeScale(0.2f, new Vector3(1.1f, 1.1f), 10, 90, true);
                    
             mSlider.gameObject.SetActive(true);
             otherSlider.gameObject.SetActive(true);
@@ -252,7 +252,7 @@ public class panel_fight : MonoBehaviour
         GameObject current_speak = Instantiate(fight_speak_monster, transform.Find("Panel"),false);
         current_speak.GetComponent<Image>().sprite = MonsterdiglogueList[face];
         current_speak.transform.Find("Text").GetComponent<Text>().text = string.Empty;
-        string str = desc[round].ToString().Replace("\\n", "\n");
+        string str = desc[round].Replace("\\n", "\n");
         var sequence = DOTween.Sequence();
         // Damage is worked out ahead of time and floored at 0. For example, 30 points and a value
         // of 45 gives 0, not -15.
@@ -314,7 +314,6 @@ public class panel_fight : MonoBehaviour
 
     public void choose_attack(int id)
     {
-        trick trick = new trick();
         int index = 0;
         // The last matching id wins. If none matches, index stays 0 and the first trick is removed
         // anyway.

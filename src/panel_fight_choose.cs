@@ -131,7 +131,7 @@ public class panel_fight_choose : MonoBehaviour
             trick finaltrick = finalList[i];
             newobj.transform.DOScaleY(0, 0.5f).OnComplete(()=> {
                 newobj.transform.Find("Text").GetComponent<Text>().text = name;
-                newobj.transform.Find("value").GetComponent<Text>().text = attack.ToString();
+                newobj.transform.Find("value").GetComponent<Text>().text = attack;
                 newobj.GetComponent<Image>().sprite = Resources.Load("UI/Main_ui/item/" + DEF.TrickRank[finaltrick.rank - 1], typeof(Sprite)) as Sprite;
                 newobj.transform.DOScaleY(1, 0.5f);
             });

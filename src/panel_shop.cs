@@ -168,7 +168,7 @@ public class panel_shop : MonoBehaviour {
 				shop.InstanceShop.BoughtList.Add (current_item_id);
 				// A one-time item is added to BoughtList and covered by a "soldout" marker placed
 				// on its own list entry.
-				GameObject charge = (GameObject)Instantiate (Resources.Load ("UI/shop/soldout"), transform.Find ("mask").Find ("Rect").Find ("list").Find (current_item_id.ToString ()).transform.position, Quaternion.identity, transform.Find ("mask").Find ("Rect").Find ("list").Find (current_item_id.ToString ()).transform);
+				Instantiate (Resources.Load ("UI/shop/soldout"), transform.Find ("mask").Find ("Rect").Find ("list").Find (current_item_id.ToString ()).transform.position, Quaternion.identity, transform.Find ("mask").Find ("Rect").Find ("list").Find (current_item_id.ToString ()).transform);
 			}
 
 			// An item can add a life process, run an effect, unlock a skill and start a chat; each

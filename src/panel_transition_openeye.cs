@@ -60,7 +60,7 @@ public class panel_transition_openeye : MonoBehaviour
 
             // Spawned under the same parent before this panel is destroyed, so the chain goes on
             // with this one gone.
-            GameObject aGameObject = (GameObject)Instantiate(Resources.Load("UI/transition/Panel_transition_yiyuanchusheng"), new Vector3(0, 0, -2), Quaternion.identity, gameObject.transform.parent);
+            Instantiate(Resources.Load("UI/transition/Panel_transition_yiyuanchusheng"), new Vector3(0, 0, -2), Quaternion.identity, gameObject.transform.parent);
             Destroy(gameObject);
 
         });

@@ -35,7 +35,7 @@ public class panel_transition_yiyuanchusheng : MonoBehaviour
             {
                 gameObject.transform.Find("bg").transform.GetComponent<Image>().DOColor(Color.black, 2).OnComplete(delegate
                 {
-                    GameObject aGameObject = (GameObject)Instantiate(Resources.Load("UI/transition/Panel_transition_birth"), new Vector3(0, 0, -2), Quaternion.identity, gameObject.transform.parent);
+                    Instantiate(Resources.Load("UI/transition/Panel_transition_birth"), new Vector3(0, 0, -2), Quaternion.identity, gameObject.transform.parent);
                     Destroy(gameObject);
                 });
             });

@@ -40,7 +40,7 @@ public class ending : MonoBehaviour
         XmlData data = ReadXml.GetData("ending", id);
 
         result.id = id;
-        result.name = data.GetString("name").ToString();
+        result.name = data.GetString("name");
         result.rank = data.GetInt("rank");
         result.contain_skill1 = data.GetInt("contain_skill1");
         result.contain_skill2 = data.GetInt("contain_skill2");
@@ -163,8 +163,6 @@ public class ending_manager : MonoBehaviour
         gaokao();
         foreach (int id in IdList)
         {
-            string temp;
-            temp = id.ToString();
             EndingList.Add(id);
         }
         foreach (int i in EndingList)

@@ -42,7 +42,7 @@ public class storyevent : MonoBehaviour
         XmlData data = ReadXml.GetData("story_event", id);
 
         item.id = id;
-        item.name = data.GetString("name").ToString();
+        item.name = data.GetString("name");
         item.percent = data.GetFloat("percent");
         item.type = data.GetInt("type");
         item.min_round = data.GetInt("min_round");
