@@ -11,10 +11,10 @@ namespace DG.Tweening
     {
         static Tweener Make(UnityEngine.Object target, float duration, Func<Action<float>> startup) => new Tweener(target, duration, startup);
 
-        static float L(float a, float b, float p) => p >= 1f ? b : a + (b - a) * p;
-        static Vector2 L(Vector2 a, Vector2 b, float p) => p >= 1f ? b : a + (b - a) * p;
-        static Vector3 L(Vector3 a, Vector3 b, float p) => p >= 1f ? b : a + (b - a) * p;
-        static Color L(Color a, Color b, float p) => p >= 1f ? b : new Color(L(a.r, b.r, p), L(a.g, b.g, p), L(a.b, b.b, p), L(a.a, b.a, p));
+        static float Lerp(float a, float b, float p) => p >= 1f ? b : a + (b - a) * p;
+        static Vector2 Lerp(Vector2 a, Vector2 b, float p) => p >= 1f ? b : a + (b - a) * p;
+        static Vector3 Lerp(Vector3 a, Vector3 b, float p) => p >= 1f ? b : a + (b - a) * p;
+        static Color Lerp(Color a, Color b, float p) => p >= 1f ? b : new Color(Lerp(a.r, b.r, p), Lerp(a.g, b.g, p), Lerp(a.b, b.b, p), Lerp(a.a, b.a, p));
         static Color Alpha(Color c, float a) { c.a = a; return c; }
 
         /// <summary>A damped wave for shakes and punches: vibrato swings, 0 at the start and at the end.</summary>
@@ -25,17 +25,17 @@ namespace DG.Tweening
         // ---- Transform ----
         public static Tweener DOScale(this Transform t, float endValue, float duration) => t.DOScale(new Vector3(endValue, endValue, endValue), duration);
         public static Tweener DOScale(this Transform t, Vector3 endValue, float duration) =>
-            Make(t, duration, () => { Vector3 a = t.localScale; return p => t.localScale = L(a, endValue, p); });
+            Make(t, duration, () => { Vector3 a = t.localScale; return p => t.localScale = Lerp(a, endValue, p); });
         public static Tweener DOScaleY(this Transform t, float endValue, float duration) =>
-            Make(t, duration, () => { float a = t.localScale.y; return p => { Vector3 s = t.localScale; s.y = L(a, endValue, p); t.localScale = s; }; });
+            Make(t, duration, () => { float a = t.localScale.y; return p => { Vector3 s = t.localScale; s.y = Lerp(a, endValue, p); t.localScale = s; }; });
         public static Tweener DOMove(this Transform t, Vector3 endValue, float duration) =>
-            Make(t, duration, () => { Vector3 a = t.position; return p => t.position = L(a, endValue, p); });
+            Make(t, duration, () => { Vector3 a = t.position; return p => t.position = Lerp(a, endValue, p); });
         public static Tweener DOLocalMove(this Transform t, Vector3 endValue, float duration) =>
-            Make(t, duration, () => { Vector3 a = t.localPosition; return p => t.localPosition = L(a, endValue, p); });
+            Make(t, duration, () => { Vector3 a = t.localPosition; return p => t.localPosition = Lerp(a, endValue, p); });
         public static Tweener DOLocalMoveX(this Transform t, float endValue, float duration) =>
-            Make(t, duration, () => { float a = t.localPosition.x; return p => { Vector3 v = t.localPosition; v.x = L(a, endValue, p); t.localPosition = v; }; });
+            Make(t, duration, () => { float a = t.localPosition.x; return p => { Vector3 v = t.localPosition; v.x = Lerp(a, endValue, p); t.localPosition = v; }; });
         public static Tweener DOLocalMoveY(this Transform t, float endValue, float duration) =>
-            Make(t, duration, () => { float a = t.localPosition.y; return p => { Vector3 v = t.localPosition; v.y = L(a, endValue, p); t.localPosition = v; }; });
+            Make(t, duration, () => { float a = t.localPosition.y; return p => { Vector3 v = t.localPosition; v.y = Lerp(a, endValue, p); t.localPosition = v; }; });
 
         public static Tweener DOPunchScale(this Transform t, Vector3 punch, float duration, int vibrato, float elasticity) =>
             Make(t, duration, () => { Vector3 a = t.localScale; return p => t.localScale = a + Scale(punch, Wave(p, vibrato, true)); });
@@ -80,26 +80,26 @@ namespace DG.Tweening
 
         // ---- RectTransform, Slider, CanvasGroup, Material ----
         public static Tweener DOSizeDelta(this RectTransform t, Vector2 endValue, float duration) =>
-            Make(t, duration, () => { Vector2 a = t.sizeDelta; return p => t.sizeDelta = L(a, endValue, p); });
+            Make(t, duration, () => { Vector2 a = t.sizeDelta; return p => t.sizeDelta = Lerp(a, endValue, p); });
 
         public static Tweener DOValue(this Slider s, float endValue, float duration, bool snapping = false) =>
-            Make(s, duration, () => { float a = s.value; return p => { float v = L(a, endValue, p); s.value = snapping ? (float)Math.Round(v) : v; }; });
+            Make(s, duration, () => { float a = s.value; return p => { float v = Lerp(a, endValue, p); s.value = snapping ? (float)Math.Round(v) : v; }; });
 
         public static Tweener DOFade(this CanvasGroup g, float endValue, float duration) =>
-            Make(g, duration, () => { float a = g.alpha; return p => g.alpha = L(a, endValue, p); });
+            Make(g, duration, () => { float a = g.alpha; return p => g.alpha = Lerp(a, endValue, p); });
 
         public static Tweener DOFade(this Material m, float endValue, float duration) =>
-            Make(m, duration, () => { float a = m.color.a; return p => m.color = Alpha(m.color, L(a, endValue, p)); });
+            Make(m, duration, () => { float a = m.color.a; return p => m.color = Alpha(m.color, Lerp(a, endValue, p)); });
 
         // ---- Text, Image ----
         public static Tweener DOFade(this Text t, float endValue, float duration) =>
-            Make(t, duration, () => { float a = t.color.a; return p => t.color = Alpha(t.color, L(a, endValue, p)); });
+            Make(t, duration, () => { float a = t.color.a; return p => t.color = Alpha(t.color, Lerp(a, endValue, p)); });
         public static Tweener DOColor(this Text t, Color endValue, float duration) =>
-            Make(t, duration, () => { Color a = t.color; return p => t.color = L(a, endValue, p); });
+            Make(t, duration, () => { Color a = t.color; return p => t.color = Lerp(a, endValue, p); });
         public static Tweener DOFade(this Image i, float endValue, float duration) =>
-            Make(i, duration, () => { float a = i.color.a; return p => i.color = Alpha(i.color, L(a, endValue, p)); });
+            Make(i, duration, () => { float a = i.color.a; return p => i.color = Alpha(i.color, Lerp(a, endValue, p)); });
         public static Tweener DOColor(this Image i, Color endValue, float duration) =>
-            Make(i, duration, () => { Color a = i.color; return p => i.color = L(a, endValue, p); });
+            Make(i, duration, () => { Color a = i.color; return p => i.color = Lerp(a, endValue, p); });
 
         /// <summary>Types endValue in from its first character; with rich text a tag appears whole and takes no time.</summary>
         public static Tweener DOText(this Text t, string endValue, float duration, bool richTextEnabled = true, ScrambleMode scrambleMode = ScrambleMode.None, string scrambleChars = null)
@@ -126,6 +126,6 @@ namespace DG.Tweening
         // ---- Tween ----
         /// <summary>Tweens the timeScale of another tween.</summary>
         public static Tweener DOTimeScale(this Tween target, float endValue, float duration) =>
-            new Tweener(target.target, duration, () => { float a = target.timeScale; return p => target.timeScale = L(a, endValue, p); });
+            new Tweener(target.target, duration, () => { float a = target.timeScale; return p => target.timeScale = Lerp(a, endValue, p); });
     }
 }

@@ -42,7 +42,7 @@ namespace UnityEngine
 
     public sealed class CanvasRenderer : Component
     {
-        public Material GetMaterial() => (GetComponent<UI.Graphic>() as UI.Graphic)?.material;
+        public Material GetMaterial() => GetComponent<UI.Graphic>()?.material;
     }
 
     public sealed class Camera : Behaviour { }

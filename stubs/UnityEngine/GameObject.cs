@@ -47,8 +47,7 @@ namespace UnityEngine
         {
             this.name = name;
             isAsset = asset;
-            var rt = new RectTransform { go = this };
-            components.Add(rt);
+            components.Add(new RectTransform { go = this });
             EngineLoop.Register(this);
         }
 
